@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using System.Xml;
+using System.IO;
+using System.Configuration;
+using System.Web.Configuration;
+
+namespace Sitecore.Ooyala.Manager
+{
+  /// <summary>
+  /// Reads the largest allowed upload size from the web configuration files.
+  /// </summary>
+  public class ConfigurationManager
+  {
+
+    /// <summary>
+    /// This list is static and is never cleared, so every call adds its values again and the
+    /// minimum covers values from all earlier calls.
+    /// </summary>
+    private static readonly List<int> Settings = new List<int>();
+
+
+    /// <summary>
+    /// Returns the smallest of the stream buffer size, requestLengthDiskThreshold and
+    /// maxAllowedContentLength that are present. A value that fails to parse is added as 0. If none
+    /// of the three is present on any call, Min throws on the empty list.
+    /// </summary>
+    public static int GetMaxFileSize()
+    {
+      InitConfigDocuments();
+      
+      //Get sitecore value 
+      var streamBufferNode = (XmlElement)webConfig.SelectSingleNode("//sitecore//settings//setting[@name='Media.StreamBufferSize']");
+      var streamBufferValue = streamBufferNode == null ? string.Empty : streamBufferNode.GetAttribute("value");
+
+      //Get httpRuntime value 
+      var httpRuntimeNode = (XmlElement)webConfig.SelectSingleNode("//system.web//httpRuntime");
+      var httpRuntimeValue = httpRuntimeNode == null ? string.Empty : httpRuntimeNode.GetAttribute("requestLengthDiskThreshold");
+    
+      //Get maxAllowedContentLength 
+      var systemWebServerNode = (XmlElement)webConfig.SelectSingleNode("//system.webServer//security//requestFiltering//requestLimits");
+      var systemWebServerValue = systemWebServerNode == null ? string.Empty : systemWebServerNode.GetAttribute("maxAllowedContentLength");
+
+      if (!string.IsNullOrEmpty(streamBufferValue))
+      {
+        int sitecoreSize;
+        int.TryParse(streamBufferValue, out sitecoreSize);
+        Settings.Add(sitecoreSize);
+      }
+      
+      if (!string.IsNullOrEmpty(systemWebServerValue))
+      {
+        int webServerSize;
+        int.TryParse(systemWebServerValue, out webServerSize);
+        Settings.Add(webServerSize);
+      }
+      
+      if (!string.IsNullOrEmpty(httpRuntimeValue))
+      {
+        int httpRuntimeSize;
+        int.TryParse(httpRuntimeValue, out httpRuntimeSize);
+        Settings.Add(httpRuntimeSize);
+      }
+      
+      //Choose the min value from sitecore/system.web/system.webServer
+      return Settings.Min();
+      
+    }
+
+    static private string webConfigPath;
+    static private string appConfigPath;
+    static private XmlDocument webConfig;
+    static private XmlDocument appConfig;
+
+    /// <summary>
+    /// Reloads both files on every call. The app config path is built by taking "web.config" out of
+    /// the web config path, then adding the include file path.
+    /// </summary>
+    private static void InitConfigDocuments()
+    {
+      try
+      {
+        var rootWebConfig = WebConfigurationManager.OpenWebConfiguration("~");
+
+        webConfigPath = rootWebConfig.FilePath;
+
+        appConfigPath = string.Format("{0}App_Config\\Include\\Sitecore.Ooyala.config", rootWebConfig.FilePath.Replace("web.config", string.Empty));
+
+        appConfig = new XmlDocument();
+        appConfig.Load(appConfigPath);
+        webConfig = new XmlDocument();
+        webConfig.Load(webConfigPath);
+
+      }
+      catch (FileNotFoundException e)
+      {
+        throw new Exception("No configuration file found.", e);
+      }
+
+    }
+
+  }
+}

@@ -1,0 +1,81 @@
+using Newtonsoft.Json.Linq;
+
+using Sitecore.Ooyala.Provider.Managers;
+
+namespace Sitecore.Ooyala.Provider.Logic.MediaObjects
+{
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// A folder label read from the service's JSON. Both Parse overloads start Children as an empty
+    /// LabelsTree, never null.
+    /// </summary>
+    public class Label
+    {
+        #region Properties
+        public string ID { get; set; }
+        public string Name { get; set; }
+        public string FullName { get; set; }
+        public string ParentId { get; set; }
+        public LabelsTree Children { get; set; }
+        #endregion
+
+        /// <summary>
+        /// Absent keys come back as null strings, because the string cast of a missing token yields
+        /// null.
+        /// </summary>
+        public static Label Parse(JObject labObj)
+        {
+            Label label = new Label
+            {
+                ID = (string) labObj["id"],
+                Name = (string) labObj["name"],
+                FullName = (string) labObj["full_name"],
+                ParentId = (string) labObj["parent_id"],
+                Children = new LabelsTree()
+            };
+                
+            return label;
+        }
+
+        public static Label Parse(string text)
+        {
+            // Throws if the text is not a JSON object.
+            JObject jLabel = JObject.Parse(text);
+
+            Label label = new Label
+            {
+                ID = (string)jLabel["id"],
+                Name = (string)jLabel["name"],
+                FullName = (string)jLabel["full_name"],
+                ParentId = (string)jLabel["parent_id"],
+                Children = new LabelsTree()
+            };
+            return label;
+        }
+    }
+
+    public class LabelsTree : List<Label>
+    {
+        /// <summary>
+        /// Depth-first search that checks each label before its children. Returns the first match,
+        /// or null if nothing matches. Every Children must be non-null, otherwise this throws.
+        /// </summary>
+        public Label FindLabelByID(string id)
+        {
+            foreach (var label in this)
+            {
+                if (label.ID == id) return label;
+
+                var foundLabel = label.Children.FindLabelByID(id);
+
+                if (foundLabel != null) return foundLabel;
+            }
+
+            return null;
+        }
+    }
+    
+    public class MediaListCarcass : List<CarcassElement>
+    {}
+}

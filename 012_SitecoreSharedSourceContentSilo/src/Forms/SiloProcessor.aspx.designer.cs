@@ -1,0 +1,11 @@
+namespace Sitecore.SharedSource.ContentSilo.Forms
+{
+  public partial class SiloProcessor
+  {
+    protected global::System.Web.UI.WebControls.TextBox DatabaseName;
+
+    protected global::System.Web.UI.WebControls.Button RunButton;
+
+    protected global::System.Web.UI.WebControls.TextBox StartPath;
+  }
+}

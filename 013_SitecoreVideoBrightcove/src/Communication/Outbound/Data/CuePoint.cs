@@ -1,0 +1,37 @@
+using Newtonsoft.Json;
+using Sitecore.Video.Brightcove.Communication.Outbound.Data;
+
+namespace Sitecore.Video.Brightcove.Communication.Outbound.Data
+{
+  /// <summary>
+  /// Cue point sent as JSON; null members are left out of the output.
+  /// </summary>
+  public class CuePoint
+  {
+    public CuePoint()
+    {
+    }
+
+    [JsonProperty(PropertyName = "name", NullValueHandling = NullValueHandling.Ignore)]
+    public string Name { get; set; }
+
+    [JsonProperty(PropertyName = "videoId", NullValueHandling = NullValueHandling.Ignore)]
+    public string VideoId { get; set; }
+
+    [JsonProperty(PropertyName = "time", NullValueHandling = NullValueHandling.Ignore)]
+    public long? Time { get; set; }
+
+    [JsonProperty(PropertyName = "forceStop", NullValueHandling = NullValueHandling.Ignore)]
+    public bool? ForceStop { get; set; }
+
+    /// <summary>
+    /// Carries no StringEnumConverter, so unlike RenditionData's enums it serializes as a number by
+    /// default.
+    /// </summary>
+    [JsonProperty(PropertyName = "type", NullValueHandling = NullValueHandling.Ignore)]
+    public CuePointTypeOptions? CuePointType { get; set; }
+
+    [JsonProperty(PropertyName = "metadata", NullValueHandling = NullValueHandling.Ignore)]
+    public string Metadata { get; set; }
+  }
+}

@@ -1,0 +1,11 @@
+namespace Sitecore.Video.Brightcove.Communication
+{
+    /// <summary>
+    /// Sort direction for service queries.
+    /// </summary>
+    public enum SortOrderOptions
+    {
+        ASC,
+        DESC,
+    }
+}

@@ -1,0 +1,207 @@
+using System;
+using System.Collections.Generic;
+
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+
+namespace Sitecore.Video.Brightcove.Website
+{
+  using Lucene.Net.Analysis;
+  using Lucene.Net.Index;
+  using Lucene.Net.Store;
+  using Sitecore.Configuration;
+  using Sitecore.Diagnostics;
+  using Sitecore.IO;
+  using Sitecore.Jobs;
+  using Sitecore.Search;
+  using Sitecore.SecurityModel;
+  using scSearchContrib.Searcher;
+  using scSearchContrib.Searcher.Parameters;
+  using Directory = Lucene.Net.Store.Directory;
+
+  public class LuceneIndexUtility : System.Web.UI.Page
+  {
+    
+    public class Builder
+    {
+      private string _indexName;
+
+      public Builder(string indexName)
+      {
+        _indexName = indexName;
+      }
+
+      public void Rebuild()
+      {
+        Index index = SearchManager.GetIndex(_indexName);
+        if (index != null)
+        {
+          index.Rebuild();
+          Optimize(false, index.Directory, index.Analyzer);
+        }
+      }
+
+      protected virtual void Optimize(bool recreate, Directory directory, Analyzer analyzer)
+      {
+        using (new IndexLocker(directory.MakeLock("write.lock")))
+        {
+          recreate |= !IndexReader.IndexExists(directory);
+          new IndexWriter(directory, analyzer, recreate, IndexWriter.MaxFieldLength.UNLIMITED).Optimize();
+        }
+      }
+    }
+
+    private IDictionary<string, Index> _GetSearchIndexes;
+
+    protected HtmlHead Head1;
+    protected HtmlForm form1;
+    protected DropDownList ddlIndexes;
+    protected TextBox txtRoot;
+    protected DropDownList ddlLanguages;
+    protected TextBox txtFieldName1;
+    protected TextBox txtFieldValue1;
+    protected TextBox txtFieldName2;
+    protected TextBox txtFieldValue2;
+    protected TextBox txtTemplates;
+    protected TextBox txtRelations;
+    protected TextBox txtQuery;
+    protected Button btnSearch;
+    protected CheckBoxList cblIndexes;
+    protected Button btnRebuild;
+    protected Literal ltlResultCount;
+    protected Repeater rptResult;
+
+    protected void Page_Load(object sender, EventArgs e)
+    {
+      if (Sitecore.Context.IsLoggedIn)
+      {
+        if (!IsPostBack)
+        {
+          this.FillIndexCheckbox();
+          this.FillIndexDDL();
+          this.FillLangDDL();
+        }
+      }
+      else
+      {
+        Response.Redirect("http://" + Request.Url.Host + "/sitecore/login");
+      }
+    }
+
+    protected void RebuildBtn_Click(object sender, EventArgs args)
+    {
+      foreach (ListItem li in cblIndexes.Items)
+      {
+        if (li.Selected)
+        {
+          var builder = new JobOptions("RebuildSearchIndex", "index", Sitecore.Client.Site.Name, new Builder(li.Value), "Rebuild");
+          builder.AfterLife = TimeSpan.FromMinutes(1);
+          var job = JobManager.Start(builder);
+        }
+      }
+    }
+
+    private IDictionary<string, Index> SearchIndexes
+    {
+      get
+      {
+        if (_GetSearchIndexes == null)
+        {
+          var sc = Factory.CreateObject("search/configuration", true) as SearchConfiguration;
+          _GetSearchIndexes = sc.Indexes;
+        }
+        return _GetSearchIndexes;
+      }
+    }
+
+    private void FillIndexCheckbox()
+    {
+      foreach (var si in SearchIndexes)
+      {
+        this.cblIndexes.Items.Add(new ListItem(si.Key, si.Key));
+      }
+    }
+
+    protected void FillIndexDDL()
+    {
+      foreach (var si in SearchIndexes)
+      {
+        this.ddlIndexes.Items.Add(new ListItem(si.Key, si.Key));
+      }
+      this.ddlIndexes.SelectedIndex = SearchIndexes.Count - 1;
+    }
+
+    protected void FillLangDDL()
+    {
+      var langs = Sitecore.Context.ContentDatabase.GetItem("/sitecore/system/Languages");
+      if (langs != null)
+      {
+        int i = 0;
+        foreach (Sitecore.Data.Items.Item lang in langs.Children)
+        {
+          this.ddlLanguages.Items.Add(new ListItem(lang.Name, lang.Name));
+          if (lang.Name.Equals(Sitecore.Context.Language.Name))
+          {
+            this.ddlLanguages.SelectedIndex = i;
+          }
+          i++;
+        }
+      }
+    }
+
+    protected List<scSearchContrib.Searcher.Parameters.MultiFieldSearchParam.Refinement> GetRefinements()
+    {
+      var refinlist = new List<scSearchContrib.Searcher.Parameters.MultiFieldSearchParam.Refinement>();
+      if (!string.IsNullOrEmpty(txtFieldName1.Text) && !string.IsNullOrEmpty(txtFieldValue1.Text))
+      {
+        refinlist.Add(new MultiFieldSearchParam.Refinement(txtFieldName1.Text, txtFieldValue1.Text));
+      }
+      if (!string.IsNullOrEmpty(txtFieldName2.Text) && !string.IsNullOrEmpty(txtFieldValue2.Text))
+      {
+        refinlist.Add(new MultiFieldSearchParam.Refinement(txtFieldName2.Text, txtFieldValue2.Text));
+      }
+      return refinlist;
+    }
+
+    protected void btnSearch_Click(object sender, EventArgs e)
+    {
+      using (var runner = new QueryRunner(this.ddlIndexes.SelectedValue))
+      {
+        var start = DateTime.Now;
+        List<SkinnyItem> results = null;
+        if ( (!string.IsNullOrEmpty(txtFieldName1.Text) && !string.IsNullOrEmpty(txtFieldValue1.Text)) ||
+          (!string.IsNullOrEmpty(txtFieldName2.Text) && !string.IsNullOrEmpty(txtFieldValue2.Text))   )
+        {
+          results = runner.GetItems(new MultiFieldSearchParam
+          {
+            RelatedIds = txtRelations.Text,
+            TemplateIds = txtTemplates.Text,
+            LocationIds = txtRoot.Text,
+            FullTextQuery = txtQuery.Text,
+            Language = ddlLanguages.SelectedValue,
+            Refinements = GetRefinements(),
+            Condition = Sitecore.Search.QueryOccurance.Must
+          }, Sitecore.Search.QueryOccurance.Must, false, "", true, 0, 0);
+        }
+        else
+        {
+          results = runner.GetItems(new SearchParam
+          {
+            RelatedIds = txtRelations.Text,
+            TemplateIds = txtTemplates.Text,
+            LocationIds = txtRoot.Text,
+            FullTextQuery = txtQuery.Text,
+            Language = ddlLanguages.SelectedValue
+          }, Sitecore.Search.QueryOccurance.Must, false, "", true, 0, 0);
+        }
+        var end = DateTime.Now;
+        TimeSpan dif = end.Subtract(start);
+        this.ltlResultCount.Text = results.Count + " results in " + dif.ToString();
+        rptResult.DataSource = results;
+        rptResult.DataBind();
+      }
+    }
+
+  }
+}
