@@ -1,0 +1,20 @@
+#!/usr/bin/env bash
+# Builds every project of Backend.sln and assembles the host's web root Website/ from each project's
+# Website/ folder (configuration, items, markup) and build output; "./build.sh test" then runs the tests.
+set -euo pipefail
+cd "$(dirname "$0")"
+dotnet build Backend.sln -c Release -nologo -clp:ErrorsOnly
+rm -rf Website
+mkdir -p Website/bin
+for project in stubs/*/ 0*/; do
+  if [ -d "$project/Website" ]; then cp -r "$project/Website/." Website/; fi
+  if [ -d "$project/bin/Release" ]; then cp -r "$project/bin/Release/." Website/bin/; fi
+done
+if [ "${1:-}" = test ]; then
+  runner=$(ls "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
+  mono "$runner" tests/bin/Release/Backend.Tests.dll -noappdomain | tee /tmp/backend-tests.log
+  # The plain closing line: "N passed, N failed".
+  sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' /tmp/backend-tests.log |
+    awk '{ t += $1; e += $2; f += $3; s += $4 } END { print "tests: " t - e - f - s " passed, " e + f " failed, " s " skipped" }'
+  grep -q "Failed: 0" /tmp/backend-tests.log && ! grep -q "Errors: [1-9]" /tmp/backend-tests.log
+fi

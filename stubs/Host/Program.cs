@@ -1,0 +1,84 @@
+// Stand-in for the host's shell. It loads the configuration and content of the web root that holds
+// it (Website/bin/Host.exe), runs the initialize pipeline as the host does at start, then one verb,
+// and prints what the modules' code produced.
+using System;
+using System.Linq;
+using Sitecore;
+using Sitecore.Data;
+using Sitecore.Data.Items;
+using Sitecore.Links;
+using Sitecore.Pipelines;
+
+namespace Host
+{
+    public static class Program
+    {
+        private const string Usage = @"usage: Host.exe VERB ...
+  url ITEM [PROVIDER]     the URL that the link manager gives an item (path or ID) of the website site
+  items PATH [DATABASE]   a subtree with the items' own field values (database master by default)";
+
+        public static int Main(string[] args)
+        {
+            if (args.Length < 2)
+            {
+                Console.Error.WriteLine(Usage);
+                return 2;
+            }
+            try
+            {
+                Context.SetActiveSite("shell");
+                CorePipeline.Run("initialize", new PipelineArgs());
+                switch (args[0])
+                {
+                    case "url":
+                        return Url(args[1], args.Length > 2 ? args[2] : null);
+                    case "items":
+                        return Items(args[1], args.Length > 2 ? args[2] : "master");
+                }
+                Console.Error.WriteLine(Usage);
+                return 2;
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine(e);
+                return 1;
+            }
+        }
+
+        private static int Url(string path, string providerName)
+        {
+            Context.SetActiveSite("website");
+            Item item = Context.Database.GetItem(path);
+            if (item == null)
+                return NotFound(path);
+            LinkProvider provider = providerName == null ? LinkManager.Provider : LinkManager.Providers[providerName];
+            Console.WriteLine(provider.GetItemUrl(item, provider.GetDefaultUrlOptions()));
+            return 0;
+        }
+
+        private static int Items(string path, string databaseName)
+        {
+            Item root = Database.GetDatabase(databaseName).GetItem(path);
+            if (root == null)
+                return NotFound(path);
+            Print(root, 0);
+            return 0;
+        }
+
+        private static void Print(Item item, int depth)
+        {
+            string indent = new string(' ', depth * 2);
+            Console.WriteLine("{0}{1} {2} [{3}]", indent, item.Name, item.ID, item.TemplateName);
+            foreach (var field in item.Fields.Where(f => f.HasValue))
+                Console.WriteLine("{0}  - {1}: {2}", indent, field.Name == string.Empty ? field.ID.ToString() : field.Name, field.Value);
+            foreach (Item child in item.Children)
+                Print(child, depth + 1);
+        }
+
+        private static int NotFound(string path)
+        {
+            Console.Error.WriteLine("No item " + path);
+            return 1;
+        }
+    }
+}

@@ -1,0 +1,292 @@
+// Stand-in for the host's content item: a view of one record of its database. Field values are the
+// item's own, else its template's standard values. Changes go through Editing (BeginEdit/EndEdit),
+// Add and Delete, which write the database back and raise the item:* events from <events>.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Sitecore.Data.Fields;
+using Sitecore.Data.Templates;
+using Sitecore.Events;
+using Sitecore.Globalization;
+
+namespace Sitecore.Data.Items
+{
+    public class Item
+    {
+        internal Item(Database database, ItemRecord record)
+        {
+            Database = database;
+            Record = record;
+            Editing = new ItemEditing(this);
+        }
+
+        internal ItemRecord Record { get; private set; }
+
+        public Database Database { get; private set; }
+
+        public ID ID
+        {
+            get { return Record.ID; }
+        }
+
+        public string Name
+        {
+            get { return Editing.IsEditing && Editing.Name != null ? Editing.Name : Record.Name; }
+            set
+            {
+                Editing.AssertEditing();
+                Editing.Name = value;
+            }
+        }
+
+        public ID TemplateID
+        {
+            get { return Record.TemplateID; }
+        }
+
+        internal Template TemplateDefinition
+        {
+            get { return Database.GetTemplate(TemplateID); }
+        }
+
+        public string TemplateName
+        {
+            get { return TemplateDefinition == null ? string.Empty : TemplateDefinition.Name; }
+        }
+
+        public ID ParentID
+        {
+            get { return Record.ParentID; }
+        }
+
+        public Item Parent
+        {
+            get { return Database.GetItem(ParentID); }
+        }
+
+        public ChildList Children
+        {
+            get { return new ChildList(Record.Children.Select(Database.GetItem).Where(i => i != null)); }
+        }
+
+        public bool HasChildren
+        {
+            get { return Record.Children.Count > 0; }
+        }
+
+        public Language Language
+        {
+            get { return Context.Language; }
+        }
+
+        public ItemAxes Axes
+        {
+            get { return new ItemAxes(this); }
+        }
+
+        public ItemPath Paths
+        {
+            get { return new ItemPath(this); }
+        }
+
+        public ItemEditing Editing { get; private set; }
+
+        public FieldCollection Fields
+        {
+            get { return new FieldCollection(this); }
+        }
+
+        public string this[string fieldName]
+        {
+            get
+            {
+                Field field = Fields[fieldName];
+                return field == null ? string.Empty : field.Value;
+            }
+            set
+            {
+                Field field = Fields[fieldName];
+                if (field == null)
+                    throw new InvalidOperationException("Template " + TemplateName + " has no field " + fieldName);
+                field.Value = value;
+            }
+        }
+
+        public string this[ID fieldId]
+        {
+            get { return new Field(fieldId, this).Value; }
+            set { new Field(fieldId, this).Value = value; }
+        }
+
+        internal string GetValue(ID fieldId, bool standardValue)
+        {
+            string value;
+            IDictionary<ID, string> values = Editing.IsEditing ? Editing.Values : Record.Fields;
+            if (values.TryGetValue(fieldId, out value))
+                return value;
+            return standardValue && TemplateDefinition != null ? TemplateDefinition.GetStandardValue(fieldId) : null;
+        }
+
+        public Item Add(string name, TemplateID templateId)
+        {
+            ItemRecord record = Database.AddRecord(ID, name, templateId, ID.NewID);
+            Item item = new Item(Database, record);
+            Event.RaiseEvent("item:created", item);
+            return item;
+        }
+
+        public void Delete()
+        {
+            Event.RaiseEvent("item:deleting", this);
+            Database.RemoveRecord(Record);
+            Database.Save();
+            Event.RaiseEvent("item:deleted", this, ParentID);
+        }
+
+        public override string ToString()
+        {
+            return Paths.FullPath;
+        }
+    }
+
+    public class ItemEditing
+    {
+        private readonly Item item;
+
+        internal ItemEditing(Item item)
+        {
+            this.item = item;
+        }
+
+        public bool IsEditing
+        {
+            get { return Values != null; }
+        }
+
+        internal Dictionary<ID, string> Values { get; private set; }
+
+        internal string Name { get; set; }
+
+        public void BeginEdit()
+        {
+            Values = new Dictionary<ID, string>(item.Record.Fields);
+            Name = null;
+        }
+
+        /// <summary>Raises item:saving, stores the changes, then raises item:saved.</summary>
+        public bool EndEdit()
+        {
+            AssertEditing();
+            Event.RaiseEvent("item:saving", item);
+            lock (item.Record)
+            {
+                item.Record.Fields.Clear();
+                foreach (var value in Values)
+                    item.Record.Fields[value.Key] = value.Value;
+                if (Name != null)
+                    item.Record.Name = Name;
+            }
+            Values = null;
+            item.Database.Save();
+            Event.RaiseEvent("item:saved", item);
+            return true;
+        }
+
+        public void CancelEdit()
+        {
+            Values = null;
+        }
+
+        internal void AssertEditing()
+        {
+            if (!IsEditing)
+                throw new InvalidOperationException("The item " + item.Paths.FullPath + " must be in editing mode (Editing.BeginEdit) to change it.");
+        }
+    }
+
+    public class ItemAxes
+    {
+        private readonly Item item;
+
+        internal ItemAxes(Item item)
+        {
+            this.item = item;
+        }
+
+        /// <summary>The depth under the root, which is level 0.</summary>
+        public int Level
+        {
+            get { return GetAncestors().Length; }
+        }
+
+        /// <summary>The ancestors, root first.</summary>
+        public Item[] GetAncestors()
+        {
+            var ancestors = new List<Item>();
+            for (Item parent = item.Parent; parent != null; parent = parent.Parent)
+                ancestors.Insert(0, parent);
+            return ancestors.ToArray();
+        }
+
+        public Item[] GetDescendants()
+        {
+            return item.Children.SelectMany(child => new[] { child }.Concat(child.Axes.GetDescendants())).ToArray();
+        }
+    }
+
+    public class ItemPath
+    {
+        private readonly Item item;
+
+        internal ItemPath(Item item)
+        {
+            this.item = item;
+        }
+
+        public string FullPath
+        {
+            get { return string.Concat(item.Axes.GetAncestors().Concat(new[] { item }).Select(i => "/" + i.Name)); }
+        }
+
+        public string Path
+        {
+            get { return FullPath; }
+        }
+    }
+
+    public class ChildList : IEnumerable<Item>
+    {
+        private readonly List<Item> items;
+
+        internal ChildList(IEnumerable<Item> items)
+        {
+            this.items = items.ToList();
+        }
+
+        public int Count
+        {
+            get { return items.Count; }
+        }
+
+        public Item this[int index]
+        {
+            get { return items[index]; }
+        }
+
+        public Item this[string name]
+        {
+            get { return items.FirstOrDefault(i => i.Name.Equals(name, StringComparison.OrdinalIgnoreCase)); }
+        }
+
+        public IEnumerator<Item> GetEnumerator()
+        {
+            return items.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+}

@@ -1,0 +1,56 @@
+// Stand-in for the host's events: RaiseEvent calls each <events><event name="..."><handler type method/>
+// of the configuration, in order, with (sender, SitecoreEventArgs). Handler objects are made once.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml;
+using Sitecore.Configuration;
+using Sitecore.Data;
+
+namespace Sitecore.Events
+{
+    public static class Event
+    {
+        private static readonly Dictionary<XmlNode, object> Handlers = new Dictionary<XmlNode, object>();
+
+        public static void RaiseEvent(string eventName, params object[] parameters)
+        {
+            var args = new SitecoreEventArgs(eventName, parameters, ID.NewID);
+            XmlNode node = Factory.GetConfigNode("events/event[@name='" + eventName + "']");
+            if (node == null)
+                return;
+            foreach (XmlElement handler in node.SelectNodes("handler").OfType<XmlElement>())
+            {
+                object target;
+                lock (Handlers)
+                {
+                    if (!Handlers.TryGetValue(handler, out target))
+                        Handlers[handler] = target = Factory.CreateObject(handler, true);
+                }
+                Factory.Invoke(target, handler.GetAttribute("method"), null, args);
+            }
+        }
+
+        public static object ExtractParameter(EventArgs args, int index)
+        {
+            var sitecoreArgs = args as SitecoreEventArgs;
+            return sitecoreArgs != null && index < sitecoreArgs.Parameters.Length ? sitecoreArgs.Parameters[index] : null;
+        }
+    }
+
+    public class SitecoreEventArgs : EventArgs
+    {
+        public SitecoreEventArgs(string eventName, object[] parameters, ID eventId)
+        {
+            EventName = eventName;
+            Parameters = parameters;
+            EventId = eventId;
+        }
+
+        public string EventName { get; private set; }
+
+        public object[] Parameters { get; private set; }
+
+        public ID EventId { get; private set; }
+    }
+}

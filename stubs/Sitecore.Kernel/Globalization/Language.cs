@@ -1,0 +1,34 @@
+// Stand-in for the host's content language: a language is known by its name ("en", "da", ...).
+namespace Sitecore.Globalization
+{
+    public class Language
+    {
+        private Language(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; private set; }
+
+        public static Language Parse(string name)
+        {
+            return new Language(name);
+        }
+
+        public override bool Equals(object obj)
+        {
+            var other = obj as Language;
+            return other != null && string.Equals(other.Name, Name, System.StringComparison.OrdinalIgnoreCase);
+        }
+
+        public override int GetHashCode()
+        {
+            return Name.ToLowerInvariant().GetHashCode();
+        }
+
+        public override string ToString()
+        {
+            return Name;
+        }
+    }
+}

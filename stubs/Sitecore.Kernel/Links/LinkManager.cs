@@ -1,0 +1,116 @@
+// Stand-in for the host's link manager: the providers of <linkManager defaultProvider="..."><providers>
+// <add name type .../></providers></linkManager>; the other attributes of <add> go to Initialize.
+using System;
+using System.Collections.Specialized;
+using System.Configuration.Provider;
+using System.Linq;
+using System.Xml;
+using Sitecore.Configuration;
+using Sitecore.Data.Items;
+using Sitecore.Sites;
+
+namespace Sitecore.Links
+{
+    public static class LinkManager
+    {
+        private static readonly Lazy<LinkProviderCollection> LoadedProviders = new Lazy<LinkProviderCollection>(LoadProviders);
+
+        public static LinkProviderCollection Providers
+        {
+            get { return LoadedProviders.Value; }
+        }
+
+        public static LinkProvider Provider
+        {
+            get { return Providers[((XmlElement)Factory.GetConfigNode("linkManager", true)).GetAttribute("defaultProvider")]; }
+        }
+
+        public static string GetItemUrl(Item item)
+        {
+            return GetItemUrl(item, GetDefaultUrlOptions());
+        }
+
+        public static string GetItemUrl(Item item, UrlOptions options)
+        {
+            return Provider.GetItemUrl(item, options);
+        }
+
+        public static UrlOptions GetDefaultUrlOptions()
+        {
+            return Provider.GetDefaultUrlOptions();
+        }
+
+        private static LinkProviderCollection LoadProviders()
+        {
+            var providers = new LinkProviderCollection();
+            foreach (XmlElement node in Factory.GetConfigNode("linkManager/providers", true).SelectNodes("add").OfType<XmlElement>())
+            {
+                var provider = (LinkProvider)Activator.CreateInstance(Type.GetType(node.GetAttribute("type"), true));
+                var settings = new NameValueCollection();
+                foreach (XmlAttribute attribute in node.Attributes.OfType<XmlAttribute>().Where(a => a.Name != "name" && a.Name != "type"))
+                    settings.Add(attribute.Name, attribute.Value);
+                provider.Initialize(node.GetAttribute("name"), settings);
+                providers.Add(provider);
+            }
+            return providers;
+        }
+    }
+
+    public class LinkProviderCollection : ProviderCollection
+    {
+        public new LinkProvider this[string name]
+        {
+            get { return (LinkProvider)base[name]; }
+        }
+    }
+
+    /// <summary>Gives an item the URL of its path under the site's home item (else under the site root), one encoded name a segment.</summary>
+    public class LinkProvider : ProviderBase
+    {
+        private bool addAspxExtension;
+        private bool lowercaseUrls;
+
+        public override void Initialize(string name, NameValueCollection config)
+        {
+            base.Initialize(name, config);
+            addAspxExtension = config["addAspxExtension"] == "true";
+            lowercaseUrls = config["lowercaseUrls"] == "true";
+        }
+
+        public virtual UrlOptions GetDefaultUrlOptions()
+        {
+            return new UrlOptions { AddAspxExtension = addAspxExtension, LowercaseUrls = lowercaseUrls, Site = Context.Site };
+        }
+
+        public virtual string GetItemUrl(Item item, UrlOptions options)
+        {
+            SiteContext site = options.Site ?? Context.Site;
+            string path = item.Paths.FullPath;
+            if (site != null)
+            {
+                if (IsUnder(path, site.StartPath))
+                    path = path.Substring(site.StartPath.Length);
+                else if (IsUnder(path, site.RootPath))
+                    path = path.Substring(site.RootPath.TrimEnd('/').Length);
+            }
+            string[] segments = path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries).Select(MainUtil.EncodeName).ToArray();
+            string url = "/" + string.Join("/", segments) + (options.AddAspxExtension && segments.Length > 0 ? ".aspx" : string.Empty);
+            return options.LowercaseUrls ? url.ToLowerInvariant() : url;
+        }
+
+        private static bool IsUnder(string path, string root)
+        {
+            root = root.TrimEnd('/');
+            return root.Length > 0 && (path.Equals(root, StringComparison.OrdinalIgnoreCase) || path.StartsWith(root + "/", StringComparison.OrdinalIgnoreCase));
+        }
+    }
+
+    public class UrlOptions
+    {
+        public bool AddAspxExtension { get; set; }
+
+        public bool LowercaseUrls { get; set; }
+
+        public SiteContext Site { get; set; }
+    }
+}

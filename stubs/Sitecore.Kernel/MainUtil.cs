@@ -1,0 +1,14 @@
+// Stand-in for the host's string helpers.
+using System;
+
+namespace Sitecore
+{
+    public static class MainUtil
+    {
+        /// <summary>Makes a name safe for one segment of a URL.</summary>
+        public static string EncodeName(string name)
+        {
+            return Uri.EscapeDataString(name);
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+
+namespace Backend.Tests
+{
+    /// <summary>
+    /// Points the host stand-in at a copy of the assembled web root (Website/, made by build.sh), so
+    /// that the tests run through the shipped configuration and items without changing them.
+    /// </summary>
+    public static class WebRoot
+    {
+        private static readonly Lazy<string> Copy = new Lazy<string>(() =>
+        {
+            var dir = new DirectoryInfo(Path.GetDirectoryName(typeof(WebRoot).Assembly.Location));
+            while (!Directory.Exists(Path.Combine(dir.FullName, "Website", "App_Config")))
+                dir = dir.Parent;
+            string copy = Path.Combine(Path.GetTempPath(), "backend-tests-" + Guid.NewGuid().ToString("N"));
+            foreach (string folder in new[] { "App_Config", "App_Data" })
+                CopyFolder(Path.Combine(dir.FullName, "Website", folder), Path.Combine(copy, folder));
+            Environment.SetEnvironmentVariable("SITECORE_WEBROOT", copy);
+            return copy;
+        });
+
+        public static void Use()
+        {
+            string unused = Copy.Value;
+        }
+
+        private static void CopyFolder(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            foreach (string file in Directory.GetFiles(from))
+                File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+            foreach (string folder in Directory.GetDirectories(from))
+                CopyFolder(folder, Path.Combine(to, Path.GetFileName(folder)));
+        }
+    }
+}
