@@ -11,10 +11,14 @@ for project in stubs/*/ 0*/; do
   if [ -d "$project/bin/Release" ]; then cp -r "$project/bin/Release/." Website/bin/; fi
 done
 if [ "${1:-}" = test ]; then
-  runner=$(ls "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
-  mono "$runner" tests/bin/Release/Backend.Tests.dll -noappdomain | tee /tmp/backend-tests.log
+  packages=$(dotnet nuget locals global-packages --list | sed 's/^global-packages: *//')
+  log=$(mktemp)
+  status=0
+  mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/Release/Backend.Tests.dll -noappdomain > "$log" 2>&1 || status=$?
+  cat "$log"
   # The plain closing line: "N passed, N failed".
-  sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' /tmp/backend-tests.log |
+  sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' "$log" |
     awk '{ t += $1; e += $2; f += $3; s += $4 } END { print "tests: " t - e - f - s " passed, " e + f " failed, " s " skipped" }'
-  grep -q "Failed: 0" /tmp/backend-tests.log && ! grep -q "Errors: [1-9]" /tmp/backend-tests.log
+  rm -f "$log"
+  exit $status
 fi
