@@ -16,6 +16,7 @@ namespace Sitecore.Configuration
     public static class Factory
     {
         private static readonly Dictionary<string, Database> Databases = new Dictionary<string, Database>(StringComparer.OrdinalIgnoreCase);
+        private static readonly Dictionary<XmlNode, object> Shared = new Dictionary<XmlNode, object>();
 
         public static Database GetDatabase(string name)
         {
@@ -87,6 +88,18 @@ namespace Sitecore.Configuration
                 property.SetValue(target, value);
             else
                 field.SetValue(target, value);
+        }
+
+        /// <summary>The object of a node that is made once and then kept, as pipeline processors and event handlers are.</summary>
+        internal static object GetSharedObject(XmlNode node)
+        {
+            lock (Shared)
+            {
+                object result;
+                if (!Shared.TryGetValue(node, out result))
+                    Shared[node] = result = CreateObject(node, true);
+                return result;
+            }
         }
 
         /// <summary>Calls a public or non-public instance method, passing on what it throws.</summary>

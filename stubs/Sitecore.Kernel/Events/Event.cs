@@ -1,7 +1,6 @@
 // Stand-in for the host's events: RaiseEvent calls each <events><event name="..."><handler type method/>
 // of the configuration, in order, with (sender, SitecoreEventArgs). Handler objects are made once.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using Sitecore.Configuration;
@@ -11,8 +10,6 @@ namespace Sitecore.Events
 {
     public static class Event
     {
-        private static readonly Dictionary<XmlNode, object> Handlers = new Dictionary<XmlNode, object>();
-
         public static void RaiseEvent(string eventName, params object[] parameters)
         {
             var args = new SitecoreEventArgs(eventName, parameters, ID.NewID);
@@ -20,15 +17,7 @@ namespace Sitecore.Events
             if (node == null)
                 return;
             foreach (XmlElement handler in node.SelectNodes("handler").OfType<XmlElement>())
-            {
-                object target;
-                lock (Handlers)
-                {
-                    if (!Handlers.TryGetValue(handler, out target))
-                        Handlers[handler] = target = Factory.CreateObject(handler, true);
-                }
-                Factory.Invoke(target, handler.GetAttribute("method"), null, args);
-            }
+                Factory.Invoke(Factory.GetSharedObject(handler), handler.GetAttribute("method"), null, args);
         }
 
         public static object ExtractParameter(EventArgs args, int index)
