@@ -97,6 +97,17 @@ namespace Sitecore.Data
             }
         }
 
+        internal void UpdateRecord(ItemRecord record, Dictionary<ID, string> fields)
+        {
+            lock (sync)
+            {
+                record.Fields.Clear();
+                foreach (var field in fields)
+                    record.Fields[field.Key] = field.Value;
+                Save();
+            }
+        }
+
         internal void RemoveRecord(ItemRecord record)
         {
             lock (sync)

@@ -39,11 +39,6 @@ namespace Sitecore.Data
             return id != null && Guid.TryParse(id, out guid);
         }
 
-        public static bool IsNullOrEmpty(ID id)
-        {
-            return id == (ID)null || id.IsNull;
-        }
-
         public bool Equals(ID other)
         {
             return !ReferenceEquals(other, null) && other.Guid == Guid;

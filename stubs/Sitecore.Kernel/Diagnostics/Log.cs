@@ -14,19 +14,9 @@ namespace Sitecore.Diagnostics
             Write("INFO", message, null, owner);
         }
 
-        public static void Warn(string message, object owner)
-        {
-            Write("WARN", message, null, owner);
-        }
-
         public static void Warn(string message, Exception exception, object owner)
         {
             Write("WARN", message, exception, owner);
-        }
-
-        public static void Error(string message, object owner)
-        {
-            Write("ERROR", message, null, owner);
         }
 
         public static void Error(string message, Exception exception, object owner)
@@ -58,12 +48,6 @@ namespace Sitecore.Diagnostics
         public static void IsNotNull(object value, string message)
         {
             if (value == null)
-                throw new InvalidOperationException(message);
-        }
-
-        public static void IsTrue(bool condition, string message)
-        {
-            if (!condition)
                 throw new InvalidOperationException(message);
         }
     }

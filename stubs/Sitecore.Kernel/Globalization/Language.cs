@@ -15,17 +15,6 @@ namespace Sitecore.Globalization
             return new Language(name);
         }
 
-        public override bool Equals(object obj)
-        {
-            var other = obj as Language;
-            return other != null && string.Equals(other.Name, Name, System.StringComparison.OrdinalIgnoreCase);
-        }
-
-        public override int GetHashCode()
-        {
-            return Name.ToLowerInvariant().GetHashCode();
-        }
-
         public override string ToString()
         {
             return Name;

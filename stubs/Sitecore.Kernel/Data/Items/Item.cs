@@ -8,7 +8,6 @@ using System.Linq;
 using Sitecore.Data.Fields;
 using Sitecore.Data.Templates;
 using Sitecore.Events;
-using Sitecore.Globalization;
 
 namespace Sitecore.Data.Items
 {
@@ -32,12 +31,7 @@ namespace Sitecore.Data.Items
 
         public string Name
         {
-            get { return Editing.IsEditing && Editing.Name != null ? Editing.Name : Record.Name; }
-            set
-            {
-                Editing.AssertEditing();
-                Editing.Name = value;
-            }
+            get { return Record.Name; }
         }
 
         public ID TemplateID
@@ -68,16 +62,6 @@ namespace Sitecore.Data.Items
         public ChildList Children
         {
             get { return new ChildList(Record.Children.Select(Database.GetItem).Where(i => i != null)); }
-        }
-
-        public bool HasChildren
-        {
-            get { return Record.Children.Count > 0; }
-        }
-
-        public Language Language
-        {
-            get { return Context.Language; }
         }
 
         public ItemAxes Axes
@@ -143,11 +127,6 @@ namespace Sitecore.Data.Items
             Database.Save();
             Event.RaiseEvent("item:deleted", this, ParentID);
         }
-
-        public override string ToString()
-        {
-            return Paths.FullPath;
-        }
     }
 
     public class ItemEditing
@@ -166,12 +145,9 @@ namespace Sitecore.Data.Items
 
         internal Dictionary<ID, string> Values { get; private set; }
 
-        internal string Name { get; set; }
-
         public void BeginEdit()
         {
             Values = new Dictionary<ID, string>(item.Record.Fields);
-            Name = null;
         }
 
         /// <summary>Raises item:saving, stores the changes, then raises item:saved.</summary>
@@ -179,16 +155,8 @@ namespace Sitecore.Data.Items
         {
             AssertEditing();
             Event.RaiseEvent("item:saving", item);
-            lock (item.Record)
-            {
-                item.Record.Fields.Clear();
-                foreach (var value in Values)
-                    item.Record.Fields[value.Key] = value.Value;
-                if (Name != null)
-                    item.Record.Name = Name;
-            }
+            item.Database.UpdateRecord(item.Record, Values);
             Values = null;
-            item.Database.Save();
             Event.RaiseEvent("item:saved", item);
             return true;
         }
@@ -228,11 +196,6 @@ namespace Sitecore.Data.Items
                 ancestors.Insert(0, parent);
             return ancestors.ToArray();
         }
-
-        public Item[] GetDescendants()
-        {
-            return item.Children.SelectMany(child => new[] { child }.Concat(child.Axes.GetDescendants())).ToArray();
-        }
     }
 
     public class ItemPath
@@ -248,11 +211,6 @@ namespace Sitecore.Data.Items
         {
             get { return string.Concat(item.Axes.GetAncestors().Concat(new[] { item }).Select(i => "/" + i.Name)); }
         }
-
-        public string Path
-        {
-            get { return FullPath; }
-        }
     }
 
     public class ChildList : IEnumerable<Item>
@@ -262,16 +220,6 @@ namespace Sitecore.Data.Items
         internal ChildList(IEnumerable<Item> items)
         {
             this.items = items.ToList();
-        }
-
-        public int Count
-        {
-            get { return items.Count; }
-        }
-
-        public Item this[int index]
-        {
-            get { return items[index]; }
         }
 
         public Item this[string name]
