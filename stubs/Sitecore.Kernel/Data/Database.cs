@@ -112,16 +112,22 @@ namespace Sitecore.Data
         {
             lock (sync)
             {
-                foreach (ID child in record.Children.ToList())
-                    RemoveRecord(Records[child]);
-                Records.Remove(record.ID);
-                ItemRecord parent;
-                if (Records.TryGetValue(record.ParentID, out parent))
-                    parent.Children.Remove(record.ID);
+                Remove(record);
+                Save();
             }
         }
 
-        internal void Save()
+        private void Remove(ItemRecord record)
+        {
+            foreach (ID child in record.Children.ToList())
+                Remove(Records[child]);
+            Records.Remove(record.ID);
+            ItemRecord parent;
+            if (Records.TryGetValue(record.ParentID, out parent))
+                parent.Children.Remove(record.ID);
+        }
+
+        private void Save()
         {
             lock (sync)
             {

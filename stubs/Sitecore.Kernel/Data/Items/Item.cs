@@ -124,7 +124,6 @@ namespace Sitecore.Data.Items
         {
             Event.RaiseEvent("item:deleting", this);
             Database.RemoveRecord(Record);
-            Database.Save();
             Event.RaiseEvent("item:deleted", this, ParentID);
         }
     }
