@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Xml;
 using System.Xml.Linq;
 using Sitecore.Configuration;
 using Sitecore.Data.Items;
@@ -85,11 +84,11 @@ namespace Sitecore.Data
             }
         }
 
-        internal ItemRecord AddRecord(ID parentId, string name, ID templateId, ID newId)
+        internal ItemRecord AddRecord(ID parentId, string name, ID templateId)
         {
             lock (sync)
             {
-                var record = new ItemRecord { ID = newId, Name = name, TemplateID = templateId, ParentID = parentId };
+                var record = new ItemRecord { ID = ID.NewID, Name = name, TemplateID = templateId, ParentID = parentId };
                 Records.Add(record.ID, record);
                 Records[parentId].Children.Add(record.ID);
                 Save();
@@ -127,20 +126,18 @@ namespace Sitecore.Data
                 parent.Children.Remove(record.ID);
         }
 
+        /// <summary>Called under the database's lock by each change.</summary>
         private void Save()
         {
-            lock (sync)
-            {
-                templates.Clear();
-                string folder = Folder;
-                Directory.CreateDirectory(folder);
-                var roots = records.Values.Where(r => !records.ContainsKey(r.ParentID));
-                string file = Path.Combine(folder, Name + ".xml");
-                new XDocument(new XElement("items", roots.Select(Write))).Save(file + ".tmp");
-                foreach (string other in Directory.GetFiles(folder, "*.xml"))
-                    File.Delete(other);
-                File.Move(file + ".tmp", file);
-            }
+            templates.Clear();
+            string folder = Folder;
+            Directory.CreateDirectory(folder);
+            var roots = records.Values.Where(r => !records.ContainsKey(r.ParentID));
+            string file = Path.Combine(folder, Name + ".xml");
+            new XDocument(new XElement("items", roots.Select(Write))).Save(file + ".tmp");
+            foreach (string other in Directory.GetFiles(folder, "*.xml"))
+                File.Delete(other);
+            File.Move(file + ".tmp", file);
         }
 
         private string Folder
@@ -185,7 +182,6 @@ namespace Sitecore.Data
                     throw new InvalidOperationException(string.Format("Item {0} ({1}): its template has no field '{2}'", value.Item1.Name, value.Item1.ID, value.Item2));
                 value.Item1.Fields[field.ID] = value.Item3;
             }
-            templates.Clear();
         }
 
         private void Read(XElement element, ID parentId, List<Tuple<ItemRecord, string, string>> named)

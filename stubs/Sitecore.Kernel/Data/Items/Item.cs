@@ -114,7 +114,7 @@ namespace Sitecore.Data.Items
 
         public Item Add(string name, TemplateID templateId)
         {
-            ItemRecord record = Database.AddRecord(ID, name, templateId, ID.NewID);
+            ItemRecord record = Database.AddRecord(ID, name, templateId);
             Item item = new Item(Database, record);
             Event.RaiseEvent("item:created", item);
             return item;
