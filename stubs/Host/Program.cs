@@ -11,11 +11,19 @@ using Sitecore.Pipelines;
 
 namespace Host
 {
-    public static class Program
+    public static partial class Program
     {
         private const string Usage = @"usage: Host.exe VERB ...
   url ITEM [PROVIDER]     the URL that the link manager gives an item (path or ID) of the website site
-  items PATH [DATABASE]   a subtree with the items' own field values (database master by default)";
+  items PATH [DATABASE]   a subtree with the items' own field values (database master by default)
+  command NAME ITEM [k=v ...] [--answer VALUE ...]
+                          a shell command on an item (k=v: its parameters and posted form values);
+                          prints what goes to the browser; each --answer replies to the next prompt
+  add PARENT TEMPLATE NAME [--answer VALUE ...]   the content editor's insert (uiAddFromTemplate)
+  save ITEM FIELD=VALUE ... [--answer VALUE ...]  the content editor's save (saveUI)
+  delete ITEM [--answer VALUE ...]                the content editor's delete (uiDeleteItems)
+  editor ITEM             the content editor's sections for an item (renderContentEditor)
+  request URL             httpRequestBegin for a URL of the web site: the item it resolves";
 
         public static int Main(string[] args)
         {
@@ -27,6 +35,7 @@ namespace Host
             try
             {
                 Context.SetActiveSite("shell");
+                Context.User = Sitecore.Security.Accounts.User.FromName("sitecore\\admin", true);
                 CorePipeline.Run("initialize", new PipelineArgs());
                 switch (args[0])
                 {
@@ -34,6 +43,13 @@ namespace Host
                         return Url(args[1], args.Length > 2 ? args[2] : null);
                     case "items":
                         return Items(args[1], args.Length > 2 ? args[2] : "master");
+                    case "command":
+                    case "add":
+                    case "save":
+                    case "delete":
+                    case "editor":
+                    case "request":
+                        return ShellVerb(args[0], args.Skip(1).ToArray());
                 }
                 Console.Error.WriteLine(Usage);
                 return 2;

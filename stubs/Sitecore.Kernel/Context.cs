@@ -7,7 +7,7 @@ using Sitecore.Sites;
 
 namespace Sitecore
 {
-    public static class Context
+    public static partial class Context
     {
         [System.ThreadStatic] private static SiteContext site;
         [System.ThreadStatic] private static Database database;

@@ -10,5 +10,10 @@ namespace Sitecore
         {
             return Uri.EscapeDataString(name);
         }
+
+        public static string[] RemoveEmptyStrings(string[] values)
+        {
+            return Array.FindAll(values, value => !string.IsNullOrEmpty(value));
+        }
     }
 }

@@ -2,7 +2,6 @@ using Sitecore.Configuration;
 using Sitecore.Data.Items;
 using Sitecore.Diagnostics;
 using Sitecore.Links;
-using Sitecore.SharedSource.ContentSilo.Helpers;
 using Sitecore.SharedSource.ContentSilo.Managers;
 using Sitecore.Web;
 using Sitecore.Data;

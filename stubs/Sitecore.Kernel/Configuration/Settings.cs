@@ -5,6 +5,11 @@ namespace Sitecore.Configuration
 {
     public static class Settings
     {
+        public static int MaxItemNameLength
+        {
+            get { return GetIntSetting("MaxItemNameLength", 100); }
+        }
+
         public static string GetSetting(string name)
         {
             return GetSetting(name, string.Empty);

@@ -13,7 +13,7 @@ using Sitecore.Data.Templates;
 
 namespace Sitecore.Data
 {
-    public class Database
+    public partial class Database
     {
         private readonly object sync = new object();
         private Dictionary<ID, ItemRecord> records;
@@ -84,11 +84,11 @@ namespace Sitecore.Data
             }
         }
 
-        internal ItemRecord AddRecord(ID parentId, string name, ID templateId)
+        internal ItemRecord AddRecord(ID parentId, string name, ID templateId, ID id = null)
         {
             lock (sync)
             {
-                var record = new ItemRecord { ID = ID.NewID, Name = name, TemplateID = templateId, ParentID = parentId };
+                var record = new ItemRecord { ID = id ?? ID.NewID, Name = name, TemplateID = templateId, ParentID = parentId };
                 Records.Add(record.ID, record);
                 Records[parentId].Children.Add(record.ID);
                 Save();

@@ -28,6 +28,16 @@ namespace Sitecore.Data
             get { return new ID(Guid.NewGuid()); }
         }
 
+        public static bool IsNullOrEmpty(ID id)
+        {
+            return ReferenceEquals(id, null) || id.IsNull;
+        }
+
+        public ShortID ToShortID()
+        {
+            return new ShortID(this);
+        }
+
         public static ID Parse(string id)
         {
             return new ID(id);

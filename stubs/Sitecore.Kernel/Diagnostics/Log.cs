@@ -24,6 +24,11 @@ namespace Sitecore.Diagnostics
             Write("ERROR", message, exception, owner);
         }
 
+        public static void Audit(object owner, string format, params string[] parameters)
+        {
+            Write("AUDIT", "(" + Context.User.Name + ") " + string.Format(format, parameters), null, owner);
+        }
+
         private static void Write(string level, string message, Exception exception, object owner)
         {
             string line = string.Format("{0:HH:mm:ss} {1} {2}{3}", DateTime.Now, level, message, exception == null ? string.Empty : Environment.NewLine + exception);
@@ -48,6 +53,24 @@ namespace Sitecore.Diagnostics
         public static void IsNotNull(object value, string message)
         {
             if (value == null)
+                throw new InvalidOperationException(message);
+        }
+
+        public static void IsNotNull(object value, Type type, string format, params object[] args)
+        {
+            if (value == null)
+                throw new InvalidOperationException(type.Name + " is null: " + string.Format(format, args));
+        }
+
+        public static void IsNotNullOrEmpty(string value, string message)
+        {
+            if (string.IsNullOrEmpty(value))
+                throw new InvalidOperationException(message);
+        }
+
+        public static void IsTrue(bool condition, string message)
+        {
+            if (!condition)
                 throw new InvalidOperationException(message);
         }
     }

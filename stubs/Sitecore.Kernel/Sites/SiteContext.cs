@@ -25,6 +25,12 @@ namespace Sitecore.Sites
             get { return node.GetAttribute("rootPath"); }
         }
 
+        /// <summary>The URL path under which the site is served ("/" when not set).</summary>
+        public string VirtualFolder
+        {
+            get { return node.HasAttribute("virtualFolder") ? node.GetAttribute("virtualFolder") : "/"; }
+        }
+
         public string StartItem
         {
             get { return node.GetAttribute("startItem"); }

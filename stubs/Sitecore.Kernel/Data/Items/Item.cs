@@ -11,7 +11,7 @@ using Sitecore.Events;
 
 namespace Sitecore.Data.Items
 {
-    public class Item
+    public partial class Item
     {
         internal Item(Database database, ItemRecord record)
         {
@@ -114,8 +114,7 @@ namespace Sitecore.Data.Items
 
         public Item Add(string name, TemplateID templateId)
         {
-            ItemRecord record = Database.AddRecord(ID, name, templateId);
-            Item item = new Item(Database, record);
+            Item item = Database.DataManager.DataEngine.AddFromTemplate(name, templateId, this, ID.NewID);
             Event.RaiseEvent("item:created", item);
             return item;
         }
@@ -123,7 +122,7 @@ namespace Sitecore.Data.Items
         public void Delete()
         {
             Event.RaiseEvent("item:deleting", this);
-            Database.RemoveRecord(Record);
+            Database.DataManager.DataEngine.DeleteItem(this);
             Event.RaiseEvent("item:deleted", this, ParentID);
         }
     }
@@ -154,10 +153,17 @@ namespace Sitecore.Data.Items
         {
             AssertEditing();
             Event.RaiseEvent("item:saving", item);
-            item.Database.UpdateRecord(item.Record, Values);
+            Dictionary<ID, string> values = Values;
             Values = null;
+            item.Database.DataManager.DataEngine.SaveItem(item, values);
             Event.RaiseEvent("item:saved", item);
             return true;
+        }
+
+        /// <summary>The changes stay in the editing values until EndEdit stores them.</summary>
+        public void AcceptChanges()
+        {
+            AssertEditing();
         }
 
         public void CancelEdit()
@@ -185,6 +191,17 @@ namespace Sitecore.Data.Items
         public int Level
         {
             get { return GetAncestors().Length; }
+        }
+
+        public Item GetChild(string name)
+        {
+            return item.Children[name];
+        }
+
+        /// <summary>All items below, each before its own children.</summary>
+        public Item[] GetDescendants()
+        {
+            return item.Children.SelectMany(child => new[] { child }.Concat(child.Axes.GetDescendants())).ToArray();
         }
 
         /// <summary>The ancestors, root first.</summary>

@@ -73,6 +73,11 @@ namespace Sitecore.Data.Templates
                 yield return standard;
         }
 
+        public bool DescendsFromOrEquals(ID templateId)
+        {
+            return GetTemplates().Any(t => t.ID == templateId);
+        }
+
         public TemplateField[] GetFields()
         {
             return GetTemplates().SelectMany(t => t.OwnFields).ToArray();

@@ -1,0 +1,42 @@
+// Stand-in for the host's data manager: each database has one, holding its data engine. The records
+// of an item move here too (Item.MoveTo).
+using System.Threading;
+
+namespace Sitecore.Data
+{
+    public partial class Database
+    {
+        private DataManager dataManager;
+
+        public DataManager DataManager
+        {
+            get
+            {
+                if (dataManager == null)
+                    Interlocked.CompareExchange(ref dataManager, new DataManager(this), null);
+                return dataManager;
+            }
+        }
+
+        internal void MoveRecord(ItemRecord record, ID parentId)
+        {
+            lock (sync)
+            {
+                Records[record.ParentID].Children.Remove(record.ID);
+                Records[parentId].Children.Add(record.ID);
+                record.ParentID = parentId;
+                Save();
+            }
+        }
+    }
+
+    public class DataManager
+    {
+        internal DataManager(Database database)
+        {
+            DataEngine = new Engines.DataEngine(database);
+        }
+
+        public Engines.DataEngine DataEngine { get; private set; }
+    }
+}

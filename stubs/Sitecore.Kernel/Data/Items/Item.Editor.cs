@@ -1,0 +1,67 @@
+// Stand-in for the host's content item (continued): what the shell and the content editor read of an
+// item (URI, language, version, template item, access) and moving it. The stand-in keeps one version
+// of each item, in the context language, and no display names.
+using Sitecore.Globalization;
+using Sitecore.Security.AccessControl;
+
+namespace Sitecore.Data.Items
+{
+    public partial class Item : BaseItem
+    {
+        public string DisplayName
+        {
+            get { return Name; }
+        }
+
+        public Language Language
+        {
+            get { return Context.Language; }
+        }
+
+        public Version Version
+        {
+            get { return Version.First; }
+        }
+
+        public ItemUri Uri
+        {
+            get { return new ItemUri(ID, Language, Version, Database.Name); }
+        }
+
+        public TemplateItem Template
+        {
+            get { return TemplateDefinition == null ? null : new TemplateItem(Database.GetItem(TemplateID)); }
+        }
+
+        public ItemAccess Access
+        {
+            get { return new ItemAccess(this); }
+        }
+
+        public void MoveTo(Item destination)
+        {
+            Database.MoveRecord(Record, destination.ID);
+        }
+    }
+
+    /// <summary>The base of the host's items.</summary>
+    public abstract class BaseItem
+    {
+    }
+
+    /// <summary>A template item; its standard values item is named by its "__Standard values" field.</summary>
+    public class TemplateItem
+    {
+        private readonly Item item;
+
+        public TemplateItem(Item item)
+        {
+            this.item = item;
+        }
+
+        public Item StandardValues
+        {
+            get { return item.Database.GetItem(item.Database.GetTemplate(item.ID).StandardValueHolderId); }
+        }
+    }
+}

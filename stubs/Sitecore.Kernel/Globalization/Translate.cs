@@ -1,0 +1,17 @@
+// Stand-in for the host's translation of UI texts. The stand-in's client language is English, the
+// language the texts are written in, so a text is only formatted with its arguments.
+namespace Sitecore.Globalization
+{
+    public static class Translate
+    {
+        public static string Text(string key)
+        {
+            return key;
+        }
+
+        public static string Text(string key, params object[] parameters)
+        {
+            return string.Format(key, parameters);
+        }
+    }
+}

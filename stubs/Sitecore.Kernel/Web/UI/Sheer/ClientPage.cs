@@ -1,0 +1,106 @@
+// Stand-in for the host's Sheer client page: what the browser posted (ClientRequest), what goes back to
+// it (ClientResponse), the page's server-side properties, and the client pipelines it starts. A client
+// pipeline (<processors> or <pipelines> NAME, each <processor type method>) runs in order; a processor
+// that calls WaitForPostBack is called again with the browser's answer as a postback. The browser's
+// answers are taken in turn from Answers (the console host's --answer values); an answer to an Input
+// prompt that fails its validation pattern gets the prompt's message and the next answer is taken, as
+// the browser does. With no answer left the pipeline waits, and the run ends there.
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Web.UI;
+using System.Xml;
+using Sitecore.Configuration;
+
+namespace Sitecore.Web.UI.Sheer
+{
+    public class ClientPage
+    {
+        public ClientPage()
+        {
+            ClientRequest = new ClientRequest();
+            ClientResponse = new ClientResponse();
+            ServerProperties = new StateBag();
+            Answers = new Queue<string>();
+        }
+
+        public ClientRequest ClientRequest { get; private set; }
+
+        public ClientResponse ClientResponse { get; private set; }
+
+        public StateBag ServerProperties { get; private set; }
+
+        /// <summary>Whether the page is handling a client event (a command or a postback).</summary>
+        public bool IsEvent { get; set; }
+
+        /// <summary>The browser's answers to the prompts and dialogs, in order.</summary>
+        public Queue<string> Answers { get; private set; }
+
+        public void SendMessage(object sender, string message)
+        {
+            ClientResponse.Add("message", message);
+        }
+
+        public void Start(string pipelineName, NameValueCollection parameters)
+        {
+            Start(pipelineName, new ClientPipelineArgs(parameters));
+        }
+
+        public void Start(string pipelineName, ClientPipelineArgs args)
+        {
+            XmlNode pipeline = Factory.GetConfigNode("pipelines/" + pipelineName) ?? Factory.GetConfigNode("processors/" + pipelineName, true);
+            XmlElement[] processors = pipeline.SelectNodes("processor").OfType<XmlElement>().ToArray();
+            for (int index = 0; index < processors.Length && !args.Aborted;)
+            {
+                args.Suspended = false;
+                XmlElement node = processors[index];
+                Factory.Invoke(Factory.GetSharedObject(node), node.HasAttribute("method") ? node.GetAttribute("method") : "Process", args);
+                if (args.Aborted)
+                    break;
+                if (!args.Suspended)
+                {
+                    index++;
+                    continue;
+                }
+                string answer = NextAnswer();
+                if (answer == null)
+                {
+                    ClientResponse.Add("waiting", pipelineName + " waits for an answer");
+                    return;
+                }
+                args.Result = answer;
+                args.IsPostBack = true;
+            }
+        }
+
+        private string NextAnswer()
+        {
+            while (Answers.Count > 0)
+            {
+                string answer = Answers.Dequeue();
+                ClientResponse.Add("answer", answer);
+                ClientCommand input = ClientResponse.LastInput;
+                string validation = input == null ? string.Empty : input.Arguments["validation"];
+                if (validation.Length > 0 && answer.Trim().Length > 0 && answer != "null" && !Regex.IsMatch(answer, validation))
+                {
+                    ClientResponse.Add("invalid", input.Arguments["validationText"].Replace("$Input", answer));
+                    continue;
+                }
+                return answer;
+            }
+            return null;
+        }
+    }
+
+    /// <summary>What the browser posted with the client event.</summary>
+    public class ClientRequest
+    {
+        public ClientRequest()
+        {
+            Form = new NameValueCollection();
+        }
+
+        public NameValueCollection Form { get; private set; }
+    }
+}

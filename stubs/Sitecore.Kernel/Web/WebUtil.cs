@@ -1,0 +1,16 @@
+// Stand-in for the host's web helpers: form and query values of the current request, else of the
+// Sheer client request (the console host's).
+using System.Web;
+
+namespace Sitecore.Web
+{
+    public static class WebUtil
+    {
+        /// <summary>A posted form value, or an empty string.</summary>
+        public static string GetFormValue(string name)
+        {
+            HttpContext context = HttpContext.Current;
+            return (context != null ? context.Request.Form[name] : Context.ClientPage.ClientRequest.Form[name]) ?? string.Empty;
+        }
+    }
+}
