@@ -1,11 +1,13 @@
 using System;
 using System.IO;
+using Sitecore.Pipelines;
 
 namespace Backend.Tests
 {
     /// <summary>
     /// Points the host stand-in at a copy of the assembled web root (Website/, made by build.sh), so
-    /// that the tests run through the shipped configuration and items without changing them.
+    /// that the tests run through the shipped configuration and items without changing them; the
+    /// initialize pipeline runs once, as the host runs it at start.
     /// </summary>
     public static class WebRoot
     {
@@ -18,6 +20,7 @@ namespace Backend.Tests
             foreach (string folder in new[] { "App_Config", "App_Data" })
                 CopyFolder(Path.Combine(dir.FullName, "Website", folder), Path.Combine(copy, folder));
             Environment.SetEnvironmentVariable("SITECORE_WEBROOT", copy);
+            CorePipeline.Run("initialize", new PipelineArgs());
             return copy;
         });
 
@@ -26,7 +29,7 @@ namespace Backend.Tests
             string unused = Copy.Value;
         }
 
-        private static void CopyFolder(string from, string to)
+        internal static void CopyFolder(string from, string to)
         {
             Directory.CreateDirectory(to);
             foreach (string file in Directory.GetFiles(from))
