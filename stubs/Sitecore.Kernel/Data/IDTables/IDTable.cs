@@ -37,7 +37,7 @@ namespace Sitecore.Data.IDTables
 
         public static void RemoveID(string prefix, ID id)
         {
-            Change(entries => entries.Elements().Where(e => IDTableEntry.FromElement(e).Prefix == prefix && IDTableEntry.FromElement(e).ID == id).Remove());
+            Change(entries => entries.Elements().Where(e => (string)e.Attribute("prefix") == prefix && ID.Parse((string)e.Attribute("id")) == id).Remove());
         }
 
         private static string FileName
