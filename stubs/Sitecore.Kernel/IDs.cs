@@ -27,5 +27,6 @@ namespace Sitecore
     {
         public static readonly ID BaseTemplate = new ID("{5C1A0003-0000-4000-8000-000000000001}");
         public static readonly ID StandardValues = new ID("{5C1A0003-0000-4000-8000-000000000002}");
+        public static readonly ID DisplayName = new ID("{5C1A0003-0000-4000-8000-000000000104}");
     }
 }

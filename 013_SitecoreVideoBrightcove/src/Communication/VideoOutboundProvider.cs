@@ -150,8 +150,8 @@ namespace Sitecore.Video.Brightcove.Communication
 
             CorePipeline.Run("brightcoveDeleteVideo", pipelineArgs);
 
-            // Delete reports failure only through Aborted, unlike update, which checks WasError.
-            return !pipelineArgs.Aborted;
+            // A delete that the service refused (WasError) fails as an aborted one does.
+            return !pipelineArgs.Aborted && !pipelineArgs.WasError;
         }
 
         public override bool DeletePlaylist(DeletePlaylistCallArgs callArgs)
@@ -166,7 +166,7 @@ namespace Sitecore.Video.Brightcove.Communication
 
             CorePipeline.Run("brightcoveDeletePlaylist", pipelineArgs);
 
-            return !pipelineArgs.Aborted;
+            return !pipelineArgs.Aborted && !pipelineArgs.WasError;
         }
 
         public override List<VideoData> FindAllVideos(FindAllVideosCallArgs callArgs)

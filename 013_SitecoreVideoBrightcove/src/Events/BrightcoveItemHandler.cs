@@ -77,9 +77,20 @@ namespace Sitecore.Video.Brightcove.Events
             // Runs before removal, so the pipeline can still read the item.
             Item item = (Item)Event.ExtractParameter(args, 0);
 
+            // The pipeline deletes the item itself, which raises this event again for it; that
+            // second run is skipped, as OnItemCreated skips one for an item in process.
+            if (IsItemInProcess(item))
+            {
+                return;
+            }
+
+            SetItemInProcess(item);
+
             BrightcoveItemDeletingArgs brightcoveItemDeletingArgs = new BrightcoveItemDeletingArgs(item);
 
             CorePipeline.Run("brightcoveItemDeleting", brightcoveItemDeletingArgs);
+
+            UnsetItemInProcess(item);
         }
         
         protected virtual bool IsItemInProcess(Item item)

@@ -250,8 +250,8 @@ namespace Sitecore.Video.Brightcove.Queue
 
 			var callArguments = new UpdateVideoCallArgs { UseAllVideoItemFields = true, VideoItem = item, Parameters = parameters };
 
-			// The manager returns true on failure, not on success.
-			var failed = VideoOutboundManager.UpdateVideo(callArguments);
+			// The manager returns true on success.
+			var failed = !VideoOutboundManager.UpdateVideo(callArguments);
 
 			if (failed)
 			{
@@ -275,7 +275,7 @@ namespace Sitecore.Video.Brightcove.Queue
 
 			var callArguments = new UpdatePlaylistCallArgs { UseAllPlaylistItemFields = true, PlaylistItem = item, Parameters = parameters };
 
-			var failed = VideoOutboundManager.UpdatePlaylist(callArguments);
+			var failed = !VideoOutboundManager.UpdatePlaylist(callArguments);
 
 			if (failed)
 			{
@@ -328,7 +328,7 @@ namespace Sitecore.Video.Brightcove.Queue
 
 			var callArguments = new DeletePlaylistCallArgs { PlaylistItem = item, Parameters = parameters };
 
-			var failed = VideoOutboundManager.DeletePlaylist(callArguments);
+			var failed = !VideoOutboundManager.DeletePlaylist(callArguments);
 
 			if (failed)
 			{
@@ -356,7 +356,7 @@ namespace Sitecore.Video.Brightcove.Queue
 
 			var callArguments = new DeleteVideoCallArgs { VideoItem = item, Parameters = parameters };
 
-			var failed = VideoOutboundManager.DeleteVideo(callArguments);
+			var failed = !VideoOutboundManager.DeleteVideo(callArguments);
 
 			if (failed)
 			{

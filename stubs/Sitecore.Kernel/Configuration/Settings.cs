@@ -5,6 +5,12 @@ namespace Sitecore.Configuration
 {
     public static class Settings
     {
+        /// <summary>The data folder of the site (setting DataFolder, /App_Data by default).</summary>
+        public static string DataFolder
+        {
+            get { return GetSetting("DataFolder", "/App_Data"); }
+        }
+
         public static int MaxItemNameLength
         {
             get { return GetIntSetting("MaxItemNameLength", 100); }

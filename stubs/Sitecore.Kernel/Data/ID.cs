@@ -43,6 +43,12 @@ namespace Sitecore.Data
             return new ID(id);
         }
 
+        public static bool TryParse(string value, out ID result)
+        {
+            result = IsID(value) ? Parse(value) : null;
+            return result != null;
+        }
+
         public static bool IsID(string id)
         {
             Guid guid;

@@ -14,6 +14,16 @@ namespace Sitecore.Diagnostics
             Write("INFO", message, null, owner);
         }
 
+        public static void Warn(string message, object owner)
+        {
+            Write("WARN", message, null, owner);
+        }
+
+        public static void Error(string message, object owner)
+        {
+            Write("ERROR", message, null, owner);
+        }
+
         public static void Warn(string message, Exception exception, object owner)
         {
             Write("WARN", message, exception, owner);
@@ -50,10 +60,28 @@ namespace Sitecore.Diagnostics
                 throw new ArgumentNullException(argumentName);
         }
 
+        public static void ArgumentNotNullOrEmpty(string argument, string argumentName)
+        {
+            if (string.IsNullOrEmpty(argument))
+                throw new ArgumentException("Null or empty argument", argumentName);
+        }
+
+        public static void ArgumentCondition(bool condition, string argumentName, string message)
+        {
+            if (!condition)
+                throw new ArgumentException(message, argumentName);
+        }
+
         public static void IsNotNull(object value, string message)
         {
             if (value == null)
                 throw new InvalidOperationException(message);
+        }
+
+        public static void IsNotNull(object value, string format, params object[] args)
+        {
+            if (value == null)
+                throw new InvalidOperationException(string.Format(format, args));
         }
 
         public static void IsNotNull(object value, Type type, string format, params object[] args)

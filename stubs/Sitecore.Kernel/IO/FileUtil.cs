@@ -9,5 +9,11 @@ namespace Sitecore.IO
         {
             return ConfigReader.MapPath(path);
         }
+
+        /// <summary>Joins two parts of a path with one '/'.</summary>
+        public static string MakePath(string path1, string path2)
+        {
+            return path1.TrimEnd('/', '\\') + "/" + path2.TrimStart('/', '\\');
+        }
     }
 }

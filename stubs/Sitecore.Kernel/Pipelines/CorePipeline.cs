@@ -30,5 +30,13 @@ namespace Sitecore.Pipelines
         {
             Aborted = true;
         }
+
+        /// <summary>The messages that processors leave for the caller.</summary>
+        public System.Collections.Generic.List<string> Messages { get; } = new System.Collections.Generic.List<string>();
+
+        public void AddMessage(string message)
+        {
+            Messages.Add(message);
+        }
     }
 }

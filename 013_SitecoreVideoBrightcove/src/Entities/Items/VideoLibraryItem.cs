@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Sitecore.Video.Brightcove.Entities.Items;
-using Sitecore.Video.Brightcove.Managers;
 using Sitecore.Data.Items;
 using Sitecore.Data.Fields;
 using Sitecore.Data.Managers;

@@ -8,7 +8,7 @@ using Sitecore.Data.Templates;
 
 namespace Sitecore.Data.Fields
 {
-    public class Field
+    public partial class Field
     {
         public Field(ID fieldId, Item item)
         {

@@ -1,6 +1,6 @@
 // Stand-in for the host's content item (continued): what the shell and the content editor read of an
 // item (URI, language, version, template item, access) and moving it. The stand-in keeps one version
-// of each item, in the context language, and no display names.
+// of each item, in the context language.
 using Sitecore.Globalization;
 using Sitecore.Security.AccessControl;
 
@@ -10,7 +10,7 @@ namespace Sitecore.Data.Items
     {
         public string DisplayName
         {
-            get { return Name; }
+            get { return Appearance.DisplayName; }
         }
 
         public Language Language
@@ -62,7 +62,7 @@ namespace Sitecore.Data.Items
 
         public Item StandardValues
         {
-            get { return item.Database.GetItem(item.Database.GetTemplate(item.ID).StandardValueHolderId); }
+            get { return item.Database.GetItem(item.Database.GetTemplateDefinition(item.ID).StandardValueHolderId); }
         }
 
         public ID ID

@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using Sitecore.Data.Events;
 using Sitecore.Data.Fields;
 using Sitecore.Data.Templates;
 using Sitecore.Events;
@@ -46,7 +47,7 @@ namespace Sitecore.Data.Items
 
         internal Template TemplateDefinition
         {
-            get { return Database.GetTemplate(TemplateID); }
+            get { return Database.GetTemplateDefinition(TemplateID); }
         }
 
         public string TemplateName
@@ -120,7 +121,7 @@ namespace Sitecore.Data.Items
         public Item Add(string name, TemplateID templateId)
         {
             Item item = Database.DataManager.DataEngine.AddFromTemplate(name, templateId, this, ID.NewID);
-            Event.RaiseEvent("item:created", item);
+            Event.RaiseEvent("item:created", new ItemCreatedEventArgs(item));
             return item;
         }
 
@@ -153,22 +154,22 @@ namespace Sitecore.Data.Items
             Values = new Dictionary<ID, string>(item.Record.Fields);
         }
 
-        /// <summary>Raises item:saving, stores the changes, then raises item:saved.</summary>
+        /// <summary>Raises item:saving, stores the changes, then raises item:saved with the item and its changes.</summary>
         public bool EndEdit()
         {
             AssertEditing();
             Event.RaiseEvent("item:saving", item);
             Dictionary<ID, string> values = Values;
             Values = null;
+            var changes = new ItemChanges(item, item.Record.Fields, values);
             item.Database.DataManager.DataEngine.SaveItem(item, values);
-            Event.RaiseEvent("item:saved", item);
+            Event.RaiseEvent("item:saved", item, changes);
             return true;
         }
 
-        /// <summary>The changes stay in the editing values until EndEdit stores them.</summary>
+        /// <summary>EndEdit has stored the changes already, and editing values stay until EndEdit: nothing to do.</summary>
         public void AcceptChanges()
         {
-            AssertEditing();
         }
 
         public void CancelEdit()
@@ -183,7 +184,7 @@ namespace Sitecore.Data.Items
         }
     }
 
-    public class ItemAxes
+    public partial class ItemAxes
     {
         private readonly Item item;
 

@@ -1,4 +1,5 @@
-// Stand-in for the host's item appearance: whether the content editor hides the item (its __Hidden field).
+// Stand-in for the host's item appearance: whether the content editor hides the item (its __Hidden field)
+// and the name it shows (its __Display name field, else the item name).
 namespace Sitecore.Data.Items
 {
     public class ItemAppearance
@@ -16,6 +17,12 @@ namespace Sitecore.Data.Items
         {
             get { return item[HiddenField] == "1"; }
             set { item[HiddenField] = value ? "1" : string.Empty; }
+        }
+
+        public string DisplayName
+        {
+            get { return string.IsNullOrEmpty(item[FieldIDs.DisplayName]) ? item.Name : item[FieldIDs.DisplayName]; }
+            set { item[FieldIDs.DisplayName] = value; }
         }
     }
 }
