@@ -1,5 +1,5 @@
-// Stand-in for the host's item changes: the template fields whose values an edit changed, handed to
-// item:saved as its second parameter.
+// Stand-in for the host's item changes: the template fields whose values an edit changed (no value and
+// an empty one are the same), handed to item:saved as its second parameter.
 using System.Collections.Generic;
 using System.Linq;
 using Sitecore.Data.Templates;
@@ -29,7 +29,7 @@ namespace Sitecore.Data.Items
         private static string Value(IDictionary<ID, string> values, ID id)
         {
             string value;
-            return values.TryGetValue(id, out value) ? value : null;
+            return values.TryGetValue(id, out value) ? value ?? string.Empty : string.Empty;
         }
     }
 
@@ -45,8 +45,8 @@ namespace Sitecore.Data.Items
         internal FieldChange(Item item, ID fieldId, string value, string originalValue)
         {
             FieldID = fieldId;
-            Value = value ?? string.Empty;
-            OriginalValue = originalValue ?? string.Empty;
+            Value = value;
+            OriginalValue = originalValue;
             Definition = item.TemplateDefinition == null ? null : item.TemplateDefinition.GetField(fieldId);
         }
 

@@ -85,7 +85,7 @@ namespace Sitecore.Video.Brightcove.Pipelines.Media.UpdatePlaylist
       PlaylistData data = new PlaylistData
       {
         AccountId = playlistItem.AccountId,
-        FilterTags = playlistItem.FilterTags,
+        FilterTags = ((MultilistField)playlistItem.InnerItem.Fields["Filter Tags"]).GetItems().Select(i => i.Name).ToList(),
         PlaylistId = playlistItem.BrightcoveId,
         PlaylistName = playlistItem.BrightcoveName,
         PlaylistType = playlistItem.PlaylistType,

@@ -97,7 +97,7 @@ namespace Sitecore.Video.Brightcove.Pipelines.Media.UpdateVideo
         LongDescription = videoItem.LongDescription,
         ReferenceId = videoItem.ReferenceId,
         ShortDescription = videoItem.ShortDescription,
-        Tags = videoItem.Tags,
+        Tags = ((MultilistField)videoItem.InnerItem.Fields["Tags"]).GetItems().Select(i => i.Name).ToList(),
       };
 
       return videoData;
