@@ -34,6 +34,11 @@ namespace Sitecore.Configuration
             }
         }
 
+        public static Sitecore.Xml.XPath.ItemNavigator CreateItemNavigator(Sitecore.Data.Items.Item item)
+        {
+            return new Sitecore.Xml.XPath.ItemNavigator(item);
+        }
+
         public static XmlNode GetConfigNode(string xpath)
         {
             return GetConfigNode(xpath, false);

@@ -12,5 +12,12 @@ namespace Sitecore.Web
             HttpContext context = HttpContext.Current;
             return (context != null ? context.Request.Form[name] : Context.ClientPage.ClientRequest.Form[name]) ?? string.Empty;
         }
+
+        /// <summary>A value of the current request's query string, or an empty string.</summary>
+        public static string GetQueryString(string name)
+        {
+            HttpContext context = HttpContext.Current;
+            return (context != null ? context.Request.QueryString[name] : null) ?? string.Empty;
+        }
     }
 }

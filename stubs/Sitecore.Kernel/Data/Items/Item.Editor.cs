@@ -47,6 +47,7 @@ namespace Sitecore.Data.Items
     /// <summary>The base of the host's items.</summary>
     public abstract class BaseItem
     {
+        public abstract string this[string fieldName] { get; set; }
     }
 
     /// <summary>A template item; its standard values item is named by its "__Standard values" field.</summary>
@@ -62,6 +63,22 @@ namespace Sitecore.Data.Items
         public Item StandardValues
         {
             get { return item.Database.GetItem(item.Database.GetTemplate(item.ID).StandardValueHolderId); }
+        }
+
+        public ID ID
+        {
+            get { return item.ID; }
+        }
+
+        public string Name
+        {
+            get { return item.Name; }
+        }
+
+        /// <summary>The path under /sitecore/templates, e.g. "System/Templates/Template".</summary>
+        public string FullName
+        {
+            get { return item.Paths.FullPath.Substring("/sitecore/templates/".Length); }
         }
     }
 }

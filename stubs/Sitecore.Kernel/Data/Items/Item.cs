@@ -32,6 +32,11 @@ namespace Sitecore.Data.Items
         public string Name
         {
             get { return Record.Name; }
+            set
+            {
+                Editing.AssertEditing();
+                Record.Name = value;
+            }
         }
 
         public ID TemplateID
@@ -81,7 +86,7 @@ namespace Sitecore.Data.Items
             get { return new FieldCollection(this); }
         }
 
-        public string this[string fieldName]
+        public override string this[string fieldName]
         {
             get
             {
