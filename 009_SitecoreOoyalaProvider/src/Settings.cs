@@ -1,5 +1,5 @@
-using System;
 using System.Xml;
+using Sitecore.IO;
 
 namespace Sitecore.Ooyala.Provider
 {
@@ -16,14 +16,11 @@ namespace Sitecore.Ooyala.Provider
 
     static Settings()
     {
-      string executingApplicationPath = AppDomain.CurrentDomain.BaseDirectory;
-      // Keeps the path up to and including "\Website\" (9 characters); without that folder the
-      // index is -1 and the prefix is empty.
-      string sitecorePath = executingApplicationPath.Substring(0, executingApplicationPath.IndexOf(@"\Website\") + 9);
       XmlDocument xmlDoc = new XmlDocument();
       // No resolver, so external DTDs and entities are not fetched while loading.
       xmlDoc.XmlResolver = null;
-      xmlDoc.Load(sitecorePath + @"App_Config\Include\Sitecore.Ooyala.config");
+      // The include file is found under the site's web root (its Website folder), as the host maps it.
+      xmlDoc.Load(FileUtil.MapPath(@"App_Config\Include\Sitecore.Ooyala.config"));
       var settings = xmlDoc.GetElementsByTagName("settings");
       // Only the first settings element is read, and each child with attributes must have a "name"
       // attribute.

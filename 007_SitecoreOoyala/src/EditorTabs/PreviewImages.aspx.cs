@@ -86,7 +86,7 @@ namespace Sitecore.Ooyala.EditorTabs
 
             // The primary image is changed on the hosting service before the item is edited, so a
             // failure while editing leaves the two out of step.
-            this.mediaManager.SelectPrimaryPreviewImage(this.embed, PrimaryPreviewImage.ImageType.Transcoding, time);
+            this.mediaManager.SelectPrimaryPreviewImage(this.embed, PrimaryPreviewImage.ImageType.generated, time);
 
             // change the source image on preview
             this.SelectedPreviewImg.ImageUrl = selectedImg.Url;

@@ -165,7 +165,7 @@ namespace Sitecore.Ooyala.Searching
 
         private static string GetFullStatus()
         {
-            return MediaObject.StatusType.All.ToString();
+            return string.Join(",", System.Enum.GetNames(typeof(MediaObject.StatusType)));
         }
 
         /// <summary>

@@ -103,13 +103,13 @@ namespace Sitecore.Ooyala.Validators
             // An unrecognised status from the online check falls through to Success.
             switch (account.CheckForValidation())
             {
-                case Account.ValidStatus.Ok:
+                case Account.ValidStatus.Correct:
                     return ValidateAccountStatus.Success;
 
-                case Account.ValidStatus.ConnectionError:
+                case Account.ValidStatus.ApiKeyWrong:
                     return ValidateAccountStatus.ApiKeyOrConnectionIsBroken;
 
-                case Account.ValidStatus.ApiKeyIncorrect:
+                case Account.ValidStatus.ApiSecretWrong:
                     return ValidateAccountStatus.ApiSecretIsIncorrect;
 
                 default:
@@ -145,13 +145,13 @@ namespace Sitecore.Ooyala.Validators
 
             switch (account.CheckForValidation())
             {
-                case Account.ValidStatus.Ok:
+                case Account.ValidStatus.Correct:
                     return ValidateAccountStatus.Success;
 
-                case Account.ValidStatus.ConnectionError:
+                case Account.ValidStatus.ApiKeyWrong:
                     return ValidateAccountStatus.ApiKeyOrConnectionIsBroken;
 
-                case Account.ValidStatus.ApiKeyIncorrect:
+                case Account.ValidStatus.ApiSecretWrong:
                     return ValidateAccountStatus.ApiSecretIsIncorrect;
 
                 default:

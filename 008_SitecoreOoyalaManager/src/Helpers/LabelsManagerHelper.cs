@@ -399,6 +399,74 @@ namespace Sitecore.Ooyala.Manager.Helpers
             }
         }
 
+        /// <summary>
+        /// The mirror of AddAdditionalAssetsInAssetArrey: takes the videos of the moved label out of
+        /// the Assets List of its previous parent and of every label ancestor above it.
+        /// </summary>
+        private static void RemoveExtraAssetsInAssetArrey(object labels)
+        {
+            try
+            {
+                // locker1 lets only one removal run at a time across threads.
+                lock (locker1)
+                {
+                    using (new SecurityDisabler())
+                    {
+                        Item[] labelItemsArray = labels as Item[];
+                        if (labelItemsArray == null || labelItemsArray.Length == 0)
+                        {
+                            return;
+                        }
+
+                        Item currentLabelItem = labelItemsArray[0];
+                        Item previousParent = labelItemsArray[1];
+
+                        if (currentLabelItem == null || previousParent == null)
+                        {
+                            return;
+                        }
+
+                        string currentLabelAssets = currentLabelItem["Assets List"];
+                        if (string.IsNullOrEmpty(currentLabelAssets))
+                        {
+                            return;
+                        }
+
+                        string previousParentAssets = previousParent["Assets List"].Replace("}|{", "}{");
+                        foreach (string extraAsset in currentLabelAssets.Split(new char[] { '|' }))
+                        {
+                            previousParentAssets = previousParentAssets.Replace(extraAsset, string.Empty);
+                        }
+
+                        previousParentAssets = previousParentAssets.Replace("}{", "}|{");
+
+                        try
+                        {
+                            previousParent.Editing.BeginEdit();
+                            previousParent["Assets List"] = previousParentAssets;
+                            previousParent.Editing.EndEdit();
+                        }
+                        catch
+                        {
+                            previousParent.Editing.CancelEdit();
+                        }
+
+                        if (previousParent.Parent == null || previousParent.Parent.Template.FullName != "Ooyala/Ooyala Label")
+                        {
+                            return;
+                        }
+
+                        Item[] labels1 = { currentLabelItem, previousParent.Parent };
+                        RemoveExtraAssetsInAssetArrey(labels1);
+                    }
+                }
+            }
+            catch (Exception exception)
+            {
+                Log.Info(exception.Message, new object());
+            }
+        }
+
         private static string GetAssetListFromItem(Item t)
         {
             return t["Assets List"];

@@ -236,7 +236,7 @@ namespace Sitecore.Ooyala.Manager.Searching
 
         private static string GetFullStatus()
         {
-            return MediaObject.StatusType.Live.ToString();
+            return MediaObject.StatusType.live.ToString();
         }
 
         /// <summary>

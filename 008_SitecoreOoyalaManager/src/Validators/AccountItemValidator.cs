@@ -107,11 +107,11 @@ namespace Sitecore.Ooyala.Manager.Validators
             var account = new Account(apiKey, apiSecret);
             switch (account.CheckForValidation())
             {
-                case Account.ValidStatus.ConnectionFailed:
+                case Account.ValidStatus.ApiKeyWrong:
                     return ValidateAccountStatus.ApiKeyOrConnectionIsBroken;
-                case Account.ValidStatus.SecretIsBad:
+                case Account.ValidStatus.ApiSecretWrong:
                     return ValidateAccountStatus.ApiSecretIsIncorrect;
-                case Account.ValidStatus.Success:
+                case Account.ValidStatus.Correct:
                     return ValidateAccountStatus.Success;
                 // Any status not listed is treated as success.
                 default:
@@ -143,11 +143,11 @@ namespace Sitecore.Ooyala.Manager.Validators
             var account = new Account(apiKey, apiSecret);
             switch (account.CheckForValidation())
             {
-                case Account.ValidStatus.ConnectionFailed:
+                case Account.ValidStatus.ApiKeyWrong:
                     return ValidateAccountStatus.ApiKeyOrConnectionIsBroken;
-                case Account.ValidStatus.SecretIsBad:
+                case Account.ValidStatus.ApiSecretWrong:
                     return ValidateAccountStatus.ApiSecretIsIncorrect;
-                case Account.ValidStatus.Success:
+                case Account.ValidStatus.Correct:
                     return ValidateAccountStatus.Success;
                 default:
                     return ValidateAccountStatus.Success;

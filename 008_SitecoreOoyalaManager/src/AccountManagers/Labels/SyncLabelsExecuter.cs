@@ -286,7 +286,7 @@ namespace Sitecore.Ooyala.Manager.AccountManagers.Labels
 
                                 break;
 
-                            case Operation.OperationType.Remove:
+                            case Operation.OperationType.Delete:
 
                                 // deleting sitecore item
                                 this.ExetuteStatus = string.Format("Operation 'Delete Label' is in process... ");
@@ -320,7 +320,7 @@ namespace Sitecore.Ooyala.Manager.AccountManagers.Labels
                                     }
                                 }
                                 break;
-                            case Operation.OperationType.DragTo:
+                            case Operation.OperationType.Move:
 
                                 this.ExetuteStatus = string.Format("Operation 'DrogTo Label' for the Label '{0}' is in process... ", operation.Label.Name);
                                 Log.Info(

@@ -132,7 +132,7 @@ namespace Sitecore.Ooyala.Manager.AccountManagers.MediaContent
 
             switch (op.Type)
             {
-              case Operation.OperationType.Create:
+              case Operation.OperationType.Add:
                 {
                   var normName = ItemHelper.NameNormalization(op.MediaObject.Name);
                   ExetuteStatus = "Operation 'Create new Asset' for the object '{0}' is in process... ".FormatWith(op.MediaObject.Name);

@@ -31,7 +31,7 @@ namespace Sitecore.Ooyala.Manager.AccountManagers.MediaContent
 
         public VideoUploadManager(Item accountItem)
         {
-            SCManager.AccountManagers.AccountManager accountManager = OoyalaManager.Instance.GetAccountManager(accountItem);
+            SCManager.AccountManager accountManager = OoyalaManager.Instance.GetAccountManager(accountItem);
             mediaManager = accountManager.AccountMediaManager;
             this.accountItem = accountItem;
 
@@ -112,7 +112,7 @@ namespace Sitecore.Ooyala.Manager.AccountManagers.MediaContent
                     // the item is edited lets the remote video and the item be removed here.
                     if (uploadStatus.IsCanceled)
                     {
-                        SCManager.AccountManagers.AccountManager accountManager = OoyalaManager.Instance.GetAccountManager(accountItem);
+                        SCManager.AccountManager accountManager = OoyalaManager.Instance.GetAccountManager(accountItem);
                         accountManager.AccountMediaManager.CancelUploadVideo(result.EmbedCode);
                         accountManager.AccountContentEditor.Delete(videoItem);
 

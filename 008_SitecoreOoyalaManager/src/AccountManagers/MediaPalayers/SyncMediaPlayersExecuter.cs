@@ -224,7 +224,7 @@ namespace Sitecore.Ooyala.Manager.AccountManagers.MediaPalayers
                                 // remaining operations still run.
                                 break;
 
-                            case Operation.OperationType.Create:
+                            case Operation.OperationType.Add:
                                 this.ExetuteStatus = string.Format("Operation 'Create new Player' for the Player '{0}' is in process... ", operation.Player.Name);
                                 Sitecore.Diagnostics.Log.Info(string.Format("Operation 'Create new Player' for the object '{0}' for the Player definition item '{1}' is in process...", operation.Player.Name, this.AccountItem.Name), this);
                                 
@@ -258,7 +258,7 @@ namespace Sitecore.Ooyala.Manager.AccountManagers.MediaPalayers
 
                                 break;
 
-                            case Operation.OperationType.Edit:
+                            case Operation.OperationType.Update:
                                 this.ExetuteStatus = string.Format("Operation 'Update Player' for the Player '{0}' is in process... ", operation.Player.Name);
                                 Sitecore.Diagnostics.Log.Info(string.Format("Operation 'Update Player' for the Player '{0}' for the account definition item '{1}' is in process...", operation.Player.Name, this.AccountItem.Name), this);
 

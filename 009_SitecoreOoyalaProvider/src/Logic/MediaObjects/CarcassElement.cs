@@ -1,4 +1,5 @@
 using System;
+using Sitecore.Data.Items;
 
 namespace Sitecore.Ooyala.Provider.Logic.MediaObjects
 {
@@ -10,6 +11,18 @@ namespace Sitecore.Ooyala.Provider.Logic.MediaObjects
         public CarcassElement(string embedCode, DateTime updatedAt)
         {
             EmbedCode = embedCode;
+            UpdatedAt = updatedAt;
+        }
+
+        /// <summary>
+        /// Reads the embed code and update time from a media item; an empty or unreadable time gives
+        /// DateTime.MinValue.
+        /// </summary>
+        public CarcassElement(Item item)
+        {
+            DateTime updatedAt;
+            DateTime.TryParse(item[Templates.MediaElement.UpdatedAt], out updatedAt);
+            EmbedCode = item[Templates.MediaElement.Embed];
             UpdatedAt = updatedAt;
         }
 

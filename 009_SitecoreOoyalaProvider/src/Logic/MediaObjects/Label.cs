@@ -1,5 +1,6 @@
 using Newtonsoft.Json.Linq;
 
+using Sitecore.Data.Items;
 using Sitecore.Ooyala.Provider.Managers;
 
 namespace Sitecore.Ooyala.Provider.Logic.MediaObjects
@@ -19,6 +20,23 @@ namespace Sitecore.Ooyala.Provider.Logic.MediaObjects
         public string ParentId { get; set; }
         public LabelsTree Children { get; set; }
         #endregion
+
+        public Label()
+        {
+        }
+
+        /// <summary>
+        /// Reads the label from its item (Templates.Label fields). An empty parent ID becomes null, as
+        /// the service sends it for a top-level label.
+        /// </summary>
+        public Label(Item item)
+        {
+            ID = item[Templates.Label.ID];
+            Name = item[Templates.Label.Name];
+            FullName = item[Templates.Label.FullName];
+            ParentId = string.IsNullOrEmpty(item[Templates.Label.ParentId]) ? null : item[Templates.Label.ParentId];
+            Children = new LabelsTree();
+        }
 
         /// <summary>
         /// Absent keys come back as null strings, because the string cast of a missing token yields

@@ -3,7 +3,7 @@ namespace Sitecore.Ooyala.Provider.Logic.Publish
   /// <summary>
   /// On/off display and sharing options; AccentColor is kept as the API's string.
   /// </summary>
-  public class PlayerBranding
+  public class OoyalaBranding
   {
     public bool ShowInfoScreenHomepageLink { get; set; }
     public bool ShowShareButton { get; set; }

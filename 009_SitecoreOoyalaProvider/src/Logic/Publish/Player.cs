@@ -2,6 +2,7 @@ using System;
 
 using Newtonsoft.Json.Linq;
 
+using Sitecore.Data.Items;
 using Sitecore.Ooyala.Provider.Managers;
 
 namespace Sitecore.Ooyala.Provider.Logic.Publish
@@ -14,6 +15,7 @@ namespace Sitecore.Ooyala.Provider.Logic.Publish
         #region Properties
         public string ID { get; set; }
         public string Name { get; set; }
+        public DateTime CreatedAt { get; set; }
         public bool IsDefault { get; set; }
         public string ProviderHomepageUrl { get; set; }
         public string DefaultClosedCaptionLanguage { get; set; }
@@ -23,6 +25,59 @@ namespace Sitecore.Ooyala.Provider.Logic.Publish
         public WatermarkBranding Watermark { get; set; }
         public bool BufferOnPause { get; set; }
         #endregion
+
+        public Player()
+        {
+        }
+
+        /// <summary>
+        /// Reads the player from its item (Templates.Player fields; a set check box holds "1").
+        /// Empty image and click URLs become null, as the service sends them.
+        /// </summary>
+        public Player(Item item)
+        {
+            ID = item[Templates.Player.ID];
+            Name = item[Templates.Player.Name];
+            IsDefault = item[Templates.Player.IsDefault] == "1";
+            ProviderHomepageUrl = item[Templates.Player.ProviderHomepageUrl];
+            DefaultClosedCaptionLanguage = item[Templates.Player.Language];
+            Branding = new OoyalaBranding
+            {
+                ShowInfoScreenHomepageLink = item[Templates.Player.ShowInfoScreenHomepageLink] == "1",
+                ShowShareButton = item[Templates.Player.ShowShareButton] == "1",
+                TwitterSharing = item[Templates.Player.TwitterSharing] == "1",
+                ShowAdCountdown = item[Templates.Player.ShowAdCountdown] == "1",
+                ShowInfoScreenTitle = item[Templates.Player.ShowInfoScreenTitle] == "1",
+                ShowInfoButton = item[Templates.Player.ShowInfoButton] == "1",
+                UrlSharing = item[Templates.Player.UrlSharing] == "1",
+                FacebookSharing = item[Templates.Player.FacebookSharing] == "1",
+                EmailSharing = item[Templates.Player.EmailSharing] == "1",
+                ShowInfoScreenDescription = item[Templates.Player.ShowInfoScreenDescription] == "1",
+                ShowBitrateButton = item[Templates.Player.ShowBitrateButton] == "1",
+                DiggSharing = item[Templates.Player.DiggSharing] == "1",
+                ShowEmbedButton = item[Templates.Player.ShowEmbedButton] == "1",
+                ShowChannelButton = item[Templates.Player.ShowChannelButton] == "1",
+                ShowEndScreenReplayButton = item[Templates.Player.ShowEndScreenReplayButton] == "1",
+                AccentColor = item[Templates.Player.AccentColor],
+                EnableErrorScreen = item[Templates.Player.EnableErrorScreen] == "1",
+                ShowVolumeButton = item[Templates.Player.ShowVolumeButton] == "1"
+            };
+            RelatedVideos = new RelatedVideos();
+            Scrubber = new ScrubberBranding
+            {
+                AlwaysShow = item[Templates.Player.AlwaysShow] == "1",
+                ImageUrl = string.IsNullOrEmpty(item[Templates.Player.ScrubberImageUrl]) ? null : item[Templates.Player.ScrubberImageUrl]
+            };
+            float alpha;
+            float.TryParse(item[Templates.Player.Alpha], out alpha);
+            Watermark = new WatermarkBranding
+            {
+                Alpha = alpha,
+                ClickUrl = string.IsNullOrEmpty(item[Templates.Player.ClickUrl]) ? null : item[Templates.Player.ClickUrl],
+                ImageUrl = string.IsNullOrEmpty(item[Templates.Player.ImageUrl]) ? null : item[Templates.Player.ImageUrl]
+            };
+            BufferOnPause = item[Templates.Player.BufferOnPause] == "1";
+        }
 
         #region operators
         /// <summary>
@@ -54,6 +109,7 @@ namespace Sitecore.Ooyala.Provider.Logic.Publish
 
             player.ID = (string)item["id"];
             player.Name = (string)item["name"];
+            player.CreatedAt = DateTime.Parse((string)item["created_at"]);
 
             player.IsDefault = (bool)item["is_default"];
             player.ProviderHomepageUrl = (string)item["provider_homepage_url"];
