@@ -47,7 +47,7 @@ namespace Sitecore.Ooyala.Provider.Managers
         public event UploadCompletedEventHandler UploadFailed;
 
         /// <summary>
-        /// Account of these media manager
+        /// The account whose objects the calls work on.
         /// </summary>
         public Account Account { get; set; }
 
