@@ -10,6 +10,23 @@ namespace Sitecore.Data
             this.id = id;
         }
 
+        public static bool IsShortID(string id)
+        {
+            System.Guid guid;
+            return id != null && id.Length == 32 && System.Guid.TryParseExact(id, "N", out guid);
+        }
+
+        public static bool TryParse(string id, out ShortID result)
+        {
+            result = IsShortID(id) ? new ShortID(new ID(System.Guid.ParseExact(id, "N"))) : null;
+            return result != null;
+        }
+
+        public ID ToID()
+        {
+            return id;
+        }
+
         public override string ToString()
         {
             return id.Guid.ToString("N").ToUpperInvariant();

@@ -29,6 +29,16 @@ namespace Sitecore.Data.Fields
             }
         }
 
+        /// <summary>The field type of its template field ("rich text", "Single-Line Text", ...).</summary>
+        public string Type
+        {
+            get
+            {
+                TemplateField definition = Item.TemplateDefinition == null ? null : Item.TemplateDefinition.GetField(ID);
+                return definition == null ? string.Empty : definition.Type;
+            }
+        }
+
         public bool HasValue
         {
             get { return Item.GetValue(ID, false) != null; }
@@ -42,6 +52,12 @@ namespace Sitecore.Data.Fields
                 Item.Editing.AssertEditing();
                 Item.Editing.Values[ID] = value;
             }
+        }
+
+        /// <summary>Sets the value while the item is being edited; the stand-in stores it whether or not it changed.</summary>
+        public void SetValue(string value, bool force)
+        {
+            Value = value;
         }
     }
 

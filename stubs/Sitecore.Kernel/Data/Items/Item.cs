@@ -178,7 +178,7 @@ namespace Sitecore.Data.Items
         }
     }
 
-    public class ItemAxes
+    public partial class ItemAxes
     {
         private readonly Item item;
 

@@ -128,5 +128,17 @@ namespace Sitecore.Data.Templates
         }
 
         public Template Template { get; private set; }
+
+        /// <summary>The value of the field item's "Type" field.</summary>
+        public string Type
+        {
+            get
+            {
+                string value;
+                return record.Fields.TryGetValue(TypeFieldId, out value) ? value : string.Empty;
+            }
+        }
+
+        private static readonly ID TypeFieldId = new ID("{5C1A0004-0000-4000-8000-000000000003}");
     }
 }

@@ -10,6 +10,12 @@ namespace Sitecore.Shell.Framework.Commands
     public abstract class Command
     {
         public abstract void Execute(CommandContext context);
+
+        /// <summary>The command's icon; the stand-in's commands have none of their own, so the one given.</summary>
+        public virtual string GetIcon(CommandContext context, string icon)
+        {
+            return icon;
+        }
     }
 
     public class CommandContext
