@@ -1,15 +1,18 @@
 // Stand-in for the host's shell (continued): the content editor's commands and operations, run as the
 // editor runs them (a client event on a Sheer client page, client pipelines from the configuration),
-// with the browser's answers given on the command line; and a request of the web site.
+// with the browser's answers given on the command line, waiting for the jobs that they start; and a
+// request of the web site.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Sitecore;
 using Sitecore.Data.Items;
+using Sitecore.Jobs;
 using Sitecore.Pipelines;
 using Sitecore.Pipelines.HttpRequest;
 using Sitecore.Pipelines.Save;
@@ -67,6 +70,13 @@ namespace Host
             }
             foreach (ClientCommand command in page.ClientResponse.Commands)
                 Console.WriteLine(command);
+            foreach (Job job in JobManager.GetJobs())
+            {
+                while (!job.IsDone)
+                    Thread.Sleep(50);
+                Console.WriteLine("job: {0} {1}{2}, processed {3}", job.Name, job.Status.State, job.Status.Failed ? " (failed)" : string.Empty, job.Status.Processed);
+                job.Status.Messages.ForEach(message => Console.WriteLine("  " + message));
+            }
             if (!string.IsNullOrEmpty(parameters["resultId"]))
                 Console.WriteLine("added: " + Context.ContentDatabase.GetItem(parameters["resultId"]).Paths.FullPath + " " + parameters["resultId"]);
             return 0;

@@ -8,7 +8,7 @@ using Sitecore.ContentSearch.SearchTypes;
 using Sitecore.Data;
 using Sitecore.Data.Fields;
 using Sitecore.Data.Items;
-using Sitecore.Integration.Common;
+using Utils = Sitecore.Integration.Common.Utils;
 using Sitecore.Layouts;
 using Sitecore.MediaFramework.Diagnostics;
 using Sitecore.MediaFramework.Indexing;
@@ -115,7 +115,7 @@ namespace Sitecore.MediaFramework.Ooyala.Migration.Migrators
       // Candidates are limited to descendants of mfRoot with one of the allowed templates.
       var ancestorFilter = Utils.ContentSearchUtil.GetAncestorFilter<T>(this.mfRoot, allovedTemplates);
       var predicate = ContentSearch.Linq.Utilities.PredicateBuilder.And(ancestorFilter, selector);
-      var assets = Utils.ContentSearchUtil.FindAll(Constants.IndexName, predicate);
+      var assets = Utils.ContentSearchUtil.FindAll(Sitecore.MediaFramework.Ooyala.Constants.IndexName, predicate);
       Item assetItem;
       if (assets.Count > 0)
       {

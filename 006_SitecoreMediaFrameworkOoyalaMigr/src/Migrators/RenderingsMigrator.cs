@@ -10,7 +10,7 @@ using Sitecore.ContentSearch.SearchTypes;
 using Sitecore.Data;
 using Sitecore.Data.Fields;
 using Sitecore.Data.Items;
-using Sitecore.Integration.Common;
+using Utils = Sitecore.Integration.Common.Utils;
 using Sitecore.Layouts;
 using Sitecore.MediaFramework.Account;
 using Sitecore.MediaFramework.Diagnostics;
@@ -149,7 +149,7 @@ namespace Sitecore.MediaFramework.Ooyala.Migration.Migrators
       var ancestorFilter = Utils.ContentSearchUtil.GetAncestorFilter<T>(this.mfRoot, allovedTemplates);
       var predicate = ContentSearch.Linq.Utilities.PredicateBuilder.And(ancestorFilter, selector);
 
-      return Utils.ContentSearchUtil.FindAll(Constants.IndexName, predicate);
+      return Utils.ContentSearchUtil.FindAll(Sitecore.MediaFramework.Ooyala.Constants.IndexName, predicate);
     }
 
     protected virtual Item SearchNewMedia(String mediaId)

@@ -1,0 +1,28 @@
+// Namespaces of the media framework that 004 and 006 import and of which they call nothing.
+namespace Sitecore.MediaFramework.Media
+{
+  internal static class NamespaceDoc
+  {
+  }
+}
+
+namespace Sitecore.MediaFramework.Media.Configuration
+{
+  internal static class NamespaceDoc
+  {
+  }
+}
+
+namespace Sitecore.MediaFramework.Indexing
+{
+  internal static class NamespaceDoc
+  {
+  }
+}
+
+namespace Sitecore.MediaFramework.Utilities
+{
+  internal static class NamespaceDoc
+  {
+  }
+}
