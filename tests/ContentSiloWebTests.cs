@@ -90,6 +90,12 @@ namespace Backend.Tests
                 return (HttpStatusCode)Send("POST", url, string.Join("&", values.Select(v => v.Key + "=" + Uri.EscapeDataString(v.Value)))).Key;
             }
 
+            /// <summary>The web root that the host serves.</summary>
+            public string Root
+            {
+                get { return root; }
+            }
+
             /// <summary>The page at a URL, or null when it is not found.</summary>
             public string Get(string url)
             {

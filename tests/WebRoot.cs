@@ -6,8 +6,9 @@ namespace Backend.Tests
 {
     /// <summary>
     /// Points the host stand-in at a copy of the assembled web root (Website/, made by build.sh), so
-    /// that the tests run through the shipped configuration and items without changing them; the
-    /// initialize pipeline runs once, as the host runs it at start.
+    /// that the tests run through the shipped configuration and items without changing them, with the
+    /// test content of tests/Data/DATABASE/ added; the initialize pipeline runs once, as the host runs
+    /// it at start.
     /// </summary>
     public static class WebRoot
     {
@@ -19,6 +20,7 @@ namespace Backend.Tests
             string copy = Path.Combine(Path.GetTempPath(), "backend-tests-" + Guid.NewGuid().ToString("N"));
             foreach (string folder in new[] { "App_Config", "App_Data" })
                 CopyFolder(Path.Combine(dir.FullName, "Website", folder), Path.Combine(copy, folder));
+            CopyFolder(Path.Combine(dir.FullName, "tests", "Data"), Path.Combine(copy, "App_Data", "items"));
             Environment.SetEnvironmentVariable("SITECORE_WEBROOT", copy);
             CorePipeline.Run("initialize", new PipelineArgs());
             return copy;
