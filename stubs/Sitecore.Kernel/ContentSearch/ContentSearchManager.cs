@@ -72,7 +72,7 @@ namespace Sitecore.ContentSearch
                 searchResult.DatabaseName = item.Database.Name;
                 searchResult.Paths = item.Axes.GetAncestors().Select(a => a.ID).Concat(new[] { item.ID }).ToList();
             }
-            foreach (PropertyInfo property in typeof(TItem).GetProperties().Where(p => p.PropertyType == typeof(string) && p.CanWrite))
+            foreach (PropertyInfo property in typeof(TItem).GetProperties().Where(p => p.PropertyType == typeof(string) && p.CanWrite && p.DeclaringType != typeof(SearchResultItem)))
             {
                 Field field = item.Fields[property.Name];
                 if (field != null)

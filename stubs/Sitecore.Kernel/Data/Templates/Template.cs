@@ -109,6 +109,8 @@ namespace Sitecore.Data.Templates
 
     public class TemplateField
     {
+        private static readonly ID TypeFieldId = new ID("{5C1A0004-0000-4000-8000-000000000003}");
+
         private readonly ItemRecord record;
 
         internal TemplateField(ItemRecord record, Template template)
@@ -138,7 +140,5 @@ namespace Sitecore.Data.Templates
                 return record.Fields.TryGetValue(TypeFieldId, out value) ? value : string.Empty;
             }
         }
-
-        private static readonly ID TypeFieldId = new ID("{5C1A0004-0000-4000-8000-000000000003}");
     }
 }
