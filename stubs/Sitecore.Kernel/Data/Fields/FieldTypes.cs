@@ -1,6 +1,6 @@
 // Stand-in for the host's typed fields, read from and written to a field's text: a checkbox holds "1",
-// a date ISO text (DateUtil), a lookup an item ID, a multilist '|'-separated item IDs. A field's type
-// is the "Type" of its template field item; Reset removes the item's own value.
+// a date ISO text (DateUtil), a lookup an item ID, a multilist '|'-separated item IDs. Reset removes
+// the item's own value.
 using System;
 using System.Linq;
 using Sitecore.Data.Items;
@@ -9,15 +9,6 @@ namespace Sitecore.Data.Fields
 {
     public partial class Field
     {
-        public string Type
-        {
-            get
-            {
-                Item definition = Item.Database.GetItem(ID);
-                return definition == null ? string.Empty : definition["Type"];
-            }
-        }
-
         public void Reset()
         {
             Item.Editing.AssertEditing();

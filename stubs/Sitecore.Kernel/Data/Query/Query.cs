@@ -1,8 +1,8 @@
-// Stand-in for the host's item queries, as far as the modules write them: an ID, or a path of steps
-// (absolute from /sitecore, or relative: ./ or .//), "fast:" first or not. A step is an item name (any
-// case, #name# when it holds odd characters) or *, after / (children) or // (descendants), with an
-// optional [predicate]: comparisons @@name, @@templateid, @@templatename or @Field name / @#Field name#
-// = 'value' (any case), joined by "and" / "or" ("and" binds first). Items come in tree order.
+// Stand-in for the host's item queries: an ID, "[fast:]/sitecore/content//*[predicate]" from the root, or
+// "./...", ".//..." and "name/..." from an item. A step is an item name (any case; #...# quotes it) or *, after "/"
+// (the children) or "//" (all descendants). A predicate joins comparisons (= or !=, any case) of @field,
+// @#field name#, @@id, @@name, @@templateid or @@templatename with a quoted value, by and, or and
+// parentheses.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,135 +13,138 @@ namespace Sitecore.Data.Query
 {
     public static class Query
     {
-        private static readonly Regex Comparison = new Regex(@"^@(@?)(#?)(.+?)\2\s*(!?=)\s*'(.*)'$", RegexOptions.Singleline);
+        private static readonly Regex Token = new Regex(@"\s*(\(|\)|!=|=|'[^']*'|""[^""]*""|@@\w+|@#[^#]*#|@[\w-]+(?:\s+[\w-]+)*|\band\b|\bor\b)", RegexOptions.IgnoreCase);
 
-        public static Item[] SelectItems(string query, Item context)
+        /// <summary>The items that a query selects, from the database's root or from the context item.</summary>
+        public static Item[] SelectItems(string query, Database database, Item context)
         {
-            query = query.Trim();
-            if (query.StartsWith("fast:", StringComparison.OrdinalIgnoreCase))
-                query = query.Substring(5);
-            if (ID.IsID(query))
-                return new[] { context.Database.GetItem(ID.Parse(query)) }.Where(i => i != null).ToArray();
-            IEnumerable<Item> current;
-            int position = 0;
-            if (query.StartsWith("/"))
-                current = new[] { context.Database.GetRootItem() }.Where(i => i != null).ToList();
-            else
+            string text = query.Trim();
+            if (text.StartsWith("fast:", StringComparison.OrdinalIgnoreCase))
+                text = text.Substring(5);
+            if (ID.IsID(text))
+                return new[] { database.GetItem(ID.Parse(text)) }.Where(item => item != null).ToArray();
+            if (context != null && !text.StartsWith("/", StringComparison.Ordinal) && !text.StartsWith(".", StringComparison.Ordinal))
+                text = "./" + text;
+            IEnumerable<Item> current = null;
+            int i = 0;
+            if (text.StartsWith(".", StringComparison.Ordinal))
+            {
                 current = new[] { context };
-            bool root = query.StartsWith("/");
-            while (position < query.Length)
+                i = 1;
+            }
+            while (i < text.Length)
             {
-                bool descendants = false;
-                if (query[position] == '/')
+                if (text[i] != '/')
+                    throw new FormatException("Query: '/' expected at " + i + ": " + query);
+                bool deep = i + 1 < text.Length && text[i + 1] == '/';
+                i += deep ? 2 : 1;
+                int start = i;
+                for (int depth = 0; i < text.Length && (depth > 0 || text[i] != '/'); i++)
                 {
-                    descendants = position + 1 < query.Length && query[position + 1] == '/';
-                    position += descendants ? 2 : 1;
+                    if (text[i] == '\'' || text[i] == '"')
+                        i = text.IndexOf(text[i], i + 1);
+                    else if (text[i] == '[')
+                        depth++;
+                    else if (text[i] == ']')
+                        depth--;
                 }
-                string step = ReadStep(query, ref position);
-                string test = step, predicate = null;
-                int bracket = IndexOutside(step, '[');
-                if (bracket >= 0)
+                string step = text.Substring(start, i - start);
+                int bracket = step.IndexOf('[');
+                string name = (bracket < 0 ? step : step.Substring(0, bracket)).Trim().Trim('#');
+                Func<Item, bool> predicate = bracket < 0 ? (item => true) : Parse(step.Substring(bracket + 1, step.LastIndexOf(']') - bracket - 1));
+                IEnumerable<Item> candidates = current == null
+                    ? new[] { database.GetRootItem() }.Concat(deep ? database.GetRootItem().Axes.GetDescendants() : new Item[0])
+                    : current.SelectMany(item => deep ? item.Axes.GetDescendants() : item.Children.ToArray());
+                current = candidates.Where(item => (name == "*" || item.Name.Equals(name, StringComparison.OrdinalIgnoreCase)) && predicate(item)).ToList();
+            }
+            return (current ?? new Item[0]).GroupBy(item => item.ID).Select(group => group.First()).ToArray();
+        }
+
+        private static Func<Item, bool> Parse(string predicate)
+        {
+            var tokens = new Queue<string>();
+            int position = 0;
+            for (Match match = Token.Match(predicate); match.Success && match.Index == position; match = match.NextMatch())
+            {
+                tokens.Enqueue(match.Groups[1].Value);
+                position = match.Index + match.Length;
+            }
+            if (predicate.Substring(position).Trim().Length > 0)
+                throw new FormatException("Query: cannot read the predicate at '" + predicate.Substring(position) + "'");
+            Func<Item, bool> result = Or(tokens);
+            if (tokens.Count > 0)
+                throw new FormatException("Query: unexpected '" + tokens.Peek() + "' in " + predicate);
+            return result;
+        }
+
+        private static Func<Item, bool> Or(Queue<string> tokens)
+        {
+            Func<Item, bool> left = And(tokens);
+            while (tokens.Count > 0 && tokens.Peek().Equals("or", StringComparison.OrdinalIgnoreCase))
+            {
+                tokens.Dequeue();
+                Func<Item, bool> first = left, second = And(tokens);
+                left = item => first(item) || second(item);
+            }
+            return left;
+        }
+
+        private static Func<Item, bool> And(Queue<string> tokens)
+        {
+            Func<Item, bool> left = Comparison(tokens);
+            while (tokens.Count > 0 && tokens.Peek().Equals("and", StringComparison.OrdinalIgnoreCase))
+            {
+                tokens.Dequeue();
+                Func<Item, bool> first = left, second = Comparison(tokens);
+                left = item => first(item) && second(item);
+            }
+            return left;
+        }
+
+        private static Func<Item, bool> Comparison(Queue<string> tokens)
+        {
+            if (tokens.Peek() == "(")
+            {
+                tokens.Dequeue();
+                Func<Item, bool> inner = Or(tokens);
+                if (tokens.Count == 0 || tokens.Dequeue() != ")")
+                    throw new FormatException("Query: ')' expected");
+                return inner;
+            }
+            Func<Item, string> left = Operand(tokens.Dequeue());
+            string op = tokens.Dequeue();
+            Func<Item, string> right = Operand(tokens.Dequeue());
+            bool equal = op == "=";
+            if (!equal && op != "!=")
+                throw new FormatException("Query: '=' or '!=' expected, not '" + op + "'");
+            return item => string.Equals(left(item), right(item), StringComparison.OrdinalIgnoreCase) == equal;
+        }
+
+        private static Func<Item, string> Operand(string token)
+        {
+            if (token.StartsWith("'", StringComparison.Ordinal) || token.StartsWith("\"", StringComparison.Ordinal))
+                return item => token.Substring(1, token.Length - 2);
+            if (token.StartsWith("@@", StringComparison.Ordinal))
+            {
+                switch (token.Substring(2).ToLowerInvariant())
                 {
-                    test = step.Substring(0, bracket).Trim();
-                    predicate = step.Substring(bracket + 1, step.LastIndexOf(']') - bracket - 1);
+                    case "id":
+                        return item => item.ID.ToString();
+                    case "name":
+                        return item => item.Name;
+                    case "templateid":
+                        return item => item.TemplateID.ToString();
+                    case "templatename":
+                        return item => item.TemplateName;
                 }
-                if (test == ".")
-                    continue;
-                test = test.Trim('#');
-                IEnumerable<Item> candidates = root && !descendants ? current
-                    : current.SelectMany(i => descendants ? i.Axes.GetDescendants() : i.Children.ToArray());
-                root = false;
-                current = candidates.Where(i => (test == "*" || i.Name.Equals(test, StringComparison.OrdinalIgnoreCase)) && Matches(i, predicate)).GroupBy(i => i.ID).Select(g => g.First()).ToList();
+                throw new FormatException("Query: unknown attribute " + token);
             }
-            return current.ToArray();
-        }
-
-        public static Item SelectSingleItem(string query, Item context)
-        {
-            return SelectItems(query, context).FirstOrDefault();
-        }
-
-        private static string ReadStep(string query, ref int position)
-        {
-            int start = position;
-            bool quoted = false, hashed = false;
-            int depth = 0;
-            for (; position < query.Length; position++)
+            if (token.StartsWith("@", StringComparison.Ordinal))
             {
-                char c = query[position];
-                if (c == '\'' && !hashed)
-                    quoted = !quoted;
-                else if (c == '#' && !quoted)
-                    hashed = !hashed;
-                else if (!quoted && !hashed && c == '[')
-                    depth++;
-                else if (!quoted && !hashed && c == ']')
-                    depth--;
-                else if (c == '/' && !quoted && !hashed && depth == 0)
-                    break;
+                string field = token.Substring(1).Trim('#').Trim();
+                return item => item[field];
             }
-            return query.Substring(start, position - start);
-        }
-
-        private static int IndexOutside(string text, char wanted)
-        {
-            bool hashed = false;
-            for (int i = 0; i < text.Length; i++)
-            {
-                if (text[i] == '#')
-                    hashed = !hashed;
-                else if (text[i] == wanted && !hashed)
-                    return i;
-            }
-            return -1;
-        }
-
-        private static bool Matches(Item item, string predicate)
-        {
-            if (string.IsNullOrWhiteSpace(predicate))
-                return true;
-            return SplitOutsideQuotes(predicate, " or ").Any(any => SplitOutsideQuotes(any, " and ").All(term => Compare(item, term.Trim())));
-        }
-
-        private static bool Compare(Item item, string term)
-        {
-            Match match = Comparison.Match(term);
-            if (!match.Success)
-                throw new ArgumentException("Unsupported query condition: " + term);
-            string name = match.Groups[3].Value.Trim();
-            string actual;
-            if (match.Groups[1].Value.Length == 0)
-                actual = item[name];
-            else if (name.Equals("name", StringComparison.OrdinalIgnoreCase))
-                actual = item.Name;
-            else if (name.Equals("templateid", StringComparison.OrdinalIgnoreCase))
-                actual = item.TemplateID.ToString();
-            else if (name.Equals("templatename", StringComparison.OrdinalIgnoreCase))
-                actual = item.TemplateName;
-            else
-                throw new ArgumentException("Unsupported query attribute: @@" + name);
-            bool equal = string.Equals(actual, match.Groups[5].Value, StringComparison.OrdinalIgnoreCase);
-            return match.Groups[4].Value == "=" ? equal : !equal;
-        }
-
-        private static IEnumerable<string> SplitOutsideQuotes(string text, string separator)
-        {
-            var parts = new List<string>();
-            bool quoted = false;
-            int start = 0;
-            for (int i = 0; i < text.Length; i++)
-            {
-                if (text[i] == '\'')
-                    quoted = !quoted;
-                else if (!quoted && string.Compare(text, i, separator, 0, separator.Length, StringComparison.OrdinalIgnoreCase) == 0)
-                {
-                    parts.Add(text.Substring(start, i - start));
-                    start = i + separator.Length;
-                    i = start - 1;
-                }
-            }
-            parts.Add(text.Substring(start));
-            return parts;
+            throw new FormatException("Query: a value, @field or @@attribute expected, not '" + token + "'");
         }
     }
 }
@@ -152,14 +155,12 @@ namespace Sitecore.Data
     {
         public Item SelectSingleItem(string query)
         {
-            Item root = GetRootItem();
-            return root == null ? null : Query.Query.SelectSingleItem(query, root);
+            return Query.Query.SelectItems(query, this, null).FirstOrDefault();
         }
 
         public Item[] SelectItems(string query)
         {
-            Item root = GetRootItem();
-            return root == null ? new Item[0] : Query.Query.SelectItems(query, root);
+            return Query.Query.SelectItems(query, this, null);
         }
     }
 }
@@ -170,12 +171,12 @@ namespace Sitecore.Data.Items
     {
         public Item SelectSingleItem(string query)
         {
-            return Query.Query.SelectSingleItem(query, item);
+            return Sitecore.Data.Query.Query.SelectItems(query, item.Database, item).FirstOrDefault();
         }
 
         public Item[] SelectItems(string query)
         {
-            return Query.Query.SelectItems(query, item);
+            return Sitecore.Data.Query.Query.SelectItems(query, item.Database, item);
         }
     }
 }
