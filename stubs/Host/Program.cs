@@ -24,7 +24,13 @@ namespace Host
   delete ITEM [--answer VALUE ...]                the content editor's delete (uiDeleteItems)
   editor ITEM             the content editor's sections for an item (renderContentEditor)
   request URL             httpRequestBegin for a URL of the web site: the item it resolves
-  agent NAME              one run of a scheduled agent of <scheduling> (NAME: its class name)";
+  agent NAME              one run of a scheduled agent of <scheduling> (NAME: its class name)
+  dialog NAME [?QUERY|URL] [ControlId=Value ...] [--ok|--cancel]
+                          a Sheer dialog (XML control NAME) loaded on its URL, then OK or Cancel
+                          clicked with the controls' posted values; prints what goes to the browser
+  field ITEM FIELD        the renderField pipeline's markup of a field
+  install TYPE            runs an installer post-step (TYPE: its class, with its assembly)
+  rte ITEM FIELD          the HTML that the rich-text editor keeps of a field, with its profile";
 
         public static int Main(string[] args)
         {
@@ -53,6 +59,14 @@ namespace Host
                         return ShellVerb(args[0], args.Skip(1).ToArray());
                     case "agent":
                         return Agent(args[1]);
+                    case "dialog":
+                        return Dialog(args.Skip(1).ToArray());
+                    case "field":
+                        return RenderField(args[1], args[2]);
+                    case "install":
+                        return Install(args[1]);
+                    case "rte":
+                        return Rte(args[1], args[2]);
                 }
                 Console.Error.WriteLine(Usage);
                 return 2;

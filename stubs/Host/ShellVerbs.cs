@@ -49,7 +49,11 @@ namespace Host
                     var context = new CommandContext(new[] { item });
                     context.Parameters.Add(values);
                     page.ClientRequest.Form.Add(values);
-                    command.Execute(context);
+                    CommandState state = command.QueryState(context);
+                    if (state == CommandState.Enabled)
+                        command.Execute(context);
+                    else
+                        Console.WriteLine("state: " + state);
                     break;
                 case "add":
                     Item template = Context.ContentDatabase.GetItem(args[1]);

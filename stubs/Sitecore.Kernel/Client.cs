@@ -1,4 +1,4 @@
-// Stand-in for the host's client (the shell): its site.
+// Stand-in for the host's client (the shell): its site and content database.
 using Sitecore.Sites;
 
 namespace Sitecore
@@ -8,6 +8,12 @@ namespace Sitecore
         public static SiteContext Site
         {
             get { return SiteContextFactory.GetSiteContext("shell"); }
+        }
+
+        /// <summary>The database whose content the client edits: the context's.</summary>
+        public static Sitecore.Data.Database ContentDatabase
+        {
+            get { return Context.ContentDatabase; }
         }
     }
 }

@@ -137,7 +137,7 @@ namespace Sitecore.Video.Brightcove.Migration
       var securityRules = item.Security.GetAccessRules();
       // Inheritance is denied for Everyone, so only the explicit rule below decides the Migration
       // role's read access.
-      securityRules.Helper.AddinheritancePermission(Account.FromName("Everyone", AccountType.Role), AccessRight.Any, PropagationType.Any, InheritancePermission.Deny);
+      securityRules.Helper.AddInheritancePermission(Account.FromName("Everyone", AccountType.Role), AccessRight.Any, PropagationType.Any, InheritancePermission.Deny);
       securityRules.Helper.AddAccessPermission(Account.FromName(@"sitecore\Brightcove Migration", AccountType.Role), AccessRight.ItemRead, PropagationType.Any, hide ? AccessPermission.Deny : AccessPermission.Allow);
 
       item.Editing.BeginEdit();

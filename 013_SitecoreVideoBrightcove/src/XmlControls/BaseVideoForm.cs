@@ -128,7 +128,7 @@ namespace Sitecore.Video.Brightcove.XmlControls
                     {
                         // With several playlists the tree folder ends on the last one found.
                         PlaylistDataContext.Folder = playlistItem.ID.ToString();
-                        PlaylistTreeview.SelectedIDs.Add(playlistId);
+                        PlaylistTreeview.SelectedIDs.Add(playlistItem.ID.ToString());
                     }
                 }
             }

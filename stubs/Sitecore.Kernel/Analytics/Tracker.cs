@@ -12,7 +12,7 @@ using Sitecore.Configuration;
 
 namespace Sitecore.Analytics
 {
-    public static class Tracker
+    public static partial class Tracker
     {
         private const string ItemKey = "Sitecore.Analytics.CurrentPage";
         private static readonly object Sync = new object();

@@ -16,6 +16,12 @@ namespace Sitecore.Shell.Framework.Commands
         {
             return icon;
         }
+
+        /// <summary>Whether the shell shows and runs the command for the selection: enabled unless the command says otherwise.</summary>
+        public virtual CommandState QueryState(CommandContext context)
+        {
+            return CommandState.Enabled;
+        }
     }
 
     public class CommandContext

@@ -105,6 +105,17 @@ namespace Sitecore.Web.UI.Sheer
             return Context.ClientPage.ClientResponse.ShowModalDialog(url);
         }
 
+        /// <summary>The value that the dialog hands back to its opener when it closes.</summary>
+        public static ClientCommand SetDialogValue(string value)
+        {
+            return Context.ClientPage.ClientResponse.Add("dialogvalue", value);
+        }
+
+        public static ClientCommand CloseWindow()
+        {
+            return Context.ClientPage.ClientResponse.Add("closewindow", string.Empty);
+        }
+
         /// <summary>Asks the browser whether the editor holds unsaved changes. The stand-in's client
         /// edits only through saveUI, which stores at once, so none are pending and the operation may go on.</summary>
         public static bool CheckModified()

@@ -1,0 +1,102 @@
+// Stand-in for the host's shell (continued): a Sheer dialog as its client page runs it, the renderField
+// pipeline for a field, an installer post-step, and the rich-text editor opening a field.
+using System;
+using System.Collections.Specialized;
+using System.IO;
+using System.Linq;
+using System.Web;
+using Sitecore;
+using Sitecore.Configuration;
+using Sitecore.Data;
+using Sitecore.Data.Fields;
+using Sitecore.Data.Items;
+using Sitecore.Install.Framework;
+using Sitecore.Pipelines;
+using Sitecore.Pipelines.RenderField;
+using Sitecore.Shell.Controls.RichTextEditor;
+using Sitecore.Web.UI.HtmlControls;
+using Sitecore.Web.UI.Sheer;
+using Sitecore.Web.UI.XmlControls;
+using Telerik.Web.UI;
+
+namespace Host
+{
+    public static partial class Program
+    {
+        /// <summary>dialog NAME [?QUERY|URL] [ControlId=Value ...] [--ok|--cancel]: the XML control's first
+        /// request (on the dialog's URL), then, with --ok or --cancel, the postback of that button with
+        /// the controls' values and the ones given.</summary>
+        private static int Dialog(string[] args)
+        {
+            string name = args[0];
+            string address = args.Skip(1).FirstOrDefault(a => a.StartsWith("?") || a.StartsWith("http"));
+            var url = new Uri(address != null && address.StartsWith("http") ? address : "http://127.0.0.1/sitecore/shell/default.aspx?xmlcontrol=" + name + "&" + (address ?? "?").Substring(1));
+            HttpContext.Current = new HttpContext(new HttpRequest(string.Empty, url.GetLeftPart(UriPartial.Path), url.Query.TrimStart('?')), new HttpResponse(TextWriter.Null));
+            var page = new ClientPage();
+            Context.ClientPage = page;
+            XmlControl control = ControlFactory.GetControl(name);
+            if (control == null)
+                return NotFound("xml control " + name);
+            control.Load();
+            foreach (Control bound in control.Bound)
+            {
+                var combobox = bound as Combobox;
+                Console.WriteLine("control: {0} = {1}", bound.ID, combobox == null ? bound.Value : string.Join(", ", combobox.Controls.OfType<ListItem>().Select(i => i == combobox.SelectedItem ? "[" + i.Header + "]" : i.Header)));
+            }
+            var values = new NameValueCollection();
+            foreach (string value in args.Skip(1).Where(a => a != address && a.Contains("=")))
+                values[value.Substring(0, value.IndexOf('='))] = value.Substring(value.IndexOf('=') + 1);
+            string button = args.Contains("--ok") ? "OK" : args.Contains("--cancel") ? "Cancel" : null;
+            if (button != null)
+                control.PostBack(values, button);
+            foreach (ClientCommand command in page.ClientResponse.Commands)
+                Console.WriteLine(command);
+            return 0;
+        }
+
+        /// <summary>field ITEM FIELD: what the renderField pipeline makes of the field.</summary>
+        private static int RenderField(string path, string fieldName)
+        {
+            Item item = Context.ContentDatabase.GetItem(path);
+            if (item == null)
+                return NotFound(path);
+            var args = new RenderFieldArgs { Item = item, FieldName = fieldName };
+            CorePipeline.Run("renderField", args);
+            Console.WriteLine(args.Result);
+            return 0;
+        }
+
+        /// <summary>install TYPE: runs the post-step of that class, as the installer does after a package.</summary>
+        private static int Install(string typeName)
+        {
+            var postStep = (IPostStep)Activator.CreateInstance(Type.GetType(typeName, true), true);
+            postStep.Run(new TaskOutput(), new NameValueCollection());
+            Console.WriteLine("post-step: {0} ran", postStep.GetType().FullName);
+            return 0;
+        }
+
+        /// <summary>rte ITEM FIELD: the rich-text editor opens the field with the configuration of the HTML
+        /// editor profile that the field's Source names (else setting HtmlEditor.DefaultProfile); prints the
+        /// HTML that the editor keeps.</summary>
+        private static int Rte(string path, string fieldName)
+        {
+            Item item = Context.ContentDatabase.GetItem(path);
+            Field field = item == null ? null : item.Fields[fieldName];
+            if (field == null)
+                return NotFound(path + " " + fieldName);
+            string source = item.Database.GetItem(field.ID)["Source"];
+            Item profile = Database.GetDatabase("core").GetItem(source.Length > 0 ? source : Settings.GetSetting("HtmlEditor.DefaultProfile"));
+            if (profile == null)
+                return NotFound("profile " + source);
+            var editor = new RadEditor { Content = field.Value };
+            EditorConfiguration.Create(profile).Apply(editor);
+            Console.WriteLine("profile: " + profile.Paths.FullPath);
+            Console.WriteLine(editor.Content);
+            return 0;
+        }
+
+        private class TaskOutput : ITaskOutput
+        {
+        }
+    }
+}
