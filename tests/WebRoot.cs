@@ -18,7 +18,7 @@ namespace Backend.Tests
             while (!Directory.Exists(Path.Combine(dir.FullName, "Website", "App_Config")))
                 dir = dir.Parent;
             string copy = Path.Combine(Path.GetTempPath(), "backend-tests-" + Guid.NewGuid().ToString("N"));
-            foreach (string folder in new[] { "App_Config", "App_Data" })
+            foreach (string folder in new[] { "App_Config", "App_Data", "sitecore modules" })
                 CopyFolder(Path.Combine(dir.FullName, "Website", folder), Path.Combine(copy, folder));
             CopyFolder(Path.Combine(dir.FullName, "tests", "Data"), Path.Combine(copy, "App_Data", "items"));
             Environment.SetEnvironmentVariable("SITECORE_WEBROOT", copy);
