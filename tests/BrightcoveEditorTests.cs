@@ -182,7 +182,7 @@ namespace Backend.Tests
 
             CorePipeline.Run("renderField", args);
 
-            Assert.StartsWith(expected, args.Result.ToString());
+            Assert.StartsWith(expected, args.Result.FirstPart);
         }
 
         [Theory]

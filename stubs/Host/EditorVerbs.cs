@@ -62,7 +62,7 @@ namespace Host
                 return NotFound(path);
             var args = new RenderFieldArgs { Item = item, FieldName = fieldName };
             CorePipeline.Run("renderField", args);
-            Console.WriteLine(args.Result);
+            Console.WriteLine(args.Result.FirstPart);
             return 0;
         }
 

@@ -15,13 +15,7 @@ namespace Telerik.Web.UI
     public class RadEditor
     {
         private string content = string.Empty;
-
-        public RadEditor()
-        {
-            ContentFilters = EditorFilters.RemoveScripts;
-        }
-
-        public EditorFilters ContentFilters { get; set; }
+        private EditorFilters filters = EditorFilters.RemoveScripts;
 
         public string Content
         {
@@ -31,12 +25,12 @@ namespace Telerik.Web.UI
 
         public void DisableFilter(EditorFilters filter)
         {
-            ContentFilters &= ~filter;
+            filters &= ~filter;
         }
 
         private string Filter(string html)
         {
-            if ((ContentFilters & EditorFilters.RemoveScripts) == 0)
+            if ((filters & EditorFilters.RemoveScripts) == 0)
                 return html;
             var document = new HtmlDocument();
             document.LoadHtml(html);

@@ -1,6 +1,6 @@
-// Stand-in for the host's renderField pipeline: the field of an item rendered as markup in two parts
-// (Result.FirstPart, Result.LastPart). GetFieldValue, the host's first processor, gives the field's
-// value and its type key (the field type in lower case, e.g. "rich text").
+// Stand-in for the host's renderField pipeline: the field of an item rendered as markup (Result.FirstPart).
+// GetFieldValue, the host's first processor, gives the field's value and its type key (the field type in
+// lower case, e.g. "rich text").
 using Sitecore.Data.Fields;
 using Sitecore.Data.Items;
 
@@ -25,13 +25,6 @@ namespace Sitecore.Pipelines.RenderField
     public class RenderFieldResult
     {
         public string FirstPart { get; set; }
-
-        public string LastPart { get; set; }
-
-        public override string ToString()
-        {
-            return FirstPart + LastPart;
-        }
     }
 
     public class GetFieldValue

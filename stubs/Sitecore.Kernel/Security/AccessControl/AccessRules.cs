@@ -33,7 +33,7 @@ namespace Sitecore.Security.AccessControl
         Deny
     }
 
-    public enum SecurityPermission
+    internal enum SecurityPermission
     {
         NotSet,
         AllowAccess,
@@ -52,7 +52,7 @@ namespace Sitecore.Security.AccessControl
             Name = name;
         }
 
-        public string Name { get; private set; }
+        internal string Name { get; private set; }
 
         internal static AccessRight FromName(string name)
         {
@@ -70,13 +70,13 @@ namespace Sitecore.Security.AccessControl
             SecurityPermission = securityPermission;
         }
 
-        public string AccountName { get; private set; }
+        internal string AccountName { get; private set; }
 
-        public AccessRight AccessRight { get; private set; }
+        internal AccessRight AccessRight { get; private set; }
 
-        public PropagationType PropagationType { get; private set; }
+        internal PropagationType PropagationType { get; private set; }
 
-        public SecurityPermission SecurityPermission { get; private set; }
+        internal SecurityPermission SecurityPermission { get; private set; }
 
         internal bool IsInheritance
         {

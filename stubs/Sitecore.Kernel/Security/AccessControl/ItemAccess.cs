@@ -1,4 +1,4 @@
-// Stand-in for the host's item access rights. The stand-in keeps no access rules: a signed-in user may
+// Stand-in for the host's item access rights. The stand-in checks no access rules: a signed-in user may
 // change items, an anonymous one may not, and nobody is checked inside a SecurityDisabler.
 using Sitecore.Data.Items;
 using Sitecore.SecurityModel;
