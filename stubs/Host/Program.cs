@@ -24,7 +24,9 @@ namespace Host
   delete ITEM [--answer VALUE ...]                the content editor's delete (uiDeleteItems)
   editor ITEM             the content editor's sections for an item (renderContentEditor)
   request URL             httpRequestBegin for a URL of the web site: the item it resolves
-  agent NAME              one run of a scheduled agent of <scheduling> (NAME: its class name)";
+  agent NAME              one run of a scheduled agent of <scheduling> (NAME: its class name)
+  rebuild INDEX           rebuilds a search index (<search><configuration><indexes>) by its crawlers
+  provider SECTION METHOD [ARG ...]   a method of the default provider of a module's provider section";
 
         public static int Main(string[] args)
         {
@@ -53,6 +55,10 @@ namespace Host
                         return ShellVerb(args[0], args.Skip(1).ToArray());
                     case "agent":
                         return Agent(args[1]);
+                    case "rebuild":
+                        return Rebuild(args[1]);
+                    case "provider":
+                        return args.Length < 3 ? 2 : Provider(args[1], args[2], args.Skip(3).ToArray());
                 }
                 Console.Error.WriteLine(Usage);
                 return 2;

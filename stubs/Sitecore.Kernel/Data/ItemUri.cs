@@ -30,6 +30,12 @@ namespace Sitecore.Data
             url["vs"] = Version.ToString();
         }
 
+        /// <summary>The stand-in's URIs are made from IDs: the item's ID.</summary>
+        public string GetPathOrId()
+        {
+            return ItemID.ToString();
+        }
+
         public override bool Equals(object obj)
         {
             var other = obj as ItemUri;

@@ -34,11 +34,16 @@ namespace Sitecore.Data.Engines
 
         internal Item AddFromTemplate(string itemName, ID templateId, Item destination, ID newId)
         {
-            return Commands.AddFromTemplatePrototype.Clone(database, itemName, templateId, destination, newId).Execute();
+            Item item = Commands.AddFromTemplatePrototype.Clone(database, itemName, templateId, destination, newId).Execute();
+            var values = new Dictionary<ID, string>(item.Record.Fields);
+            ItemStatistics.Stamp(values, true);
+            database.UpdateRecord(item.Record, values);
+            return item;
         }
 
         internal void SaveItem(Item item, Dictionary<ID, string> values)
         {
+            ItemStatistics.Stamp(values, false);
             var command = new SaveItemCommand(item, values);
             command.Execute();
             if (SavedItem != null)
