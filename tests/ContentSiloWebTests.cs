@@ -58,7 +58,12 @@ namespace Backend.Tests
             private readonly Process process;
             private readonly int port;
 
-            public WebHost()
+            public WebHost() : this(null)
+            {
+            }
+
+            /// <summary>A web host whose web root is first prepared (content added, Host.exe run on it).</summary>
+            protected WebHost(Action<string> prepare)
             {
                 var dir = new DirectoryInfo(Path.GetDirectoryName(typeof(WebHost).Assembly.Location));
                 while (!Directory.Exists(Path.Combine(dir.FullName, "Website", "App_Config")))
@@ -67,6 +72,8 @@ namespace Backend.Tests
                 File.WriteAllText(Path.Combine(root, "App_Data", "items", "master", "moved.xml"), string.Format(Sections, "Moved", "9F3C", "22AA"));
                 File.WriteAllText(Path.Combine(root, "App_Data", "items", "master", "mapped.xml"), string.Format(Sections, "Mapped", "4D1E", "33BB"));
                 File.WriteAllText(Path.Combine(root, "App_Data", "news.xml"), NewsXml);
+                if (prepare != null)
+                    prepare(root);
                 var listener = new TcpListener(IPAddress.Loopback, 0);
                 listener.Start();
                 port = ((IPEndPoint)listener.LocalEndpoint).Port;
@@ -82,12 +89,17 @@ namespace Backend.Tests
 
             public HttpStatusCode Post(string page, string field, string value)
             {
-                string url = "/sitecore%20modules/shell/silo/" + page;
-                string form = Send("GET", url, null).Value;
                 var values = new Dictionary<string, string> { { field, value }, { "DatabaseName", "master" }, { "RunButton", "Run" } };
+                return (HttpStatusCode)Submit("/sitecore%20modules/shell/silo/" + page, values).Key;
+            }
+
+            /// <summary>Posts a page's form with the given values: the status and the page that it answers.</summary>
+            public KeyValuePair<int, string> Submit(string url, Dictionary<string, string> values)
+            {
+                string form = Send("GET", url, null).Value;
                 foreach (Match hidden in Regex.Matches(form, "name=\"(__\\w+)\" id=\"\\w+\" value=\"([^\"]*)\""))
                     values[hidden.Groups[1].Value] = hidden.Groups[2].Value;
-                return (HttpStatusCode)Send("POST", url, string.Join("&", values.Select(v => v.Key + "=" + Uri.EscapeDataString(v.Value)))).Key;
+                return Send("POST", url, string.Join("&", values.Select(v => v.Key + "=" + Uri.EscapeDataString(v.Value))));
             }
 
             /// <summary>The web root that the host serves.</summary>

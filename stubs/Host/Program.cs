@@ -58,7 +58,9 @@ namespace Host
                     case "rebuild":
                         return Rebuild(args[1]);
                     case "provider":
-                        return args.Length < 3 ? 2 : Provider(args[1], args[2], args.Skip(3).ToArray());
+                        if (args.Length > 2)
+                            return Provider(args[1], args[2], args.Skip(3).ToArray());
+                        break;
                 }
                 Console.Error.WriteLine(Usage);
                 return 2;

@@ -17,6 +17,12 @@ namespace Sitecore
             set { user = value; }
         }
 
+        /// <summary>Whether a user is signed in (the context user is no anonymous one).</summary>
+        public static bool IsLoggedIn
+        {
+            get { return User.IsAuthenticated; }
+        }
+
         public static ClientPage ClientPage
         {
             get { return clientPage ?? (clientPage = new ClientPage()); }

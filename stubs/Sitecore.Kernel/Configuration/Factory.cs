@@ -34,6 +34,11 @@ namespace Sitecore.Configuration
             }
         }
 
+        public static Sitecore.Sites.SiteContext GetSite(string name)
+        {
+            return Sitecore.Sites.SiteContextFactory.GetSiteContext(name);
+        }
+
         public static Sitecore.Xml.XPath.ItemNavigator CreateItemNavigator(Sitecore.Data.Items.Item item)
         {
             return new Sitecore.Xml.XPath.ItemNavigator(item);

@@ -49,6 +49,9 @@ namespace Sitecore.Jobs
         public Language ClientLanguage { get; set; }
 
         public bool EnableSecurity { get; set; }
+
+        /// <summary>How long the host lists the job after it has finished; the stand-in lists every job it started.</summary>
+        public TimeSpan AfterLife { get; set; }
     }
 
     public enum JobState

@@ -42,6 +42,12 @@ namespace Sitecore.Sites
             get { return RootPath.TrimEnd('/') + StartItem; }
         }
 
+        /// <summary>The page where a user of the site signs in.</summary>
+        public string LoginPage
+        {
+            get { return node.GetAttribute("loginPage"); }
+        }
+
         public string Language
         {
             get { return node.HasAttribute("language") ? node.GetAttribute("language") : "en"; }

@@ -2,7 +2,7 @@
 // legacy search (SearchManager.GetIndex) as the index stands, and gives the items found as SkinnyItems:
 // in the order of relevance, or by the stored value of a sort field (its text; reverse: from the last),
 // then from start up to end (0: to the last). Nulls in an array of parameters are skipped; the others
-// must all match.
+// must all match. The host stand-in keeps one version of each item: showAllVersions changes nothing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
