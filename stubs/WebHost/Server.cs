@@ -1,6 +1,7 @@
 // Stand-in for the host's web server (continued): the listener loop in the ASP.NET application domain,
 // and the worker request that carries one HttpListener request through the ASP.NET runtime. Requests
-// are served one at a time; the response is buffered and sent when the runtime ends the request.
+// are served one at a time; the response is buffered and sent when the runtime ends the request. A
+// folder's URL serves its default document (default.aspx), after a redirect that adds the final slash.
 using System;
 using System.IO;
 using System.Linq;
@@ -13,6 +14,8 @@ namespace WebHost
 {
     public class Server : MarshalByRefObject
     {
+        public const string DefaultDocument = "default.aspx";
+
         public override object InitializeLifetimeService()
         {
             return null;
@@ -26,6 +29,13 @@ namespace WebHost
             while (true)
             {
                 HttpListenerContext context = listener.GetContext();
+                string path = Uri.UnescapeDataString(context.Request.Url.AbsolutePath);
+                if (!path.EndsWith("/") && File.Exists(Path.Combine(HttpRuntime.AppDomainAppPath, path.TrimStart('/'), DefaultDocument)))
+                {
+                    context.Response.Redirect(context.Request.Url.AbsolutePath + "/" + context.Request.Url.Query);
+                    context.Response.Close();
+                    continue;
+                }
                 var request = new ListenerWorkerRequest(context);
                 HttpRuntime.ProcessRequest(request);
                 request.Ended.WaitOne();
@@ -63,7 +73,8 @@ namespace WebHost
 
         public override string GetUriPath()
         {
-            return Uri.UnescapeDataString(context.Request.Url.AbsolutePath);
+            string path = Uri.UnescapeDataString(context.Request.Url.AbsolutePath);
+            return path.EndsWith("/") && File.Exists(MapPath(path + Server.DefaultDocument)) ? path + Server.DefaultDocument : path;
         }
 
         public override string GetFilePath()

@@ -1,12 +1,15 @@
 // Stand-in for the host's HTTP module (web.config <httpModules>): it runs the initialize pipeline once,
 // then for each request sets up the host context (the site whose virtualFolder holds the path, the
-// signed-in user, a new client page) and runs httpRequestBegin. A request for an item rather than a
-// file is served by the layout page of the DefaultLayout setting.
+// user that the sign-in page signed in, a new client page) and runs httpRequestBegin. A request for an
+// item rather than a file is served by the layout page of the DefaultLayout setting. At the end of a
+// request the page events registered on the tracker's current page go to the analytics store.
 using System;
 using System.IO;
 using System.Linq;
 using System.Web;
+using System.Web.Security;
 using System.Xml;
+using Sitecore.Analytics;
 using Sitecore.Configuration;
 using Sitecore.Pipelines;
 using Sitecore.Pipelines.HttpRequest;
@@ -30,6 +33,7 @@ namespace Sitecore.Web
                 initialized = true;
             }
             application.BeginRequest += BeginRequest;
+            application.EndRequest += (sender, e) => Tracker.Submit();
         }
 
         public void Dispose()
@@ -39,8 +43,9 @@ namespace Sitecore.Web
         private static void BeginRequest(object sender, EventArgs e)
         {
             HttpContext context = ((HttpApplication)sender).Context;
-            var identity = context.User == null ? null : context.User.Identity;
-            StartRequest(context.Request.RawUrl, identity != null && identity.IsAuthenticated ? User.FromName(identity.Name, true) : User.Anonymous);
+            HttpCookie cookie = context.Request.Cookies[FormsAuthentication.FormsCookieName];
+            FormsAuthenticationTicket ticket = cookie == null || string.IsNullOrEmpty(cookie.Value) ? null : FormsAuthentication.Decrypt(cookie.Value);
+            StartRequest(context.Request.RawUrl, ticket != null && !ticket.Expired ? User.FromName(ticket.Name, true) : User.Anonymous);
             if (Context.Item != null && !File.Exists(context.Request.PhysicalPath))
                 context.RewritePath(Settings.GetSetting("DefaultLayout", "/layouts/Sample.aspx"), false);
         }
