@@ -9,7 +9,6 @@ namespace Sitecore.Video.Brightcove.Website.Sublayouts
   using Sitecore.Web.UI.WebControls;
   using Communication;
   using Data.Fields;
-  using Entities.Brightcove;
   using UI;
 
   public class BrightcoveVideoPlayer : System.Web.UI.UserControl
@@ -22,6 +21,11 @@ namespace Sitecore.Video.Brightcove.Website.Sublayouts
       Item dataSourceItem = this.GetDataSourceItem();
       if (dataSourceItem == null)
       {
+        // if this is page editor mode, show the 'no selection made' label
+        if(Sitecore.Context.PageMode.IsPageEditor)
+        {
+          this.lblSelect.Visible = true;
+        }
         return;
       }
 
@@ -63,12 +67,6 @@ namespace Sitecore.Video.Brightcove.Website.Sublayouts
       else
       {
         Log.Error(string.Format("(BrightcoveVideoPlayer sublayout) - The specified player type {0} is not supported as a data source.", dataSourceItem.TemplateID));
-      }
-
-      // if this is page editor mode, show the 'no selection made' label
-      if(Sitecore.Context.PageMode.IsPageEditor)
-      {
-        this.lblSelect.Visible = true;
       }
     }
 

@@ -59,7 +59,7 @@ namespace Sitecore.Video.Brightcove.Pipelines.RenderPlayer
       var paramTag = new XElement(
         "param",
         new XAttribute("name", name),
-        new XAttribute("value", value));
+        new XAttribute("value", value ?? string.Empty));
 
       return (paramTag);
     }
@@ -139,7 +139,7 @@ namespace Sitecore.Video.Brightcove.Pipelines.RenderPlayer
       var embedElement = new XElement(
         "embed",
         new XAttribute("src", "http://c.brightcove.com/services/viewer/federated_f9?isVid=1"),
-        new XAttribute("bgcolor", videoPlayerOptions.BackgroundColor),
+        new XAttribute("bgcolor", videoPlayerOptions.BackgroundColor ?? string.Empty),
         new XAttribute("flashVars", string.Format("@videoPlayer={0}{1}&domain=embed&dynamicStreaming=true", videoPlayerOptions.VideoId, playerIdName)),
         new XAttribute("base", "http://admin.brightcove.com"),
         new XAttribute("name", "flashObj"),
