@@ -102,6 +102,12 @@ namespace Backend.Tests
                 return Send("POST", url, string.Join("&", values.Select(v => v.Key + "=" + Uri.EscapeDataString(v.Value))));
             }
 
+            /// <summary>The host's address, http://127.0.0.1:PORT.</summary>
+            public string BaseUrl
+            {
+                get { return "http://127.0.0.1:" + port; }
+            }
+
             /// <summary>The web root that the host serves.</summary>
             public string Root
             {

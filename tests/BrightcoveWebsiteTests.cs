@@ -1,0 +1,149 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
+using System.Web.UI;
+using System.Xml.Linq;
+using Sitecore.Video.Brightcove.UI;
+using Xunit;
+
+namespace Backend.Tests
+{
+    /// <summary>014's pages and sublayout on the web host (J26, J30, J31, J40, J43) over the player content of tests/Data, and 013's player control.</summary>
+    public class BrightcoveWebsiteTests : IClassFixture<BrightcoveWebsiteTests.WebHost>
+    {
+        private const string Modules = "/sitecore%20modules/";
+        private const string Script = "<script type=\"text/javascript\" src=\"https://sadmin.brightcove.com/js/BrightcoveExperiences.js\"></script>";
+        private readonly WebHost host;
+
+        public BrightcoveWebsiteTests(WebHost host)
+        {
+            this.host = host;
+        }
+
+        [Theory]
+        [InlineData("database=master&embedCode=ObjectTagId%3dp1%26BackgroundColor%3d%23000000%26Width%3d480%26Height%3d270%26PlayerId%3d4001%26AutoStart%3dtrue%26WMode%3dOpaque%26VideoId%3d5001%26PlaylistId%3d0%26PlaylistType%3dNone", 200, Script + "<object id=\"p1\"", "<param name=\"autoStart\" value=\"true\" />|<param name=\"wmode\" value=\"Opaque\" />|<param name=\"@videoPlayer\" value=\"5001\" />")]
+        [InlineData("embedCode=ObjectTagId%3dp2%26BackgroundColor%3d%23000000%26Width%3d640%26Height%3d360%26PlayerId%3d4002%26VideoId%3d0%26PlaylistIdsAsString%3d6001%2c6002%26PlaylistId%3d0%26PlaylistType%3dTabbed", 200, "\n    <object id=\"p2\"", "<param name=\"@playlistTabs\" value=\"6001,6002\" />")]
+        [InlineData("embedCode=ObjectTagId%3dp3%26BackgroundColor%3d%23000000%26Width%3d640%26Height%3d360%26PlayerId%3d4002%26VideoId%3d0%26PlaylistId%3d6001%26PlaylistType%3dVideoList", 200, "<object id=\"p3\"", "<param name=\"@videoList\" value=\"6001\" />")]
+        [InlineData("embedCode=ObjectTagId%3dabc%26Width%3d480%26Height%3d270%26PlayerID%3d4001%26VideoId%3d5001", 200, "<object id=\"abc\"", "<param name=\"bgcolor\" value=\"\" />|<param name=\"playerID\" value=\"4001\" />|<param name=\"autoStart\" value=\"false\" />|<param name=\"wmode\" value=\"Window\" />|<param name=\"@videoPlayer\" value=\"5001\" />")]
+        [InlineData("embedCode=", 500, "<h1>System.ArgumentException</h1>", "")]
+        public void PlayerPageShowsThePlayerOfTheEmbedCode(string query, int status, string start, string parameters)
+        {
+            KeyValuePair<int, string> page = Request(Modules + "Web/Brightcove/Player/Default.aspx?" + query);
+
+            Assert.Equal(status, page.Key);
+            Assert.Contains(start, page.Value);
+            Assert.All(parameters.Split(new[] { '|' }, System.StringSplitOptions.RemoveEmptyEntries), parameter => Assert.Contains(parameter, page.Value));
+        }
+
+        [Theory]
+        [InlineData("Started", "?video=5001")]
+        [InlineData("Paused", "?video=5002")]
+        [InlineData("Finished", "")]
+        public void AnalyticsPagesRegisterTheVideosEventOnTheVisit(string name, string query)
+        {
+            string url = Modules + "Web/Brightcove/Analytics/BrightcoveVideo" + name + "Event.aspx" + query;
+
+            Assert.Equal(200, Request(url).Key);
+
+            XElement page = XDocument.Load(Path.Combine(host.Root, "App_Data", "analytics.xml")).Root.Elements("page").Single(p => (string)p.Attribute("url") == url);
+            XElement registered = Assert.Single(page.Elements("pageEvent"));
+            Assert.Equal("Brightcove Video " + name + "|" + name + "|" + Regex.Replace(query, "^\\?video=", string.Empty), registered.Attribute("name").Value + "|" + registered.Attribute("key").Value + "|" + registered.Attribute("data").Value);
+        }
+
+        [Theory]
+        [InlineData("{C2DA0000-0000-4000-8000-000000000001}", "Firefox/120.0", "window.addEventListener(\"load\"", "<param name=\"playerID\" value=\"4001\" />|<param name=\"@videoPlayer\" value=\"5001\" />")]
+        [InlineData("{C2DA0000-0000-4000-8000-000000000031}", "MSIE 8.0; Trident/4.0", "window.attachEvent(\"onload\"", "<param name=\"playerID\" value=\"4001\" />|<param name=\"@videoPlayer\" value=\"5001\" />")]
+        [InlineData("{C2DA0000-0000-4000-8000-000000000002}", "AppleWebKit/537.36", "window.addEventListener(\"load\"", "<param name=\"playerID\" value=\"4002\" />|<param name=\"@playlistTabs\" value=\"6001\" />")]
+        [InlineData("{C2DA0000-0000-4000-8000-000000000032}", null, Script + "<object id=\"ctl00_MainContent_vpPlayer\"", "<param name=\"playerID\" value=\"4002\" />|<param name=\"@playlistTabs\" value=\"6001\" />")]
+        [InlineData("{B0C00004-0000-4000-8000-000000000004}", null, "No player could be found for this item. Default player may not be set.", "")]
+        public void PreviewTabShowsThePlayerOfTheItem(string id, string userAgent, string start, string parameters)
+        {
+            string page = Request(Modules + "Shell/Brightcove/EditorTabs/BrightcoveVideoPreviewTab.aspx?id=" + WebUtility.UrlEncode(id) + "&database=master", userAgent).Value;
+
+            Assert.Contains(start, page);
+            Assert.All(parameters.Split(new[] { '|' }, System.StringSplitOptions.RemoveEmptyEntries), parameter => Assert.Contains(parameter, page));
+            Assert.Equal(userAgent == null ? 0 : 1, Regex.Matches(page, "createExperiences").Count);
+        }
+
+        [Theory]
+        [InlineData("Video%20Page", false, "<param name=\"@videoPlayer\" value=\"5001\" />")]
+        [InlineData("Playlist%20Page", false, "<param name=\"@playlistTabs\" value=\"6001\" />")]
+        [InlineData("Select%20Page?sc_mode=edit", false, null)]
+        [InlineData("Select%20Page?sc_mode=edit", true, "<span id=\"ctl01_lblSelect\">")]
+        public void SublayoutOnAPageShowsThePlayerOfItsDatasourceOrAsksTheEditorToSelectOne(string page, bool signedIn, string expected)
+        {
+            var cookies = new CookieContainer();
+            if (signedIn)
+                SignIn(cookies, "sitecore\\admin", "admin");
+
+            string html = Request("/Player%20Pages/" + page, null, cookies).Value;
+
+            Assert.Contains("<script type=\"text/javascript\" src=\"/sitecore modules/Web/Brightcove/Player/VideoEvents.js\"></script>", html);
+            Assert.Equal(expected == null ? 0 : 1, expected == null ? Regex.Matches(html, "<object|<span").Count : Regex.Matches(html, Regex.Escape(expected)).Count);
+        }
+
+        [Theory]
+        [InlineData("4002", "opaque", 0, new long[] { 6001, 6002 }, "<param name=\"wmode\" value=\"Opaque\" />|<param name=\"@playlistCombo\" value=\"6001,6002\" />")]
+        [InlineData("4002", null, 6001, new long[0], "<param name=\"wmode\" value=\"Window\" />|<param name=\"@videoList\" value=\"6001\" />")]
+        [InlineData(null, null, 6001, new long[0], null)]
+        public void PlayerControlRendersItsPlayerByItsPlaylists(string playerId, string wMode, long videoList, long[] combos, string expected)
+        {
+            WebRoot.Use();
+            var player = new VideoPlayer { ID = "vp", PlayerID = playerId, WMode = wMode, VideoList = videoList == 0 ? -1 : videoList, BackColor = "#FFFFFF" };
+            player.PlaylistCombos.AddRange(combos.Select(id => new PlaylistCombo(id)));
+            var html = new StringWriter();
+
+            player.RenderControl(new HtmlTextWriter(html));
+
+            if (expected == null)
+                Assert.Equal(string.Empty, html.ToString());
+            else
+                Assert.All(expected.Split('|'), parameter => Assert.Contains(parameter, html.ToString()));
+        }
+
+        private void SignIn(CookieContainer cookies, string user, string password)
+        {
+            string login = "/sitecore/login/?ReturnUrl=%2f";
+            var values = new Dictionary<string, string> { { "UserName", user }, { "Password", password }, { "SignInButton", "Sign in" } };
+            foreach (Match hidden in Regex.Matches(Request(login, null, cookies).Value, "name=\"(__\\w+)\" id=\"\\w+\" value=\"([^\"]*)\""))
+                values[hidden.Groups[1].Value] = hidden.Groups[2].Value;
+            Request(login, null, cookies, string.Join("&", values.Select(v => v.Key + "=" + WebUtility.UrlEncode(v.Value))));
+        }
+
+        private KeyValuePair<int, string> Request(string url, string userAgent = null, CookieContainer cookies = null, string form = null)
+        {
+            var request = (HttpWebRequest)WebRequest.Create(host.BaseUrl + url);
+            request.UserAgent = userAgent;
+            request.CookieContainer = cookies;
+            if (form != null)
+            {
+                request.Method = "POST";
+                request.ContentType = "application/x-www-form-urlencoded";
+                using (var writer = new StreamWriter(request.GetRequestStream()))
+                    writer.Write(form);
+            }
+            HttpWebResponse response;
+            try
+            {
+                response = (HttpWebResponse)request.GetResponse();
+            }
+            catch (WebException e)
+            {
+                response = (HttpWebResponse)e.Response;
+            }
+            using (response)
+            using (var reader = new StreamReader(response.GetResponseStream()))
+                return new KeyValuePair<int, string>((int)response.StatusCode, reader.ReadToEnd());
+        }
+
+        /// <summary>The web host, with the player content of tests/Data.</summary>
+        public class WebHost : ContentSiloWebTests.WebHost
+        {
+            public WebHost() : base(root => File.Copy(Path.Combine(SearchTests.Repository, "tests", "Data", "master", "PlayerContent.xml"), Path.Combine(root, "App_Data", "items", "master", "PlayerContent.xml")))
+            {
+            }
+        }
+    }
+}
