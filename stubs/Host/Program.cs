@@ -23,7 +23,8 @@ namespace Host
   save ITEM FIELD=VALUE ... [--answer VALUE ...]  the content editor's save (saveUI)
   delete ITEM [--answer VALUE ...]                the content editor's delete (uiDeleteItems)
   editor ITEM             the content editor's sections for an item (renderContentEditor)
-  request URL             httpRequestBegin for a URL of the web site: the item it resolves";
+  request URL             httpRequestBegin for a URL of the web site: the item it resolves
+  agent NAME              one run of a scheduled agent of <scheduling> (NAME: its class name)";
 
         public static int Main(string[] args)
         {
@@ -50,6 +51,8 @@ namespace Host
                     case "editor":
                     case "request":
                         return ShellVerb(args[0], args.Skip(1).ToArray());
+                    case "agent":
+                        return Agent(args[1]);
                 }
                 Console.Error.WriteLine(Usage);
                 return 2;
@@ -58,6 +61,10 @@ namespace Host
             {
                 Console.Error.WriteLine(e);
                 return 1;
+            }
+            finally
+            {
+                WaitForJobs();
             }
         }
 

@@ -58,8 +58,9 @@ namespace Host
                     page.Start("uiAddFromTemplate", parameters);
                     break;
                 case "save":
-                    var fields = values.AllKeys.Select(name => new SaveArgs.SaveField { ID = FieldId(item, name), Value = values[name] }).ToArray();
-                    page.Start("saveUI", new SaveArgs(new[] { new SaveArgs.SaveItem { ID = item.ID, Language = item.Language, Version = item.Version, Revision = string.Empty, Fields = fields } }));
+                    // __Revision=R posts the revision that the editor loaded (by default the item's own).
+                    var fields = values.AllKeys.Where(name => name != "__Revision").Select(name => new SaveArgs.SaveField { ID = FieldId(item, name), Value = values[name] }).ToArray();
+                    page.Start("saveUI", new SaveArgs(new[] { new SaveArgs.SaveItem { ID = item.ID, Language = item.Language, Version = item.Version, Revision = values["__Revision"] ?? item[FieldIDs.Revision], Fields = fields } }));
                     break;
                 case "delete":
                     page.Start("uiDeleteItems", parameters);

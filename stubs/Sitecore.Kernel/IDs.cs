@@ -25,6 +25,7 @@ namespace Sitecore
 
     public static class FieldIDs
     {
+        public static readonly ID Revision = new ID("{5C1A0003-0000-4000-8000-000000000201}");
         public static readonly ID BaseTemplate = new ID("{5C1A0003-0000-4000-8000-000000000001}");
         public static readonly ID StandardValues = new ID("{5C1A0003-0000-4000-8000-000000000002}");
     }

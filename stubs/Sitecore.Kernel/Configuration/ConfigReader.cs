@@ -2,7 +2,9 @@
 // App_Config/Include/*.config (in name order) under <sitecore>, with $(name) sc.variables replaced.
 // An include element matches the base element of the same name and the same "name" or "id"
 // attribute; one without those attributes matches by name alone when it has child elements
-// (a container such as <pipelines>), and is added at the end otherwise (a processor, a handler).
+// (a container such as <pipelines>), and is added at the end otherwise (a processor, a handler),
+// unless it names its place with patch:before, patch:after or patch:instead (an XPath among its
+// siblings, namespace http://www.sitecore.net/xmlconfig/).
 using System;
 using System.IO;
 using System.Linq;
@@ -12,6 +14,7 @@ namespace Sitecore.Configuration
 {
     public static class ConfigReader
     {
+        private const string PatchNamespace = "http://www.sitecore.net/xmlconfig/";
         private static readonly object Sync = new object();
         private static XmlDocument configuration;
         private static string webRoot;
@@ -82,6 +85,12 @@ namespace Sitecore.Configuration
         {
             foreach (XmlElement element in patch.ChildNodes.OfType<XmlElement>())
             {
+                XmlAttribute place = element.Attributes.OfType<XmlAttribute>().FirstOrDefault(a => a.NamespaceURI == PatchNamespace);
+                if (place != null)
+                {
+                    Place(target, element, place);
+                    continue;
+                }
                 XmlElement match = FindMatch(target, element);
                 if (match == null)
                 {
@@ -95,6 +104,22 @@ namespace Sitecore.Configuration
                 else if (!string.IsNullOrEmpty(element.InnerText))
                     match.InnerText = element.InnerText;
             }
+        }
+
+        /// <summary>Puts the element before, after or instead of the first sibling that the XPath selects (at the end when none).</summary>
+        private static void Place(XmlNode target, XmlElement element, XmlAttribute place)
+        {
+            var added = (XmlElement)target.OwnerDocument.ImportNode(element, true);
+            added.RemoveAttribute(place.LocalName, PatchNamespace);
+            XmlNode sibling = target.SelectSingleNode(place.Value);
+            if (sibling == null)
+                target.AppendChild(added);
+            else if (place.LocalName == "before")
+                target.InsertBefore(added, sibling);
+            else if (place.LocalName == "after")
+                target.InsertAfter(added, sibling);
+            else
+                target.ReplaceChild(added, sibling);
         }
 
         private static XmlElement FindMatch(XmlNode target, XmlElement element)

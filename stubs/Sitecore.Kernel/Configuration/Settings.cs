@@ -3,7 +3,7 @@ using System.Xml;
 
 namespace Sitecore.Configuration
 {
-    public static class Settings
+    public static partial class Settings
     {
         public static int MaxItemNameLength
         {

@@ -38,5 +38,11 @@ namespace Sitecore.Data
         }
 
         public Engines.DataEngine DataEngine { get; private set; }
+
+        /// <summary>The stand-in keeps no proxies, so no item occurs in other locations.</summary>
+        public bool HasShadows(Items.Item item)
+        {
+            return false;
+        }
     }
 }

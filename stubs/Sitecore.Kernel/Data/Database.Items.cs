@@ -1,6 +1,7 @@
 // Stand-in for the host's database (continued): items by path or ID string (Items) and template items
 // by their path under /sitecore/templates.
 using Sitecore.Data.Items;
+using Sitecore.Globalization;
 
 namespace Sitecore.Data
 {
@@ -31,6 +32,17 @@ namespace Sitecore.Data
         public Item this[string path]
         {
             get { return database.GetItem(path); }
+        }
+
+        /// <summary>The stand-in keeps one version of each item, in every language.</summary>
+        public Item this[string path, Language language]
+        {
+            get { return database.GetItem(path); }
+        }
+
+        public Item this[ID id, Language language, Version version]
+        {
+            get { return database.GetItem(id); }
         }
     }
 }

@@ -57,7 +57,7 @@ namespace Sitecore.Data
             return item;
         }
 
-        internal Template GetTemplate(ID templateId)
+        internal Template GetTemplateDefinition(ID templateId)
         {
             lock (sync)
             {
@@ -150,7 +150,7 @@ namespace Sitecore.Data
             var element = new XElement("item", new XAttribute("id", record.ID), new XAttribute("name", record.Name), new XAttribute("template", record.TemplateID));
             if (!records.ContainsKey(record.ParentID) && !record.ParentID.IsNull)
                 element.Add(new XAttribute("parent", record.ParentID));
-            Template template = GetTemplate(record.TemplateID);
+            Template template = GetTemplateDefinition(record.TemplateID);
             foreach (var field in record.Fields)
             {
                 TemplateField definition = template == null ? null : template.GetField(field.Key);
@@ -176,7 +176,7 @@ namespace Sitecore.Data
                 records[record.ParentID].Children.Add(record.ID);
             foreach (var value in named)
             {
-                Template template = GetTemplate(value.Item1.TemplateID);
+                Template template = GetTemplateDefinition(value.Item1.TemplateID);
                 TemplateField field = template == null ? null : template.GetField(value.Item2);
                 if (field == null)
                     throw new InvalidOperationException(string.Format("Item {0} ({1}): its template has no field '{2}'", value.Item1.Name, value.Item1.ID, value.Item2));

@@ -14,6 +14,16 @@ namespace Sitecore.Diagnostics
             Write("INFO", message, null, owner);
         }
 
+        public static void Warn(string message, object owner)
+        {
+            Write("WARN", message, null, owner);
+        }
+
+        public static void Error(string message, object owner)
+        {
+            Write("ERROR", message, null, owner);
+        }
+
         public static void Warn(string message, Exception exception, object owner)
         {
             Write("WARN", message, exception, owner);
@@ -72,6 +82,13 @@ namespace Sitecore.Diagnostics
         {
             if (!condition)
                 throw new InvalidOperationException(message);
+        }
+
+        public static T ResultNotNull<T>(T result) where T : class
+        {
+            if (result == null)
+                throw new InvalidOperationException("Result is null");
+            return result;
         }
     }
 }

@@ -13,5 +13,10 @@ namespace Sitecore.Globalization
         {
             return string.Format(key, parameters);
         }
+
+        public static string TextByLanguage(string key, Language language)
+        {
+            return key;
+        }
     }
 }

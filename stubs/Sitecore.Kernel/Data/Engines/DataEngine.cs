@@ -37,8 +37,10 @@ namespace Sitecore.Data.Engines
             return Commands.AddFromTemplatePrototype.Clone(database, itemName, templateId, destination, newId).Execute();
         }
 
+        /// <summary>Each save gives the item a new revision.</summary>
         internal void SaveItem(Item item, Dictionary<ID, string> values)
         {
+            values[FieldIDs.Revision] = Guid.NewGuid().ToString();
             var command = new SaveItemCommand(item, values);
             command.Execute();
             if (SavedItem != null)

@@ -1,6 +1,7 @@
 // Stand-in for the host's content item (continued): what the shell and the content editor read of an
 // item (URI, language, version, template item, access) and moving it. The stand-in keeps one version
 // of each item, in the context language, and no display names.
+using System.Linq;
 using Sitecore.Globalization;
 using Sitecore.Security.AccessControl;
 
@@ -62,7 +63,7 @@ namespace Sitecore.Data.Items
 
         public Item StandardValues
         {
-            get { return item.Database.GetItem(item.Database.GetTemplate(item.ID).StandardValueHolderId); }
+            get { return item.Database.GetItem(item.Database.GetTemplateDefinition(item.ID).StandardValueHolderId); }
         }
 
         public ID ID
@@ -79,6 +80,17 @@ namespace Sitecore.Data.Items
         public string FullName
         {
             get { return item.Paths.FullPath.Substring("/sitecore/templates/".Length); }
+        }
+
+        /// <summary>The template items that the "__Base template" field names.</summary>
+        public TemplateItem[] BaseTemplates
+        {
+            get { return item.Database.GetTemplateDefinition(item.ID).BaseIDs.Select(item.Database.GetTemplate).Where(t => t != null).ToArray(); }
+        }
+
+        public static explicit operator TemplateItem(Item item)
+        {
+            return item == null ? null : new TemplateItem(item);
         }
     }
 }

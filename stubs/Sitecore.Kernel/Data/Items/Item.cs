@@ -46,7 +46,7 @@ namespace Sitecore.Data.Items
 
         internal Template TemplateDefinition
         {
-            get { return Database.GetTemplate(TemplateID); }
+            get { return Database.GetTemplateDefinition(TemplateID); }
         }
 
         public string TemplateName

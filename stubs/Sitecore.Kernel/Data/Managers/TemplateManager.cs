@@ -7,7 +7,7 @@ namespace Sitecore.Data.Managers
     {
         public static Template GetTemplate(ID templateId, Database database)
         {
-            return database.GetTemplate(templateId);
+            return database.GetTemplateDefinition(templateId);
         }
     }
 }

@@ -61,14 +61,14 @@ namespace Sitecore.Data.Templates
             var pending = new Queue<ID>(new[] { ID });
             while (pending.Count > 0)
             {
-                Template template = database.GetTemplate(pending.Dequeue());
+                Template template = database.GetTemplateDefinition(pending.Dequeue());
                 if (template == null || !seen.Add(template.ID))
                     continue;
                 yield return template;
                 foreach (ID baseId in template.BaseIDs)
                     pending.Enqueue(baseId);
             }
-            Template standard = seen.Contains(TemplateIDs.StandardTemplate) ? null : database.GetTemplate(TemplateIDs.StandardTemplate);
+            Template standard = seen.Contains(TemplateIDs.StandardTemplate) ? null : database.GetTemplateDefinition(TemplateIDs.StandardTemplate);
             if (standard != null)
                 yield return standard;
         }

@@ -1,5 +1,5 @@
 // Stand-in for the host's item access rights. The stand-in keeps no access rules: a signed-in user may
-// change items, an anonymous one may not, and nobody is checked inside a SecurityDisabler.
+// change items and create them, an anonymous one may not, and nobody is checked inside a SecurityDisabler.
 using Sitecore.Data.Items;
 using Sitecore.SecurityModel;
 
@@ -15,6 +15,11 @@ namespace Sitecore.Security.AccessControl
         }
 
         public bool CanRename()
+        {
+            return SecurityDisabler.IsActive || Context.User.IsAuthenticated;
+        }
+
+        public bool CanCreate()
         {
             return SecurityDisabler.IsActive || Context.User.IsAuthenticated;
         }

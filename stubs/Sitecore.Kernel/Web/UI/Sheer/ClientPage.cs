@@ -34,6 +34,9 @@ namespace Sitecore.Web.UI.Sheer
         /// <summary>Whether the page is handling a client event (a command or a postback).</summary>
         public bool IsEvent { get; set; }
 
+        /// <summary>Whether the browser holds unsaved changes.</summary>
+        public bool Modified { get; set; }
+
         /// <summary>The browser's answers to the prompts and dialogs, in order.</summary>
         public Queue<string> Answers { get; private set; }
 

@@ -1,0 +1,15 @@
+// Stand-in for the host's settings (continued): those of analytics.
+namespace Sitecore.Configuration
+{
+    public static partial class Settings
+    {
+        public static class Analytics
+        {
+            /// <summary>Whether visits are tracked (setting Analytics.Enabled, off unless set).</summary>
+            public static bool Enabled
+            {
+                get { return GetBoolSetting("Analytics.Enabled", false); }
+            }
+        }
+    }
+}
