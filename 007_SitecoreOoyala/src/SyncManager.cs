@@ -1,6 +1,6 @@
 using System;
 using Sitecore.Diagnostics;
-using Sitecore.Ooyala.Helpers;
+using Sitecore.Ooyala.Manager.Helpers;
 using Sitecore.Ooyala.Pipelines.ContentManaging;
 using Sitecore.Data.Items;
 

@@ -6,6 +6,7 @@ using System.Xml;
 using System.IO;
 using System.Configuration;
 using System.Web.Configuration;
+using Sitecore.IO;
 
 namespace Sitecore.Ooyala.Manager
 {
@@ -75,18 +76,16 @@ namespace Sitecore.Ooyala.Manager
     static private XmlDocument appConfig;
 
     /// <summary>
-    /// Reloads both files on every call. The app config path is built by taking "web.config" out of
-    /// the web config path, then adding the include file path.
+    /// Reloads both files on every call: the web root's web.config and the include file under it,
+    /// found as the host maps the site's paths.
     /// </summary>
     private static void InitConfigDocuments()
     {
       try
       {
-        var rootWebConfig = WebConfigurationManager.OpenWebConfiguration("~");
+        webConfigPath = FileUtil.MapPath("web.config");
 
-        webConfigPath = rootWebConfig.FilePath;
-
-        appConfigPath = string.Format("{0}App_Config\\Include\\Sitecore.Ooyala.config", rootWebConfig.FilePath.Replace("web.config", string.Empty));
+        appConfigPath = FileUtil.MapPath(@"App_Config\Include\Sitecore.Ooyala.config");
 
         appConfig = new XmlDocument();
         appConfig.Load(appConfigPath);

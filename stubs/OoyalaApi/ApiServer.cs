@@ -228,8 +228,8 @@ namespace OoyalaApi
                     return Show(Touch(asset), false);
                 case "DELETE ":
                     assets.Remove(asset);
-                    foreach (Asset channel in assets)
-                        channel.Lineup.Remove(parts[2]);
+                    foreach (Asset channel in assets.Where(a => a.Lineup.Remove(parts[2])))
+                        Touch(channel);
                     return null;
                 case "GET lineup":
                     return new JArray(asset.Lineup);
@@ -324,8 +324,8 @@ namespace OoyalaApi
             {
                 var removed = labels.Where(l => l == found || Ancestors(l).Contains(found)).ToList();
                 labels.RemoveAll(removed.Contains);
-                foreach (Asset asset in assets)
-                    asset.Labels.RemoveAll(id => removed.Any(l => (string)l["id"] == id));
+                foreach (Asset asset in assets.Where(a => a.Labels.RemoveAll(id => removed.Any(l => (string)l["id"] == id)) > 0))
+                    Touch(asset);
                 return null;
             }
             throw new ApiException(404, "No such resource");

@@ -7,7 +7,7 @@ using Sitecore.Configuration;
 using Sitecore.Data;
 using Sitecore.Data.Items;
 using Sitecore.Diagnostics;
-using Sitecore.Ooyala.Helpers;
+using Sitecore.Ooyala.Manager.Helpers;
 using Sitecore.Ooyala.Provider.Logic;
 using Sitecore.Ooyala.Provider.Logic.MediaObjects;
 using Sitecore.Ooyala.Provider.Managers;
@@ -49,7 +49,7 @@ namespace Sitecore.Ooyala.Labels
 
                 // The account root is looked up by the label template, and a "Labels List" item is
                 // created under the account when none is found.
-                var resourcesItem = AccountHelper.GetAccountRootItem(accountItem, Templates.Label.TemplateID);
+                var resourcesItem = AccountHelper.GetAccountRootItem(accountItem, Templates.LabelList.TemplateID);
                 if (resourcesItem == null)
                 {
                     var labelListTemplateItem = Database.Master.GetTemplate(Templates.LabelList.TemplateID);
@@ -394,9 +394,9 @@ namespace Sitecore.Ooyala.Labels
                         targetLabelItem.Editing.CancelEdit();
                     }
 
-                    // Recursion climbs while the parent is not a label, so it stops at the first
-                    // label ancestor or at the root.
-                    if (targetLabelItem.Parent == null || targetLabelItem.Parent.TemplateID == Templates.Label.TemplateID)
+                    // Recursion climbs while the parent is a label, so every label ancestor gets
+                    // the assets too.
+                    if (targetLabelItem.Parent == null || targetLabelItem.Parent.TemplateID != Templates.Label.TemplateID)
                     {
                         return;
                     }

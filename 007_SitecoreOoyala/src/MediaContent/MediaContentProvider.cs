@@ -8,8 +8,8 @@ using Sitecore.Configuration;
 using Sitecore.Data;
 using Sitecore.Data.Items;
 using Sitecore.Diagnostics;
-using Sitecore.Ooyala.Enum;
-using Sitecore.Ooyala.Helpers;
+using Sitecore.Ooyala.Manager.Enums;
+using Sitecore.Ooyala.Manager.Helpers;
 using Sitecore.Ooyala.Labels;
 using Sitecore.Ooyala.Provider.Logic.MediaObjects;
 using Sitecore.Ooyala.Provider.Managers;
@@ -277,7 +277,7 @@ namespace Sitecore.Ooyala.MediaContent
         {
             try
             {
-                Item accountItem = AccountHelper.GetAssetRootItem(channel);
+                Item accountItem = AccountHelper.GetRootItem(channel);
                 List<string> itemVideosList = new List<string>();
                 string existsVideoList = channel[Templates.Channel.VideoList];
 

@@ -3,7 +3,7 @@ using System.Configuration.Provider;
 using Sitecore.Data;
 using Sitecore.Data.Items;
 using Sitecore.Diagnostics;
-using Sitecore.Ooyala.Helpers;
+using Sitecore.Ooyala.Manager.Helpers;
 using Sitecore.Ooyala.Provider.Logic;
 using Sitecore.Ooyala.Provider.Logic.Publish;
 using Sitecore.Ooyala.Provider.Managers;
@@ -72,9 +72,7 @@ namespace Sitecore.Ooyala.MediaPlayers
 				if (scrubber != null)
 				{
 					playerItem[Templates.Player.AlwaysShow] = scrubber.AlwaysShow ? "1" : "0";
-					// The watermark and the scrubber both write to the same ImageUrl field. When
-					// both are present, the scrubber's value wins because it is written last.
-					playerItem[Templates.Player.ImageUrl] = scrubber.ImageUrl;
+					playerItem[Templates.Player.ScrubberImageUrl] = scrubber.ImageUrl;
 				}
 				playerItem.Editing.EndEdit();
 			}
@@ -97,7 +95,7 @@ namespace Sitecore.Ooyala.MediaPlayers
 
 			try
 			{
-				Item playersRootItem = AccountHelper.GetAccountRootItem(accountItem, Templates.Player.TemplateID);
+				Item playersRootItem = AccountHelper.GetAccountRootItem(accountItem, Templates.PlayerList.TemplateID);
 				if (playersRootItem == null)
 				{
 					// When the account has no players folder, a new "Media Players" folder is

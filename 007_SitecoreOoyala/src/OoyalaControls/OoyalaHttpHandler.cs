@@ -3,12 +3,17 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Web.Script.Serialization;
+using Sitecore.Data;
 using Sitecore.Diagnostics;
 using Sitecore.Ooyala.Common;
+using Sitecore.Ooyala.Manager;
 using Sitecore.Ooyala.Enum;
 
 namespace Sitecore.Ooyala.OoyalaControls
 {
+    using Globalization = Sitecore.Globalization;
+    using ProcessStatus = Sitecore.Ooyala.Enum.ProcessStatus;
+
     public sealed class OoyalaHttpHandler : IHttpHandler
     {
         public bool IsReusable

@@ -4,7 +4,7 @@ namespace Sitecore.Ooyala.Pipelines
   using System.Linq;
   using Sitecore.Data.Items;
   using Sitecore.Diagnostics;
-  using Sitecore.Ooyala.Helpers;
+  using Sitecore.Ooyala.Manager.Helpers;
   using Sitecore.Ooyala.Labels;
   using Sitecore.Ooyala.MediaContent;
   using Sitecore.Ooyala.MediaPlayers;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Sitecore.Ooyala.Constants;
+using Sitecore.Ooyala.Manager.Constants;
 using Sitecore.Ooyala.MediaContent;
 using Sitecore.Ooyala.Provider.Logic.MediaObjects;
 using Sitecore.Data.Items;

@@ -4,6 +4,7 @@ namespace Sitecore.Ooyala.Validators
     using System.Linq;
 
     using global::Sitecore.Configuration;
+    using global::Sitecore.Data;
     using global::Sitecore.Data.Items;
     using global::Sitecore.Diagnostics;
 

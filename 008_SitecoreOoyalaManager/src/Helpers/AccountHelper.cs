@@ -1,3 +1,4 @@
+using Sitecore.Data;
 using Sitecore.Data.Items;
 using System.Linq;
 using System.Collections.Generic;
@@ -41,6 +42,17 @@ namespace Sitecore.Ooyala.Manager.Helpers
           return item;
       }
       return null;
+    }
+
+    /// <summary>
+    /// Returns the first direct child of the given template, or null when accountItem is null or
+    /// has no such child.
+    /// </summary>
+    public static Item GetAccountRootItem(Item accountItem, ID templateId)
+    {
+      if (accountItem == null)
+        return null;
+      return accountItem.Children.FirstOrDefault(item => item.TemplateID == templateId);
     }
     #endregion
 

@@ -127,6 +127,36 @@ namespace Sitecore.Ooyala.Manager.Helpers
         }
 
         /// <summary>
+        /// Get item by embed code in the account whose item holds the given API key and secret
+        /// </summary>
+        /// <param name="account">Ooyala account</param>
+        /// <param name="embed">Embed code</param>
+        /// <param name="contentType">Content type</param>
+        /// <returns>Item, or null when no account item holds these credentials</returns>
+        public static Item GetItemByEmbedCode(Provider.Logic.Account account, string embed, ContentType contentType)
+        {
+            Item accountItem = (GetAccountItems(null) ?? new List<Item>()).FirstOrDefault(item => item["Api Key"] == account.APIKey && item["Api Secret"] == account.APISecret);
+            return accountItem != null ? GetItemByEmbedCode(accountItem, embed, contentType) : null;
+        }
+
+        /// <summary>
+        /// Get item from Media Content folder by embed code
+        /// </summary>
+        /// <param name="mediaContentItem">Media Content item</param>
+        /// <param name="embed">Embed code</param>
+        /// <param name="fieldId">ID of the field that holds the embed code</param>
+        /// <returns>Item</returns>
+        public static Item GetItemByEmbedCodeInMediaContent(Item mediaContentItem, string embed, ID fieldId)
+        {
+            if (mediaContentItem == null || !mediaContentItem.HasChildren)
+            {
+                return null;
+            }
+
+            return mediaContentItem.Axes.GetDescendants().FirstOrDefault(item => item[fieldId] == embed);
+        }
+
+        /// <summary>
         /// Get item from Media Content folder by embed code
         /// </summary>
         /// <param name="mediaContentItem">Media Content item</param>

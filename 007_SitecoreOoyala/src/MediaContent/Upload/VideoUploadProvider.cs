@@ -6,7 +6,8 @@ using Sitecore.Data;
 using Sitecore.Data.Items;
 using Sitecore.Diagnostics;
 using Sitecore.Ooyala.Common;
-using Sitecore.Ooyala.Helpers;
+using Sitecore.Ooyala.Manager;
+using Sitecore.Ooyala.Manager.Helpers;
 using Sitecore.Ooyala.MediaContent.UploadVideo;
 using Sitecore.Ooyala.Provider.Logic;
 using Sitecore.Ooyala.Provider.Managers;
@@ -101,7 +102,7 @@ namespace Sitecore.Ooyala.MediaContent.Upload
 				// The embed code is written to the item before the cancel check below. A cancel
 				// that arrives during the upload then finds the embed and can remove the remote
 				// video.
-				MediaContentManager.EditMediaItem(videoItem, video, true);
+				MediaContentManager.EditMediaItem(videoItem, video, true, null);
 
 				// This second check catches a cancel that arrived while BeginUploadVideo was
 				// running. The remote upload and the local item are both removed.
@@ -185,7 +186,7 @@ namespace Sitecore.Ooyala.MediaContent.Upload
 		{
 			// Progress callbacks identify the video only by its embed code, so the item is looked
 			// up by that code. Events for items not yet tied to an embed are ignored.
-			Item item = ItemHelper.GetItemByEmbedCode(mediaProvider.Account, embedCode, Enum.ContentType.Video);
+			Item item = ItemHelper.GetItemByEmbedCode(mediaProvider.Account, embedCode, Manager.Enums.ContentType.Video);
 			if (item == null)
 				return;
 
@@ -209,7 +210,7 @@ namespace Sitecore.Ooyala.MediaContent.Upload
 		/// <param name="progressPercentage">The progress percentage.</param>
 		protected virtual void UploadProgressChanged(MediaManager mediaProvider, string embedCode, int progressPercentage)
 		{
-			Item item = ItemHelper.GetItemByEmbedCode(mediaProvider.Account, embedCode, Enum.ContentType.Video);
+			Item item = ItemHelper.GetItemByEmbedCode(mediaProvider.Account, embedCode, Manager.Enums.ContentType.Video);
 			if (item == null)
 				return;
 
@@ -232,7 +233,7 @@ namespace Sitecore.Ooyala.MediaContent.Upload
 		/// <param name="exceptionMessage">The exception message.</param>
 		protected virtual void UploadFailed(MediaManager mediaProvider, string embedCode, string exceptionMessage)
 		{
-			Item item = ItemHelper.GetItemByEmbedCode(mediaProvider.Account, embedCode, Enum.ContentType.Video);
+			Item item = ItemHelper.GetItemByEmbedCode(mediaProvider.Account, embedCode, Manager.Enums.ContentType.Video);
 			if (item == null)
 				return;
 

@@ -1,12 +1,12 @@
 namespace Sitecore.Ooyala.Pipelines.ContentManaging
 {
   using System;
-  using Sitecore.Selnovo.Exceptions;
+  using Sitecore.Ooyala.Exceptions;
   using Sitecore.Data;
   using Sitecore.Diagnostics;
   using Sitecore.Globalization;
   using Sitecore.Ooyala.Enum;
-  using Sitecore.Ooyala.Helpers;
+  using Sitecore.Ooyala.Manager.Helpers;
   using Sitecore.Ooyala.Validators;
 
   /// <summary>

@@ -17,12 +17,12 @@ namespace Sitecore.Ooyala.Pipelines.ContentManaging
       Assert.ArgumentNotNull(args.PrevApiSecret, "SpecifyContentManagingType.args.PrevApiSecret");
       Assert.ArgumentNotNull(args.PrevApiKey, "SpecifyContentManagingType.args.PrevApiKey");
 
-      // Load is chosen only when neither credential changed and the account already has child
-      // items. A changed key or secret, or an empty account, gives a full sync.
+      // Sync is chosen only when neither credential changed and the account already has child
+      // items. A changed key or secret, or an empty account, gives a full load.
       args.ContentManagingType = args.PrevApiKey == args.ApiKey && args.PrevApiSecret == args.ApiSecret
                                  && args.AccountItem.HasChildren
-                                   ? LoadSyncExecution.AsLoadOperation
-                                   : LoadSyncExecution.AsSyncOperation;
+                                   ? LoadSyncExecution.AsSyncOperation
+                                   : LoadSyncExecution.AsLoadOperation;
     }
   }
 }

@@ -32,14 +32,14 @@ namespace Sitecore.Ooyala.Provider.Logic.Publish
 
         /// <summary>
         /// Reads the player from its item (Templates.Player fields; a set check box holds "1").
-        /// Empty image and click URLs become null, as the service sends them.
+        /// Empty homepage, image and click URLs become null, as the service sends them.
         /// </summary>
         public Player(Item item)
         {
             ID = item[Templates.Player.ID];
             Name = item[Templates.Player.Name];
             IsDefault = item[Templates.Player.IsDefault] == "1";
-            ProviderHomepageUrl = item[Templates.Player.ProviderHomepageUrl];
+            ProviderHomepageUrl = string.IsNullOrEmpty(item[Templates.Player.ProviderHomepageUrl]) ? null : item[Templates.Player.ProviderHomepageUrl];
             DefaultClosedCaptionLanguage = item[Templates.Player.Language];
             Branding = new OoyalaBranding
             {

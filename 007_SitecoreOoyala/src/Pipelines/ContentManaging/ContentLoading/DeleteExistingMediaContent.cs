@@ -1,10 +1,10 @@
 using System;
-using Sitecore.Selnovo.Exceptions;
+using Sitecore.Ooyala.Exceptions;
 
 namespace Sitecore.Ooyala.Pipelines.ContentManaging.ContentLoading
 {
     using Diagnostics;
-    using Globalization;
+    using Sitecore.Globalization;
 
     public class DeleteExistingMediaContent : ContentLoadingProcessorBase
     {

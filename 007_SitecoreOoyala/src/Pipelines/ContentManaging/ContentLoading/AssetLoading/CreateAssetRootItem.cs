@@ -1,5 +1,6 @@
 using System;
-using Sitecore.Selnovo.Exceptions;
+using Sitecore.Ooyala.Exceptions;
+using Sitecore.Data;
 using Sitecore.Data.Items;
 using Sitecore.Diagnostics;
 using Sitecore.Globalization;

@@ -5,13 +5,14 @@ using Sitecore.Ooyala.Provider.Logic;
 
 namespace Sitecore.Ooyala.Pipelines.ContentManaging.ContentLoading.AssetLoading
 {
-    using Attivio.Exceptions;
+    using Sitecore.Ooyala.Exceptions;
+    using Data;
     using Data.Items;
     using Diagnostics;
-    using Globalization;
+    using Sitecore.Globalization;
     using Provider.Logic.MediaObjects;
     using Provider.Managers;
-    using Helpers;
+    using Manager.Helpers;
     using MediaContent;
 
     public class LoadAssets : ContentLoadingProcessorBase

@@ -1,4 +1,5 @@
 using System;
+using Sitecore.Data;
 using Sitecore.Data.Items;
 using Sitecore.Diagnostics;
 using Sitecore.Globalization;
@@ -46,7 +47,7 @@ namespace Sitecore.Ooyala.Pipelines.ContentManaging.ContentLoading.LabelLoading
 
                 // The original exception is only logged; callers see a fresh module exception
                 // after the pipeline has been aborted.
-                throw new Sitecore.Selnovo.Exceptions.OoyalaModuleException("LoadLabels process failed");
+                throw new Sitecore.Ooyala.Exceptions.OoyalaModuleException("LoadLabels process failed");
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using Sitecore.Data;
 using Sitecore.Data.Items;
 using Sitecore.Diagnostics;
 using Sitecore.Globalization;
@@ -23,7 +24,7 @@ namespace Sitecore.Ooyala.Pipelines.ContentManaging.ContentLoading.PlayerLoading
                 Item item = args.AccountItem.Add("Players List", templateItem);
                 if (item == null)
                 {
-                    throw new Sitecore.Selnovo.Exceptions.OoyalaModuleException("Root item 'Players List' cannot be created!");
+                    throw new Sitecore.Ooyala.Exceptions.OoyalaModuleException("Root item 'Players List' cannot be created!");
                 }
 
                 // Later processors such as LoadPlayers add their items under this RootItem, so it
@@ -38,7 +39,7 @@ namespace Sitecore.Ooyala.Pipelines.ContentManaging.ContentLoading.PlayerLoading
                 args.AbortPipeline();
 
                 Log.Error(string.Format("Sitecore.Ooyala module:    ***    CreatePlayerRootItem process failed. An Exception is: {0}", exception), this);
-                throw new Sitecore.Selnovo.Exceptions.OoyalaModuleException("CreatePlayerRootItem process failed");
+                throw new Sitecore.Ooyala.Exceptions.OoyalaModuleException("CreatePlayerRootItem process failed");
             }
         }
     }

@@ -4,10 +4,11 @@ using Sitecore.Ooyala.Provider.Managers;
 namespace Sitecore.Ooyala.Pipelines.ContentManaging.ContentLoading.PlayerLoading
 {
     using System.Collections.Generic;
+    using Sitecore.Data;
     using Sitecore.Data.Items;
     using Sitecore.Diagnostics;
     using Sitecore.Globalization;
-    using Sitecore.Ooyala.Helpers;
+    using Sitecore.Ooyala.Manager.Helpers;
     using Sitecore.Ooyala.MediaPlayers;
     using Sitecore.Ooyala.Provider.Logic;
     using Sitecore.Ooyala.Provider.Logic.Publish;
@@ -62,7 +63,7 @@ namespace Sitecore.Ooyala.Pipelines.ContentManaging.ContentLoading.PlayerLoading
                 args.AbortPipeline();
 
                 Log.Error(string.Format("Sitecore.Ooyala module:    ***    LoadPlayers process failed. An Exception is: {0}", exception), this);
-                throw new Sitecore.Selnovo.Exceptions.OoyalaModuleException("LoadPlayers process failed");
+                throw new Sitecore.Ooyala.Exceptions.OoyalaModuleException("LoadPlayers process failed");
             }
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Sitecore.Data;
 using Sitecore.Data.Items;
 using Sitecore.Diagnostics;
 using Sitecore.Globalization;
@@ -35,7 +36,7 @@ namespace Sitecore.Ooyala.Pipelines.ContentManaging.ContentSynchronization.Asset
                 // Covers a null result from Add in the creation branch above.
                 if (rootItem == null)
                 {
-                    throw new Sitecore.Selnovo.Exceptions.OoyalaModuleException("Root item cannot be created!");
+                    throw new Sitecore.Ooyala.Exceptions.OoyalaModuleException("Root item cannot be created!");
                 }
 
                 args.RootItem = rootItem;
@@ -47,7 +48,7 @@ namespace Sitecore.Ooyala.Pipelines.ContentManaging.ContentSynchronization.Asset
                 args.AbortPipeline();
 
                 Log.Error(string.Format("Sitecore.Ooyala module:    ***    GetAssetRootItem process failed. An Exception is: {0}", exception), this);
-                throw new Sitecore.Selnovo.Exceptions.OoyalaModuleException("GetAssetRootItem process failed");
+                throw new Sitecore.Ooyala.Exceptions.OoyalaModuleException("GetAssetRootItem process failed");
             }
         }
     }

@@ -1,12 +1,12 @@
 using System;
 using System.Linq;
-using Sitecore.Selnovo.Exceptions;
+using Sitecore.Ooyala.Exceptions;
 using Sitecore.Configuration;
 using Sitecore.Data;
 using Sitecore.Data.Items;
 using Sitecore.Diagnostics;
 using Sitecore.Ooyala.Enum;
-using Sitecore.Ooyala.Helpers;
+using Sitecore.Ooyala.Manager.Helpers;
 using Sitecore.Ooyala.Labels;
 using Sitecore.Ooyala.Provider.Logic.Synchronization;
 using Translate = Sitecore.Globalization.Translate;

@@ -1,7 +1,8 @@
 using System;
 using System.Linq;
-using Sitecore.Selnovo.Exceptions;
+using Sitecore.Ooyala.Exceptions;
 using Sitecore.Configuration;
+using Sitecore.Data;
 using Sitecore.Diagnostics;
 using Exception = System.Exception;
 using Translate = Sitecore.Globalization.Translate;

@@ -3,7 +3,7 @@ using System.Linq;
 using Sitecore.Data;
 using Sitecore.Data.Items;
 using Sitecore.Diagnostics;
-using Sitecore.Ooyala.Helpers;
+using Sitecore.Ooyala.Manager.Helpers;
 using Sitecore.Ooyala.MediaPlayers;
 using Sitecore.Ooyala.Provider.Logic.Synchronization;
 using Translate = Sitecore.Globalization.Translate;

@@ -1,7 +1,8 @@
 using System;
 using System.Linq;
-using Sitecore.Selnovo.Exceptions;
+using Sitecore.Ooyala.Exceptions;
 using Sitecore.Configuration;
+using Sitecore.Data;
 using Sitecore.Data.Items;
 using Sitecore.Diagnostics;
 using Sitecore.Ooyala.MediaPlayers;

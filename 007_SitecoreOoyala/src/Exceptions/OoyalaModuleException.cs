@@ -1,4 +1,4 @@
-namespace Sitecore.Selnovo.Exceptions
+namespace Sitecore.Ooyala.Exceptions
 {
     using System;
 
