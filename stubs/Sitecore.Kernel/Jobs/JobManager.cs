@@ -1,6 +1,7 @@
-// Stand-in for the host's background jobs: JobManager.Start runs the named method of an object on its
-// own thread, in the context that the options give (site, user), and the job's status (state, failed,
-// messages) can be followed by its name until its AfterLife has passed after it finished.
+// Stand-in for the host's background jobs: JobManager.Start queues the job, which starts a moment later
+// (after Start has returned) on its own thread, running the named method of an object in the context
+// that the options give (site, user); the job's status (state, failed, messages) can be followed by its
+// name until its AfterLife has passed after it finished.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -89,6 +90,7 @@ namespace Sitecore.Jobs
 
         internal void Run()
         {
+            Thread.Sleep(100);
             Status.State = JobState.Running;
             if (!string.IsNullOrEmpty(Options.SiteName))
                 Context.SetActiveSite(Options.SiteName);
