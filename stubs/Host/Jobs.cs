@@ -14,7 +14,7 @@ namespace Host
             {
                 while (!job.IsDone)
                     Thread.Sleep(50);
-                Console.WriteLine("job: {0} {1}{2}", job.Name, job.Status.State, job.Status.Failed ? " (failed)" : string.Empty);
+                Console.WriteLine("job: {0} {1}{2}, processed {3}", job.Name, job.Status.State, job.Status.Failed ? " (failed)" : string.Empty, job.Status.Processed);
                 job.Status.Messages.ForEach(message => Console.WriteLine("  " + message));
             }
         }

@@ -1,10 +1,10 @@
 // Stand-in for the host's configuration reader: App_Config/Sitecore.config merged with every
 // App_Config/Include/*.config (in name order) under <sitecore>, with $(name) sc.variables replaced.
 // An include element matches the base element of the same name and the same "name" or "id"
-// attribute; one without those attributes matches by name alone when it has child elements
-// (a container such as <pipelines>), and is added at the end otherwise (a processor, a handler),
-// unless it names its place with patch:before, patch:after or patch:instead (an XPath among its
-// siblings, namespace http://www.sitecore.net/xmlconfig/).
+// attribute; one without those attributes matches by name alone when it has child elements and no
+// "type" (a container such as <pipelines>), and is added at the end otherwise (a processor, a handler,
+// an agent), unless it names its place with patch:before, patch:after or patch:instead (an XPath among
+// its siblings, namespace http://www.sitecore.net/xmlconfig/).
 using System;
 using System.IO;
 using System.Linq;
@@ -128,7 +128,7 @@ namespace Sitecore.Configuration
             var candidates = target.ChildNodes.OfType<XmlElement>().Where(e => e.Name == element.Name);
             if (key != null)
                 return candidates.FirstOrDefault(e => e.GetAttribute(key) == element.GetAttribute(key));
-            return element.ChildNodes.OfType<XmlElement>().Any() ? candidates.FirstOrDefault() : null;
+            return element.ChildNodes.OfType<XmlElement>().Any() && !element.HasAttribute("type") ? candidates.FirstOrDefault() : null;
         }
 
         private static void ReplaceVariables(XmlNode sitecore)

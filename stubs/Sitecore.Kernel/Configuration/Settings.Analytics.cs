@@ -5,10 +5,10 @@ namespace Sitecore.Configuration
     {
         public static class Analytics
         {
-            /// <summary>Whether visits are tracked (setting Analytics.Enabled, off unless set).</summary>
+            /// <summary>Whether visits are tracked (setting Analytics.Enabled, on unless "false").</summary>
             public static bool Enabled
             {
-                get { return GetBoolSetting("Analytics.Enabled", false); }
+                get { return GetBoolSetting("Analytics.Enabled", true); }
             }
         }
     }

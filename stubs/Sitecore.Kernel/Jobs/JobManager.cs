@@ -1,19 +1,25 @@
 // Stand-in for the host's background jobs: JobManager.Start queues the job, which starts a moment later
-// (after Start has returned) on its own thread, running the named method of an object in the context
-// that the options give (site, user); the job's status (state, failed, messages) can be followed by its
-// name until its AfterLife has passed after it finished.
+// (after Start has returned) on its own thread, running the named method of an object in the context that
+// the options give (site, user, language), with Context.Job set to the job, whose status (state, processed
+// count, messages) the caller can follow by its handle, or by its name until its AfterLife has passed.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using Sitecore.Configuration;
 using Sitecore.Diagnostics;
+using Sitecore.Globalization;
 using Sitecore.Security.Accounts;
 
 namespace Sitecore.Jobs
 {
     public class JobOptions
     {
+        public JobOptions(string jobName, string category, string siteName, object obj, string methodName)
+            : this(jobName, category, siteName, obj, methodName, new object[0])
+        {
+        }
+
         public JobOptions(string jobName, string category, string siteName, object obj, string methodName, object[] parameters)
         {
             JobName = jobName;
@@ -22,6 +28,7 @@ namespace Sitecore.Jobs
             Object = obj;
             MethodName = methodName;
             Parameters = parameters;
+            Priority = ThreadPriority.Normal;
             AfterLife = TimeSpan.FromMinutes(1);
         }
 
@@ -37,7 +44,13 @@ namespace Sitecore.Jobs
 
         public object[] Parameters { get; private set; }
 
+        public ThreadPriority Priority { get; set; }
+
         public User ContextUser { get; set; }
+
+        public Language ClientLanguage { get; set; }
+
+        public bool EnableSecurity { get; set; }
 
         /// <summary>How long a finished job can still be found by its name.</summary>
         public TimeSpan AfterLife { get; set; }
@@ -61,6 +74,8 @@ namespace Sitecore.Jobs
 
         public bool Failed { get; set; }
 
+        public long Processed { get; set; }
+
         public List<string> Messages { get; private set; }
     }
 
@@ -69,6 +84,7 @@ namespace Sitecore.Jobs
         internal Job(JobOptions options)
         {
             Options = options;
+            Handle = new Handle();
             Status = new JobStatus();
         }
 
@@ -78,6 +94,8 @@ namespace Sitecore.Jobs
         }
 
         public JobOptions Options { get; private set; }
+
+        public Handle Handle { get; private set; }
 
         public JobStatus Status { get; private set; }
 
@@ -95,7 +113,9 @@ namespace Sitecore.Jobs
             if (!string.IsNullOrEmpty(Options.SiteName))
                 Context.SetActiveSite(Options.SiteName);
             Context.User = Options.ContextUser;
+            Context.Language = Options.ClientLanguage;
             Context.IsBackgroundThread = true;
+            Context.Job = this;
             try
             {
                 Factory.Invoke(Options.Object, Options.MethodName, Options.Parameters);
@@ -123,8 +143,13 @@ namespace Sitecore.Jobs
             var job = new Job(options);
             lock (Jobs)
                 Jobs.Add(job);
-            new Thread(job.Run) { IsBackground = true, Name = options.JobName }.Start();
+            new Thread(job.Run) { Priority = options.Priority, IsBackground = true, Name = options.JobName }.Start();
             return job;
+        }
+
+        public static Job GetJob(Handle handle)
+        {
+            return GetJobs().FirstOrDefault(job => job.Handle.Equals(handle));
         }
 
         /// <summary>The last job of that name, unless it finished longer than its AfterLife ago.</summary>

@@ -10,6 +10,18 @@ namespace Sitecore.Shell.Framework.Commands
     public abstract class Command
     {
         public abstract void Execute(CommandContext context);
+
+        /// <summary>The command's icon; the stand-in's commands have none of their own, so the one given.</summary>
+        public virtual string GetIcon(CommandContext context, string icon)
+        {
+            return icon;
+        }
+
+        /// <summary>Whether the shell shows and runs the command for the selection: enabled unless the command says otherwise.</summary>
+        public virtual CommandState QueryState(CommandContext context)
+        {
+            return CommandState.Enabled;
+        }
     }
 
     public class CommandContext
