@@ -30,7 +30,9 @@ namespace Host
                           clicked with the controls' posted values; prints what goes to the browser
   field ITEM FIELD        the renderField pipeline's markup of a field
   install TYPE            runs an installer post-step (TYPE: its class, with its assembly)
-  rte ITEM FIELD          the HTML that the rich-text editor keeps of a field, with its profile";
+  rte ITEM FIELD          the HTML that the rich-text editor keeps of a field, with its profile
+  rebuild INDEX           rebuilds a search index (<search><configuration><indexes>) by its crawlers
+  provider SECTION METHOD [ARG ...]   a method of the default provider of a module's provider section";
 
         public static int Main(string[] args)
         {
@@ -67,6 +69,12 @@ namespace Host
                         return Install(args[1]);
                     case "rte":
                         return Rte(args[1], args[2]);
+                    case "rebuild":
+                        return Rebuild(args[1]);
+                    case "provider":
+                        if (args.Length > 2)
+                            return Provider(args[1], args[2], args.Skip(3).ToArray());
+                        break;
                 }
                 Console.Error.WriteLine(Usage);
                 return 2;

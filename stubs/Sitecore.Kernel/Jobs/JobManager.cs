@@ -52,7 +52,7 @@ namespace Sitecore.Jobs
 
         public bool EnableSecurity { get; set; }
 
-        /// <summary>How long a finished job can still be found by its name.</summary>
+        /// <summary>How long a finished job can still be found by its name; GetJobs lists every job it started.</summary>
         public TimeSpan AfterLife { get; set; }
     }
 
