@@ -1,18 +1,15 @@
 // Stand-in for the host's shell (continued): the content editor's commands and operations, run as the
 // editor runs them (a client event on a Sheer client page, client pipelines from the configuration),
-// with the browser's answers given on the command line, waiting for the jobs that they start; and a
-// request of the web site.
+// with the browser's answers given on the command line; and a request of the web site.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Sitecore;
 using Sitecore.Data.Items;
-using Sitecore.Jobs;
 using Sitecore.Pipelines;
 using Sitecore.Pipelines.HttpRequest;
 using Sitecore.Pipelines.Save;
@@ -65,8 +62,9 @@ namespace Host
                     page.Start("uiAddFromTemplate", parameters);
                     break;
                 case "save":
-                    var fields = values.AllKeys.Select(name => new SaveArgs.SaveField { ID = FieldId(item, name), Value = values[name] }).ToArray();
-                    page.Start("saveUI", new SaveArgs(new[] { new SaveArgs.SaveItem { ID = item.ID, Language = item.Language, Version = item.Version, Revision = string.Empty, Fields = fields } }));
+                    // __Revision=R posts the revision that the editor loaded (by default the item's own).
+                    var fields = values.AllKeys.Where(name => name != "__Revision").Select(name => new SaveArgs.SaveField { ID = FieldId(item, name), Value = values[name] }).ToArray();
+                    page.Start("saveUI", new SaveArgs(new[] { new SaveArgs.SaveItem { ID = item.ID, Language = item.Language, Version = item.Version, Revision = values["__Revision"] ?? item[FieldIDs.Revision], Fields = fields } }));
                     break;
                 case "delete":
                     page.Start("uiDeleteItems", parameters);
@@ -74,13 +72,6 @@ namespace Host
             }
             foreach (ClientCommand command in page.ClientResponse.Commands)
                 Console.WriteLine(command);
-            foreach (Job job in JobManager.GetJobs())
-            {
-                while (!job.IsDone)
-                    Thread.Sleep(50);
-                Console.WriteLine("job: {0} {1}{2}, processed {3}", job.Name, job.Status.State, job.Status.Failed ? " (failed)" : string.Empty, job.Status.Processed);
-                job.Status.Messages.ForEach(message => Console.WriteLine("  " + message));
-            }
             if (!string.IsNullOrEmpty(parameters["resultId"]))
                 Console.WriteLine("added: " + Context.ContentDatabase.GetItem(parameters["resultId"]).Paths.FullPath + " " + parameters["resultId"]);
             return 0;

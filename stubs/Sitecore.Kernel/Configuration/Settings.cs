@@ -3,7 +3,7 @@ using System.Xml;
 
 namespace Sitecore.Configuration
 {
-    public static class Settings
+    public static partial class Settings
     {
         /// <summary>The data folder of the site (setting DataFolder, /App_Data by default).</summary>
         public static string DataFolder

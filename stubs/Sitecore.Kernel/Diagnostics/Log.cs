@@ -101,5 +101,12 @@ namespace Sitecore.Diagnostics
             if (!condition)
                 throw new InvalidOperationException(message);
         }
+
+        public static T ResultNotNull<T>(T result) where T : class
+        {
+            if (result == null)
+                throw new InvalidOperationException("Result is null");
+            return result;
+        }
     }
 }

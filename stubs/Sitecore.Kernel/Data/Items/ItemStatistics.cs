@@ -1,7 +1,7 @@
 // Stand-in for the host's item statistics: who created and who last updated an item, and when, kept in
-// the Standard template's fields __Created, __Created by, __Updated and __Updated by. The data engine
-// stamps them with the context user and the time (ISO text): an added item all four, a saved one the
-// last two.
+// the Standard template's fields __Created, __Created by, __Updated and __Updated by, and its revision
+// (__Revision). The data engine stamps them with the context user and the time (ISO text): an added item
+// all four, a saved one the last two; either gets a new revision.
 using System;
 using System.Collections.Generic;
 
@@ -49,6 +49,7 @@ namespace Sitecore.Data.Items
             }
             values[UpdatedField] = now;
             values[UpdatedByField] = Context.User.Name;
+            values[FieldIDs.Revision] = Guid.NewGuid().ToString();
         }
     }
 }

@@ -30,6 +30,14 @@ namespace Sitecore.Analytics.Data.DataAccess.DataSets
             {
                 PageEvents.Add(pageEvent);
             }
+
+            /// <summary>Whether the page was cancelled, so that it is not recorded.</summary>
+            public bool IsCancelled { get; private set; }
+
+            public void Cancel()
+            {
+                IsCancelled = true;
+            }
         }
     }
 }
