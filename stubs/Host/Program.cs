@@ -84,6 +84,10 @@ namespace Host
                 Console.Error.WriteLine(e);
                 return 1;
             }
+            finally
+            {
+                WaitForJobs();
+            }
         }
 
         private static int Url(string path, string providerName)

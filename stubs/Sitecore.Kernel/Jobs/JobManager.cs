@@ -1,6 +1,7 @@
-// Stand-in for the host's background jobs: JobManager.Start runs the named method of an object on its
-// own thread, in the context that the options give (site, user, language), with Context.Job set to the
-// job, whose status (state, processed count, messages) the caller can follow by its handle.
+// Stand-in for the host's background jobs: JobManager.Start queues the job, which starts a moment later
+// (after Start has returned) on its own thread, running the named method of an object in the context that
+// the options give (site, user, language), with Context.Job set to the job, whose status (state, processed
+// count, messages) the caller can follow by its handle, or by its name until its AfterLife has passed.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,6 +29,7 @@ namespace Sitecore.Jobs
             MethodName = methodName;
             Parameters = parameters;
             Priority = ThreadPriority.Normal;
+            AfterLife = TimeSpan.FromMinutes(1);
         }
 
         public string JobName { get; private set; }
@@ -50,7 +52,7 @@ namespace Sitecore.Jobs
 
         public bool EnableSecurity { get; set; }
 
-        /// <summary>How long the host lists the job after it has finished; the stand-in lists every job it started.</summary>
+        /// <summary>How long a finished job can still be found by its name; GetJobs lists every job it started.</summary>
         public TimeSpan AfterLife { get; set; }
     }
 
@@ -70,7 +72,7 @@ namespace Sitecore.Jobs
 
         public JobState State { get; internal set; }
 
-        public bool Failed { get; internal set; }
+        public bool Failed { get; set; }
 
         public long Processed { get; set; }
 
@@ -102,8 +104,11 @@ namespace Sitecore.Jobs
             get { return Status.State == JobState.Finished; }
         }
 
+        internal DateTime FinishedAt { get; private set; }
+
         internal void Run()
         {
+            Thread.Sleep(100);
             Status.State = JobState.Running;
             if (!string.IsNullOrEmpty(Options.SiteName))
                 Context.SetActiveSite(Options.SiteName);
@@ -123,6 +128,7 @@ namespace Sitecore.Jobs
             }
             finally
             {
+                FinishedAt = DateTime.UtcNow;
                 Status.State = JobState.Finished;
             }
         }
@@ -144,6 +150,13 @@ namespace Sitecore.Jobs
         public static Job GetJob(Handle handle)
         {
             return GetJobs().FirstOrDefault(job => job.Handle.Equals(handle));
+        }
+
+        /// <summary>The last job of that name, unless it finished longer than its AfterLife ago.</summary>
+        public static Job GetJob(string jobName)
+        {
+            Job job = GetJobs().LastOrDefault(j => j.Name == jobName);
+            return job == null || (job.IsDone && DateTime.UtcNow - job.FinishedAt > job.Options.AfterLife) ? null : job;
         }
 
         /// <summary>The jobs started in this process, oldest first.</summary>

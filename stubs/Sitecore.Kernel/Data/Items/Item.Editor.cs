@@ -1,6 +1,7 @@
 // Stand-in for the host's content item (continued): what the shell and the content editor read of an
 // item (URI, language, version, template item, access) and moving it. The stand-in keeps one version
 // of each item, in the context language.
+using System.Linq;
 using Sitecore.Globalization;
 using Sitecore.Security.AccessControl;
 
@@ -79,6 +80,17 @@ namespace Sitecore.Data.Items
         public string FullName
         {
             get { return item.Paths.FullPath.Substring("/sitecore/templates/".Length); }
+        }
+
+        /// <summary>The template items that the "__Base template" field names.</summary>
+        public TemplateItem[] BaseTemplates
+        {
+            get { return item.Database.GetTemplateDefinition(item.ID).BaseIDs.Select(item.Database.GetTemplate).Where(t => t != null).ToArray(); }
+        }
+
+        public static explicit operator TemplateItem(Item item)
+        {
+            return item == null ? null : new TemplateItem(item);
         }
     }
 }
