@@ -140,7 +140,7 @@ namespace Backend.Tests
             if (deep != null)
                 context.Parameters["deep"] = deep;
             CommandManager.GetCommand(name).Execute(context);
-            Job job = JobManager.GetJobs().Last();
+            Job job = JobManager.GetJobs().Last(j => j.Name.StartsWith("Migrate"));
             while (!job.IsDone)
                 Thread.Sleep(20);
             Assert.False(job.Status.Failed);
