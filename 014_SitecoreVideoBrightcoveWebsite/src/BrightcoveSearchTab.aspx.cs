@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Web.UI.WebControls;
 using Sitecore.Collections;
 using Sitecore.Configuration;
@@ -61,10 +62,10 @@ namespace Sitecore.Video.Brightcove.Website
 
         protected virtual void btnSearch_Click(object sender, EventArgs e)
         {
-            var database = Factory.GetDatabase(this.Request.QueryString["database"]);
+            var database = Factory.GetDatabase(this.Request.QueryString["db"]);
             // ID.Parse throws on a missing or invalid id. A valid id with no item produces an
             // empty location, so the search is not limited to one location.
-            var itemId = ID.Parse(this.Request.QueryString["id"]);
+            var itemId = Sitecore.Data.ID.Parse(this.Request.QueryString["id"]);
             var item = database.GetItem(itemId);
             var location = (item != null) ? item.ID.ToString() : "";
 
@@ -75,8 +76,7 @@ namespace Sitecore.Video.Brightcove.Website
                 List<SkinnyItem> items = null;
                 SafeDictionary<string> fullTextFields = null;
                 // fullTextFields stays null unless at least one name and value pair is complete,
-                // and a pair with either part empty is skipped. The dictionary built here is not
-                // passed to GetItems below.
+                // and a pair with either part empty is skipped.
                 if ((!string.IsNullOrEmpty(txtFieldName1.Text) && !string.IsNullOrEmpty(txtFieldValue1.Text)) || (!string.IsNullOrEmpty(txtFieldName2.Text) && !string.IsNullOrEmpty(txtFieldValue2.Text)))
                 {
                     fullTextFields = new SafeDictionary<string>();
@@ -90,8 +90,8 @@ namespace Sitecore.Video.Brightcove.Website
                     }
                 }
                 // Results use the context language and the database from the query string. The
-                // free-text query and the location filter must both match.
-                items = searcher.GetItems(new SearchParam
+                // free-text query, the location filter and the field pairs must all match.
+                items = searcher.GetItems(new MultiFieldSearchParam
                 {
                     RelatedIds = "",
                     TemplateIds = "",
@@ -99,6 +99,7 @@ namespace Sitecore.Video.Brightcove.Website
                     FullTextQuery = txtQuery.Text,
                     Language = Sitecore.Context.Language.Name,
                     Database = database.Name,
+                    Refinements = fullTextFields?.Select(f => new MultiFieldSearchParam.Refinement(f.Key, f.Value)).ToList(),
                     Condition = QueryOccurance.Must,
                 }, QueryOccurance.Must,
                 false,

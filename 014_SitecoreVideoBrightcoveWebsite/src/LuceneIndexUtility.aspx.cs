@@ -46,8 +46,9 @@ namespace Sitecore.Video.Brightcove.Website
       {
         using (new IndexLocker(directory.MakeLock("write.lock")))
         {
-          recreate |= !IndexReader.IndexExists(directory);
-          new IndexWriter(directory, analyzer, recreate, IndexWriter.MaxFieldLength.UNLIMITED).Optimize();
+          recreate |= !DirectoryReader.IndexExists(directory);
+          using (var writer = new IndexWriter(directory, new IndexWriterConfig(Lucene.Net.Util.LuceneVersion.LUCENE_48, analyzer) { OpenMode = recreate ? OpenMode.CREATE : OpenMode.APPEND }))
+            writer.ForceMerge(1);
         }
       }
     }
@@ -85,7 +86,7 @@ namespace Sitecore.Video.Brightcove.Website
       }
       else
       {
-        Response.Redirect("http://" + Request.Url.Host + "/sitecore/login");
+        Response.Redirect("http://" + Request.Url.Authority + "/sitecore/login");
       }
     }
 

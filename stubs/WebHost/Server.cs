@@ -97,6 +97,12 @@ namespace WebHost
             return context.Request.RemoteEndPoint.Address.ToString();
         }
 
+        /// <summary>The port that the request came to (in the request's Url).</summary>
+        public override int GetLocalPort()
+        {
+            return context.Request.LocalEndPoint.Port;
+        }
+
         public override string GetKnownRequestHeader(int index)
         {
             return context.Request.Headers[GetKnownRequestHeaderName(index)];
