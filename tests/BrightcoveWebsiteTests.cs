@@ -1,8 +1,10 @@
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Web.UI;
 using System.Xml.Linq;
 using Sitecore.Video.Brightcove.UI;
@@ -10,7 +12,7 @@ using Xunit;
 
 namespace Backend.Tests
 {
-    /// <summary>014's pages and sublayout on the web host (J26, J30, J31, J40, J43) over the player content of tests/Data, and 013's player control.</summary>
+    /// <summary>014's pages and sublayout on the web host (J26, J30, J31, J40, J43) over the player content of tests/Data, its search pages (J32, J42) over the search content, and 013's player control.</summary>
     public class BrightcoveWebsiteTests : IClassFixture<BrightcoveWebsiteTests.WebHost>
     {
         private const string Modules = "/sitecore%20modules/";
@@ -103,13 +105,53 @@ namespace Backend.Tests
                 Assert.All(expected.Split('|'), parameter => Assert.Contains(parameter, html.ToString()));
         }
 
+        [Fact]
+        public void SearchTabFindsTheItemsBelowItsItemByTextAndTwoFieldPairsForASignedInUserOnly()
+        {
+            string tab = Modules + "Shell/Brightcove/Media%20Folder/BrightcoveSearchTab.aspx?id=%7B5EA00000-0000-4000-8000-000000000001%7D&la=en&vs=1&db=master";
+            Assert.Contains("<title>Sign in</title>", Request(tab).Value);
+            var cookies = new CookieContainer();
+            SignIn(cookies, "sitecore\\admin", "admin");
+
+            string page = Submit(tab, cookies, new Dictionary<string, string> { { "txtQuery", "river" }, { "txtFieldName1", "Economics" }, { "txtFieldValue1", "free" }, { "txtFieldName2", "Short Description" }, { "txtFieldValue2", "by night" }, { "btnSearch", "Search" } });
+
+            Assert.Contains("<p>1 results in ", page);
+            Assert.Contains("<li><a target=\"_parent\" href=\"/sitecore/shell/sitecore/content/Applications/Content Editor.aspx?id={5EA00000-0000-4000-8000-000000000013}&la=en&fo={5EA00000-0000-4000-8000-000000000013}\">4003 {5EA00000-0000-4000-8000-000000000013}</a></li>", page);
+        }
+
+        [Fact]
+        public void IndexUtilityRebuildsTheChosenIndexesAsJobsAndSearchesWithItsFields()
+        {
+            string utility = Modules + "Shell/Brightcove/Media%20Folder/LuceneIndexUtility.aspx";
+            Assert.Contains("<title>Sign in</title>", Request(utility).Value);
+            var cookies = new CookieContainer();
+            SignIn(cookies, "sitecore\\admin", "admin");
+            string[] brightcove = Directory.GetFiles(Path.Combine(host.Root, "App_Data", "indexes", "brightcove"));
+
+            Assert.Contains("<label for=\"cblIndexes_1\">content</label>", Submit(utility, cookies, new Dictionary<string, string> { { "cblIndexes$1", "content" }, { "btnRebuild", "Rebuild" } }));
+            var pages = new Dictionary<string, string> { { "ddlIndexes", "content" }, { "ddlLanguages", "en" }, { "txtRoot", "{C2DA0000-0000-4000-8000-000000000040}" }, { "btnSearch", "Search" } };
+            string found = null;
+            for (var wait = Stopwatch.StartNew(); wait.ElapsedMilliseconds < 20000 && (found == null || found.Contains("<p>0 results")); Thread.Sleep(200))
+                found = Submit(utility, cookies, new Dictionary<string, string>(pages));
+            Assert.Equal(new[] { "Player Pages", "Playlist Page", "Select Page", "Video Page" }, Regex.Matches(found, "<li>(.*?) \\{").Cast<Match>().Select(m => m.Groups[1].Value).OrderBy(n => n));
+            Assert.Equal(brightcove, Directory.GetFiles(Path.Combine(host.Root, "App_Data", "indexes", "brightcove")));
+
+            string videos = Submit(utility, cookies, new Dictionary<string, string> { { "ddlIndexes", "brightcove" }, { "ddlLanguages", "en" }, { "txtRoot", "{5EA00000-0000-4000-8000-000000000001}" }, { "txtTemplates", "{5A2C6142-4BCE-4546-9392-64E25F0CE5CE}" }, { "txtFieldName1", "Economics" }, { "txtFieldValue1", "free" }, { "txtFieldName2", "Short Description" }, { "txtFieldValue2", "by night" }, { "txtQuery", "river" }, { "btnSearch", "Search" } });
+            Assert.Contains("<p>1 results in ", videos);
+            Assert.Contains("<li>4003 {5EA00000-0000-4000-8000-000000000013} en</li>", videos);
+        }
+
         private void SignIn(CookieContainer cookies, string user, string password)
         {
-            string login = "/sitecore/login/?ReturnUrl=%2f";
-            var values = new Dictionary<string, string> { { "UserName", user }, { "Password", password }, { "SignInButton", "Sign in" } };
-            foreach (Match hidden in Regex.Matches(Request(login, null, cookies).Value, "name=\"(__\\w+)\" id=\"\\w+\" value=\"([^\"]*)\""))
+            Submit("/sitecore/login/?ReturnUrl=%2f", cookies, new Dictionary<string, string> { { "UserName", user }, { "Password", password }, { "SignInButton", "Sign in" } });
+        }
+
+        /// <summary>Posts a page's form with its hidden fields and the values; the page that it answers.</summary>
+        private string Submit(string url, CookieContainer cookies, Dictionary<string, string> values)
+        {
+            foreach (Match hidden in Regex.Matches(Request(url, null, cookies).Value, "name=\"(__\\w+)\" id=\"\\w+\" value=\"([^\"]*)\""))
                 values[hidden.Groups[1].Value] = hidden.Groups[2].Value;
-            Request(login, null, cookies, string.Join("&", values.Select(v => v.Key + "=" + WebUtility.UrlEncode(v.Value))));
+            return Request(url, null, cookies, string.Join("&", values.Select(v => v.Key + "=" + WebUtility.UrlEncode(v.Value)))).Value;
         }
 
         private KeyValuePair<int, string> Request(string url, string userAgent = null, CookieContainer cookies = null, string form = null)
@@ -138,12 +180,24 @@ namespace Backend.Tests
                 return new KeyValuePair<int, string>((int)response.StatusCode, reader.ReadToEnd());
         }
 
-        /// <summary>The web host, with the player content of tests/Data.</summary>
+        /// <summary>The web host, with the player and search content of tests/Data, the index "brightcove" rebuilt by Host.exe and a second index, "content".</summary>
         public class WebHost : ContentSiloWebTests.WebHost
         {
-            public WebHost() : base(root => File.Copy(Path.Combine(SearchTests.Repository, "tests", "Data", "master", "PlayerContent.xml"), Path.Combine(root, "App_Data", "items", "master", "PlayerContent.xml")))
+            public WebHost() : base(root =>
+            {
+                foreach (string content in new[] { "PlayerContent.xml", "SearchContent.xml" })
+                    File.Copy(Path.Combine(SearchTests.Repository, "tests", "Data", "master", content), Path.Combine(root, "App_Data", "items", "master", content));
+                File.WriteAllText(Path.Combine(root, "App_Config", "Include", "Z.ContentIndex.config"), ContentIndex);
+                SearchTests.RunHost(root, "rebuild", "brightcove");
+            })
             {
             }
+
+            private const string ContentIndex = @"<configuration><sitecore><search><configuration><indexes hint=""list:AddIndex"">
+  <index id=""content"" type=""Sitecore.Search.Index, Sitecore.Kernel""><Name>content</Name><locations hint=""list:AddCrawler"">
+    <content type=""scSearchContrib.Crawler.Crawlers.AdvancedDatabaseCrawler, scSearchContrib""><Database>master</Database><Root>/sitecore/content</Root></content>
+  </locations></index>
+</indexes></configuration></search></sitecore></configuration>";
         }
     }
 }
