@@ -2,10 +2,10 @@ using System;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using Brightcove;
+using WMode = Sitecore.Video.Brightcove.Communication.WModeOptions;
 using Sitecore.Configuration;
-using Sitecore.SharedSource.BrightcoveIntegration.SitecoreUtil.Entity;
-using Sitecore.SharedSource.BrightcoveIntegration.UI;
+using Sitecore.Video.Brightcove.Entities.Items;
+using Sitecore.Video.Brightcove.UI;
 
 namespace Sitecore.SharedSource.BrightcoveIntegration.Website.layouts.testing
 {
@@ -23,14 +23,14 @@ namespace Sitecore.SharedSource.BrightcoveIntegration.Website.layouts.testing
             Sitecore.Data.Database db = Factory.GetDatabase("master");
             // Takes the first item under the Brightcove Media folder whose template ID matches; if
             // none exists, the result is null and is passed to the PlayerItem constructor as is.
-            Sitecore.Data.Items.Item defaultPlayerItem = db.SelectSingleItem("/sitecore/media library/Modules/Brightcove Media//*[@@templateid='{C2124624-F14B-4491-9FF0-149A19F7D41D}']");
+            Sitecore.Data.Items.Item defaultPlayerItem = db.SelectSingleItem("/sitecore/media library/Modules/Brightcove Media//*[@@templateid='{DF96351F-57ED-4C37-93BB-9E0BE8EE2D44}']");
             Sitecore.Data.Items.Item defaultVideoItem = db.SelectSingleItem("/sitecore/media library/Modules/Brightcove Media//*[@@templateid='{5A2C6142-4BCE-4546-9392-64E25F0CE5CE}']");
             
             PlayerItem player = new PlayerItem(defaultPlayerItem);
             VideoItem video = new VideoItem(defaultVideoItem);
 
-            this.vpPlayer.PlayerID = player.PlayerID;
-            this.vpPlayer.VideoID = video.VideoID;
+            this.vpPlayer.PlayerID = player.BrightcoveId;
+            this.vpPlayer.VideoID = video.BrightcoveId;
 
             this.vpPlayer.Height = player.Height;
             this.vpPlayer.Width = player.Width;

@@ -4,6 +4,6 @@ namespace Sitecore.SharedSource.BrightcoveIntegration.Website.layouts.testing
     {
         protected global::System.Web.UI.HtmlControls.HtmlForm form1;
 
-        protected global::Sitecore.SharedSource.BrightcoveIntegration.UI.VideoPlayer vpPlayer;
+        protected global::Sitecore.Video.Brightcove.UI.VideoPlayer vpPlayer;
     }
 }
