@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Backend.Tests
 {
-    /// <summary>014's pages and sublayout on the web host (J26, J30, J31, J40, J43) over the player content of tests/Data, its search pages (J32, J42) over the search content, and 013's player control.</summary>
+    /// <summary>014's pages and sublayout on the web host (J26, J30, J31, J40, J43) over the player content of tests/Data, its search pages (J32, J42) over the search content, 011's testing layout (J44), and 013's player control.</summary>
     public class BrightcoveWebsiteTests : IClassFixture<BrightcoveWebsiteTests.WebHost>
     {
         private const string Modules = "/sitecore%20modules/";
@@ -139,6 +139,15 @@ namespace Backend.Tests
             string videos = Submit(utility, cookies, new Dictionary<string, string> { { "ddlIndexes", "brightcove" }, { "ddlLanguages", "en" }, { "txtRoot", "{5EA00000-0000-4000-8000-000000000001}" }, { "txtTemplates", "{5A2C6142-4BCE-4546-9392-64E25F0CE5CE}" }, { "txtFieldName1", "Economics" }, { "txtFieldValue1", "free" }, { "txtFieldName2", "Short Description" }, { "txtFieldValue2", "by night" }, { "txtQuery", "river" }, { "btnSearch", "Search" } });
             Assert.Contains("<p>1 results in ", videos);
             Assert.Contains("<li>4003 {5EA00000-0000-4000-8000-000000000013} en</li>", videos);
+        }
+
+        [Fact]
+        public void TestingLayoutShowsTheFirstPlayerOfTheMediaLibraryWithItsFirstVideo()
+        {
+            string page = Request("/layouts/testing/Default.aspx").Value;
+
+            Assert.Contains("<object id=\"vpPlayer\" class=\"BrightcoveExperience\"", page);
+            Assert.All(new[] { "playerID\" value=\"4001", "width\" value=\"480", "wmode\" value=\"Window", "@videoPlayer\" value=\"5001" }, parameter => Assert.Contains("<param name=\"" + parameter + "\" />", page));
         }
 
         private void SignIn(CookieContainer cookies, string user, string password)
