@@ -22,7 +22,7 @@ namespace Host
   add PARENT TEMPLATE NAME [--answer VALUE ...]   the content editor's insert (uiAddFromTemplate)
   save ITEM FIELD=VALUE ... [--answer VALUE ...]  the content editor's save (saveUI)
   delete ITEM [--answer VALUE ...]                the content editor's delete (uiDeleteItems)
-  editor ITEM             the content editor's sections for an item (renderContentEditor)
+  editor ITEM             the content editor's sections for an item (renderContentEditor) and its tabs
   request URL             httpRequestBegin for a URL of the web site: the item it resolves
   agent NAME              one run of a scheduled agent of <scheduling> (NAME: its class name)
   dialog NAME [?QUERY|URL] [ControlId=Value ...] [--ok|--cancel]

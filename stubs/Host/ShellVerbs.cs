@@ -110,6 +110,8 @@ namespace Host
             var writer = new StringWriter();
             parent.RenderControl(new HtmlTextWriter(writer));
             Console.WriteLine(writer);
+            foreach (var tab in EditorTabs.GetTabs(item))
+                Console.WriteLine("tab: {0} {1}", tab.Key, tab.Value);
             return 0;
         }
 

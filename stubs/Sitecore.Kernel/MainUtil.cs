@@ -15,5 +15,10 @@ namespace Sitecore
         {
             return Array.FindAll(values, value => !string.IsNullOrEmpty(value));
         }
+
+        public static bool IsID(string value)
+        {
+            return Data.ID.IsID(value);
+        }
     }
 }

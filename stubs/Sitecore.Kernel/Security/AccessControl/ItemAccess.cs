@@ -1,5 +1,5 @@
 // Stand-in for the host's item access rights. The stand-in checks no access rules: a signed-in user may
-// change items and create them, an anonymous one may not, and nobody is checked inside a SecurityDisabler.
+// change, create and delete items, an anonymous one may not, and nobody is checked inside a SecurityDisabler.
 using Sitecore.Data.Items;
 using Sitecore.SecurityModel;
 
@@ -20,6 +20,11 @@ namespace Sitecore.Security.AccessControl
         }
 
         public bool CanCreate()
+        {
+            return SecurityDisabler.IsActive || Context.User.IsAuthenticated;
+        }
+
+        public bool CanDelete()
         {
             return SecurityDisabler.IsActive || Context.User.IsAuthenticated;
         }
