@@ -371,15 +371,15 @@ namespace Sitecore.Video.Brightcove.Queue
 		protected virtual void HandleQueueItem(BrightcoveQueueItem queueItem)
 		{
 			// Actions not listed here still fall through and have their file deleted.
-			if (queueItem.Action == VideoQueueActions.UpdateSitecoreVideos)
+			if (queueItem.Action == VideoQueueActions.UpdateSitecoreVideos || queueItem.Action == VideoQueueActions.ForceContent || queueItem.Action == VideoQueueActions.DownloadVideo)
 			{
 				this.GetVideosFromBrightcove(queueItem.PublisherId, queueItem.DatabaseName);
 			}
-			else if (queueItem.Action == VideoQueueActions.UpdateSitecorePlaylists)
+			else if (queueItem.Action == VideoQueueActions.UpdateSitecorePlaylists || queueItem.Action == VideoQueueActions.DownloadPlaylistLibrary)
 			{
 				this.GetPlaylistsFromBrightcove(queueItem.PublisherId, queueItem.DatabaseName);
 			}
-			else if (queueItem.Action == VideoQueueActions.UpdateSitecore)
+			else if (queueItem.Action == VideoQueueActions.UpdateSitecore || queueItem.Action == VideoQueueActions.DownloadAccountLibrary)
 			{		
 				this.GetVideosFromBrightcove(queueItem.PublisherId, queueItem.DatabaseName);
 

@@ -10,5 +10,9 @@ namespace Sitecore.Video.Brightcove.Queue
         UpdateSitecorePlaylists,
         UpdateBrightcove,
         DeleteBrightcove,
+        DownloadAccountLibrary,
+        DownloadPlaylistLibrary,
+        ForceContent,
+        DownloadVideo,
     }
 }

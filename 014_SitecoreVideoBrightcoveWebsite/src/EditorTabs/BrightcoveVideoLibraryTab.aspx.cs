@@ -153,7 +153,7 @@ namespace Sitecore.Video.Brightcove.Website.EditorTabs
             videoData.LongDescription = this.uvVideo.LongDescription;
             videoData.Tags = this.uvVideo.Tags;
             videoData.Economics = this.uvVideo.Economics;
-            videoData.ItemState = ItemStateOptions.Active;
+            videoData.ItemState = ItemStateOptions.ACTIVE;
 
             var parameters = new CreateVideoParameters();
             parameters.VideoData = videoData;
@@ -238,7 +238,7 @@ namespace Sitecore.Video.Brightcove.Website.EditorTabs
                 videoData.LongDescription = string.Empty;
                 videoData.Tags = new List<string>();
                 videoData.Economics = null;
-                videoData.ItemState = ItemStateOptions.Active;
+                videoData.ItemState = ItemStateOptions.ACTIVE;
 
                 var parameters = new CreateVideoParameters();
                 parameters.VideoData = videoData;

@@ -37,7 +37,7 @@ namespace Sitecore.Video.Brightcove.Website.Sublayouts
       rptResult.ItemCommand += new RepeaterCommandEventHandler(rptResult_ItemCommand);
 
       Database = Factory.GetDatabase(Request.QueryString["database"]);
-      var accountFolderItem = Database.GetItem(ID.Parse(Request.QueryString["id"]));
+      var accountFolderItem = Database.GetItem(Sitecore.Data.ID.Parse(Request.QueryString["id"]));
       locId = accountFolderItem != null ? accountFolderItem.ID.ToString() : "";
 
       // only populate the values the first time.
