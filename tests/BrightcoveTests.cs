@@ -176,6 +176,24 @@ namespace Backend.Tests
         }
 
         [Theory]
+        [InlineData(VideoQueueActions.DownloadAccountLibrary, true, true)]
+        [InlineData(VideoQueueActions.DownloadPlaylistLibrary, false, true)]
+        [InlineData(VideoQueueActions.ForceContent, true, false)]
+        [InlineData(VideoQueueActions.DownloadVideo, true, false)]
+        public void QueuedDownloadsOfTheWebsiteUpdateTheLibrariesTheyName(VideoQueueActions action, bool videos, bool playlists)
+        {
+            Import();
+            Post("update_video", new UpdateVideoParameters { VideoData = new VideoData { VideoId = 2003, VideoName = action.ToString() } });
+            Assert.Null(new RequestHelper().DoPost(Account.WriteUrl, new RpcPostData { Method = "update_playlist", Parameters = new UpdatePlaylistParameters { WriteToken = Account.WriteToken, PlaylistData = new PlaylistData { PlaylistId = 3001, PlaylistName = action.ToString() } } }).Error.Message);
+
+            VideoQueueManager.WriteQueueItemForSitecore(new VideoQueueItemParameters { Action = action, PublisherId = 1001, Database = Master });
+            VideoQueueManager.GetProcessQueueAgent().ProcessQueue(1001, Master);
+
+            Assert.Equal(new[] { videos, playlists }, new[] { Master.GetItem(Library + "/Videos/2003")["Name"], Master.GetItem(Library + "/Playlists/3001")["Name"] }.Select(name => name == action.ToString()));
+            Assert.Equal(0, VideoQueueManager.GetQueueItemCount());
+        }
+
+        [Theory]
         [InlineData(2)]
         [InlineData(3)]
         public void FindAllVideosReadsEveryPage(int pageSize)
