@@ -23,14 +23,19 @@ namespace Host
 {
     public static partial class Program
     {
-        /// <summary>dialog NAME [?QUERY|URL] [ControlId=Value ...] [--ok|--cancel]: the XML control's first
-        /// request (on the dialog's URL), then, with --ok or --cancel, the postback of that button with
-        /// the controls' values and the ones given.</summary>
+        /// <summary>dialog NAME [?QUERY|URL] [ControlId=Value ...] [--event MESSAGE ...] [--ok|--cancel]: the XML
+        /// control's first request (on the dialog's URL), then a postback of each client event (e.g.
+        /// "SearcherBox.Search()") and, with --ok or --cancel, of that button, with the controls' values
+        /// and the ones given.</summary>
         private static int Dialog(string[] args)
         {
             string name = args[0];
             string address = args.Skip(1).FirstOrDefault(a => a.StartsWith("?") || a.StartsWith("http"));
             var url = new Uri(address != null && address.StartsWith("http") ? address : "http://127.0.0.1/sitecore/shell/default.aspx?xmlcontrol=" + name + "&" + (address ?? "?").Substring(1));
+            // Mono reads System.Net's settings through ASP.NET's configuration once a request is set, which
+            // a console has not: they are read first.
+            System.Net.WebRequest.Create(url);
+            System.Net.ServicePointManager.FindServicePoint(url);
             HttpContext.Current = new HttpContext(new HttpRequest(string.Empty, url.GetLeftPart(UriPartial.Path), url.Query.TrimStart('?')), new HttpResponse(TextWriter.Null));
             var page = new ClientPage();
             Context.ClientPage = page;
@@ -43,12 +48,13 @@ namespace Host
                 var combobox = bound as Combobox;
                 Console.WriteLine("control: {0} = {1}", bound.ID, combobox == null ? bound.Value : string.Join(", ", combobox.Controls.OfType<ListItem>().Select(i => i == combobox.SelectedItem ? "[" + i.Header + "]" : i.Header)));
             }
+            string[] events = args.Select((a, n) => a == "--event" && n + 1 < args.Length ? args[n + 1] : null).Where(e => e != null).ToArray();
             var values = new NameValueCollection();
-            foreach (string value in args.Skip(1).Where(a => a != address && a.Contains("=")))
+            foreach (string value in args.Skip(1).Where(a => a != address && a.Contains("=") && !events.Contains(a)))
                 values[value.Substring(0, value.IndexOf('='))] = value.Substring(value.IndexOf('=') + 1);
             string button = args.Contains("--ok") ? "OK" : args.Contains("--cancel") ? "Cancel" : null;
-            if (button != null)
-                control.PostBack(values, button);
+            foreach (string message in button == null ? events : events.Concat(new[] { button }))
+                control.PostBack(values, message);
             foreach (ClientCommand command in page.ClientResponse.Commands)
                 Console.WriteLine(command);
             return 0;

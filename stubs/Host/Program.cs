@@ -25,14 +25,16 @@ namespace Host
   editor ITEM             the content editor's sections for an item (renderContentEditor)
   request URL             httpRequestBegin for a URL of the web site: the item it resolves
   agent NAME              one run of a scheduled agent of <scheduling> (NAME: its class name)
-  dialog NAME [?QUERY|URL] [ControlId=Value ...] [--ok|--cancel]
-                          a Sheer dialog (XML control NAME) loaded on its URL, then OK or Cancel
-                          clicked with the controls' posted values; prints what goes to the browser
+  dialog NAME [?QUERY|URL] [ControlId=Value ...] [--event MESSAGE ...] [--ok|--cancel]
+                          a Sheer dialog (XML control NAME) loaded on its URL, then each client
+                          event, then OK or Cancel clicked, with the controls' posted values;
+                          prints what goes to the browser
   field ITEM FIELD        the renderField pipeline's markup of a field
   install TYPE            runs an installer post-step (TYPE: its class, with its assembly)
   rte ITEM FIELD          the HTML that the rich-text editor keeps of a field, with its profile
   rebuild INDEX           rebuilds a search index (<search><configuration><indexes>) by its crawlers
-  provider SECTION METHOD [ARG ...]   a method of the default provider of a module's provider section";
+  provider SECTION METHOD [ARG ...]   a method of the default provider of a module's provider section
+  rule ACTION ITEM [Name=Value ...]   a rule action (its item) applied to an item, with its properties";
 
         public static int Main(string[] args)
         {
@@ -71,6 +73,8 @@ namespace Host
                         return Rte(args[1], args[2]);
                     case "rebuild":
                         return Rebuild(args[1]);
+                    case "rule":
+                        return Rule(args[1], args[2], args.Skip(3).ToArray());
                     case "provider":
                         if (args.Length > 2)
                             return Provider(args[1], args[2], args.Skip(3).ToArray());

@@ -7,7 +7,7 @@ using Sitecore.Data;
 using Sitecore.Data.Items;
 using Sitecore.Diagnostics;
 using Sitecore.Globalization;
-using Sitecore.Ooyala.Constants;
+using Sitecore.Ooyala.Manager.Constants;
 using Sitecore.Ooyala.Helpers;
 
 namespace Sitecore.Ooyala.Analytics
@@ -303,7 +303,7 @@ namespace Sitecore.Ooyala.Analytics
             {
                 // Fix the problem with target item url.
                 // It can't be fixed normally, if editing or creating new xDB Event in Items tree
-                var dataCurrentPage = (Sitecore.Analytics.Data.DataAccess.DataSets.VisitorDataSet.PagesRow)this.context.Session[Sitecore.Ooyala.Constants.OoyalaConstants.Names.SessionKeys.TrackerCurrentPage]; // pay attention about sessoin key
+                var dataCurrentPage = (Sitecore.Analytics.Data.DataAccess.DataSets.VisitorDataSet.PagesRow)this.context.Session[Sitecore.Ooyala.Manager.Constants.OoyalaConstants.Names.SessionKeys.TrackerCurrentPage]; // pay attention about sessoin key
                 if (!dataCurrentPage.IsCancelled)
                 {
                     // An all-empty item ID means no page item was stored, so the copy is skipped

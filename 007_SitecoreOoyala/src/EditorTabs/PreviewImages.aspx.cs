@@ -7,7 +7,7 @@ using Sitecore.Configuration;
 using Sitecore.Data;
 using Sitecore.Data.Items;
 using Sitecore.Globalization;
-using Sitecore.Ooyala.Helpers;
+using Sitecore.Ooyala.Manager.Helpers;
 using Sitecore.Ooyala.Provider.Logic.MediaObjects;
 using Sitecore.Ooyala.Provider.Managers;
 

@@ -6,7 +6,7 @@ using Sitecore.Configuration;
 using Sitecore.Data;
 using Sitecore.Data.Items;
 using Sitecore.Globalization;
-using Sitecore.Ooyala.Helpers;
+using Sitecore.Ooyala.Manager.Helpers;
 
 namespace Sitecore.Ooyala.EditorTabs
 {

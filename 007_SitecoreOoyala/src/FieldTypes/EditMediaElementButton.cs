@@ -1,7 +1,6 @@
 using System;
 using Sitecore.Data;
 using Sitecore.Data.Items;
-using Sitecore.Ooyala.Extensions;
 using Sitecore.Text;
 using Sitecore.Web;
 using Sitecore.Web.UI.HtmlControls;

@@ -85,9 +85,9 @@ namespace Sitecore.Ooyala.Installer
         protected void ImportTranslation()
         {
             string srcFolder = FileUtil.MapPath("temp");
-            // The trailing backslash makes the result a folder path. Directory.GetFiles throws if
-            // the folder does not exist.
-            srcFolder = StringUtil.Combine(srcFolder, "SPIF translations", @"\");
+            // Joined with this platform's separator. Directory.GetFiles throws if the folder does
+            // not exist.
+            srcFolder = StringUtil.Combine(srcFolder, "SPIF translations", Path.DirectorySeparatorChar.ToString());
             Log.Debug("The following folder is to be used to search translations: " + srcFolder);
 
             foreach (var translationFile in Directory.GetFiles(srcFolder))

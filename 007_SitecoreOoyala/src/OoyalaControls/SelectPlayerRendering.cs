@@ -3,7 +3,7 @@ using System.Linq;
 using Sitecore.Data;
 using Sitecore.Data.Items;
 using Sitecore.Diagnostics;
-using Sitecore.Ooyala.Helpers;
+using Sitecore.Ooyala.Manager.Helpers;
 using Sitecore.Ooyala.OoyalaControls.RTE;
 using Sitecore.Ooyala.Provider.Logic;
 using Sitecore.Ooyala.Provider.Managers;

@@ -4,7 +4,7 @@ namespace Sitecore.Ooyala.Pipelines
   using System.Web;
   using Sitecore.Diagnostics;
   using Sitecore.Layouts;
-  using Sitecore.Ooyala.Constants;
+  using Sitecore.Ooyala.Manager.Constants;
   using Sitecore.Pipelines;
   using Sitecore.Pipelines.ExecutePageEditorAction;
   using Sitecore.Web;

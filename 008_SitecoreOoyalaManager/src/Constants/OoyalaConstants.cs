@@ -59,6 +59,9 @@ namespace Sitecore.Ooyala.Manager.Constants
         public const string IsEdit = "OoyalaPage_IsEdit";
         public const string IsPreview = "OoyalaPage_IsPreview";
         public const string IsRTERenderingInBackend = "IsRTERenderingInBackend";
+        // Followed by the datasource's ID: the player size that the page editor gives a rendering it inserts.
+        public const string SCOoyalaIsertedRenderingWidth = "SCOoyalaIsertedRenderingWidth";
+        public const string SCOoyalaIsertedRenderingHeight = "SCOoyalaIsertedRenderingHeight";
       }
       public static class Templates
       {

@@ -14,6 +14,11 @@ namespace Sitecore.Diagnostics
             Write("INFO", message, null, owner);
         }
 
+        public static void Debug(string message)
+        {
+            Write("DEBUG", message, null, null);
+        }
+
         public static void Warn(string message, object owner)
         {
             Write("WARN", message, null, owner);

@@ -18,5 +18,11 @@ namespace Sitecore.Globalization
         {
             return key;
         }
+
+        /// <summary>The text formatted with its arguments; the default text stands for an empty key.</summary>
+        public static string TextByLanguage(string key, Language language, string defaultValue, params object[] parameters)
+        {
+            return string.Format(string.IsNullOrEmpty(key) ? defaultValue : key, parameters);
+        }
     }
 }

@@ -31,6 +31,17 @@ namespace Sitecore.Text
             set { parameters[name] = value; }
         }
 
+        /// <summary>The query parameters by name.</summary>
+        public NameValueCollection Parameters
+        {
+            get { return parameters; }
+        }
+
+        public void Append(string name, string value)
+        {
+            parameters[name] = value;
+        }
+
         public override string ToString()
         {
             string query = string.Join("&", parameters.AllKeys.Select(k => HttpUtility.UrlEncode(k) + "=" + HttpUtility.UrlEncode(parameters[k])));

@@ -13,6 +13,12 @@ namespace Sitecore.Web
             return (context != null ? context.Request.Form[name] : Context.ClientPage.ClientRequest.Form[name]) ?? string.Empty;
         }
 
+        /// <summary>The parameters of a query string ("a=1&amp;b=2"), decoded.</summary>
+        public static System.Collections.Specialized.NameValueCollection ParseUrlParameters(string parameters)
+        {
+            return new Sitecore.Text.UrlString("?" + (parameters ?? string.Empty)).Parameters;
+        }
+
         /// <summary>A value of the current request's query string, or an empty string.</summary>
         public static string GetQueryString(string name)
         {

@@ -3,7 +3,7 @@ using System.Collections.Specialized;
 using System.Web;
 using Sitecore.Analytics;
 using Sitecore.Configuration;
-using Sitecore.Ooyala.Constants;
+using Sitecore.Ooyala.Manager.Constants;
 
 namespace Sitecore.Ooyala.Layouts.OoyalaVideoPlayer
 {

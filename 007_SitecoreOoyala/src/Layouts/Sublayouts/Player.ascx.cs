@@ -4,7 +4,7 @@ using Sitecore.Data.Items;
 using Sitecore.Data.Managers;
 using Sitecore.Diagnostics;
 using Sitecore.Globalization;
-using Sitecore.Ooyala.Constants;
+using Sitecore.Ooyala.Manager.Constants;
 using Sitecore.SecurityModel;
 using Sitecore.Text;
 using Sitecore.Web;

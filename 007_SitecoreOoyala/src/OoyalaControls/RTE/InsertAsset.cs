@@ -11,7 +11,6 @@ namespace Sitecore.Ooyala.OoyalaControls.RTE
   using Sitecore.Web.UI;
   using Sitecore.Web.UI.Sheer;
   using Sitecore.Xml;
-  using Sitecore.Shell.Applications.Dialogs.InsertMedia;
   using Sitecore.Web.UI.HtmlControls;
 
   /// <summary>

@@ -61,6 +61,11 @@ namespace Sitecore.Data.Items
             this.item = item;
         }
 
+        public Item InnerItem
+        {
+            get { return item; }
+        }
+
         public Item StandardValues
         {
             get { return item.Database.GetItem(item.Database.GetTemplateDefinition(item.ID).StandardValueHolderId); }

@@ -1,6 +1,6 @@
 <%@ Page Language="C#" %>
 <%-- The host stand-in's sample layout (DefaultLayout setting): the item that the request resolved, with its own field values,
-     then the sublayouts of its layout on the default device (renderings whose item has a Path), each with its datasource. --%>
+     then the sublayouts of its layout on the default device (renderings whose item has a Path), each with its datasource and parameters. --%>
 <script runat="server">
   protected void Page_Init(object sender, EventArgs e)
   {
@@ -9,7 +9,7 @@
     {
       Sitecore.Data.Items.Item sublayout = Sitecore.Context.Database.GetItem(rendering.RenderingID);
       if (sublayout != null && sublayout["Path"].Length > 0)
-        Renderings.Controls.Add(new Sitecore.Web.UI.WebControls.Sublayout { Path = sublayout["Path"], DataSource = rendering.Settings.DataSource });
+        Renderings.Controls.Add(new Sitecore.Web.UI.WebControls.Sublayout { Path = sublayout["Path"], DataSource = rendering.Settings.DataSource, Parameters = rendering.Settings.Parameters });
     }
   }
 </script>

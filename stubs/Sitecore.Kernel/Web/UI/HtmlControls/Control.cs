@@ -1,15 +1,81 @@
 // Stand-in for the host's Sheer controls that dialog forms bind: each has an ID and a value that the
 // browser posts back under its ID; a data-bound control names its DataContext control by ID.
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Text;
 using System.Threading;
+using System.Web;
+using System.Web.UI;
 
 namespace Sitecore.Web.UI.HtmlControls
 {
     public class Control : System.Web.UI.Control
     {
         private static int uniqueId;
+        private readonly Dictionary<string, string> attributes = new Dictionary<string, string>();
 
         public virtual string Value { get; set; }
+
+        public bool Disabled { get; set; }
+
+        public string Class { get; set; }
+
+        public string Background { get; set; }
+
+        /// <summary>The attributes that the control's markup carries beside its own.</summary>
+        public Dictionary<string, string> Attributes
+        {
+            get { return attributes; }
+        }
+
+        /// <summary>The ID of a child part of the control.</summary>
+        public string GetID(string suffix)
+        {
+            return ID + "_" + suffix;
+        }
+
+        /// <summary>The control's attributes in its markup: ID, class, disabled, background, then the others.</summary>
+        public string GetControlAttributes()
+        {
+            var result = new StringBuilder();
+            Action<string, string> add = (name, value) => result.Append(value == null ? string.Empty : " " + name + "=\"" + HttpUtility.HtmlAttributeEncode(value) + "\"");
+            add("id", ID);
+            add("class", Class);
+            add("disabled", Disabled ? "disabled" : null);
+            add("style", string.IsNullOrEmpty(Background) ? null : "background:" + Background);
+            foreach (KeyValuePair<string, string> attribute in attributes)
+                add(attribute.Key, attribute.Value);
+            return result.ToString();
+        }
+
+        /// <summary>The descendant of that ID (a Sheer control finds its own parts).</summary>
+        public override System.Web.UI.Control FindControl(string id)
+        {
+            return Descendants(this).FirstOrDefault(c => c.ID == id);
+        }
+
+        /// <summary>A plain control is a block that holds its children.</summary>
+        protected override void Render(HtmlTextWriter output)
+        {
+            output.Write("<div" + GetControlAttributes() + ">");
+            RenderChildren(output);
+            output.Write("</div>");
+        }
+
+        /// <summary>Within a Sheer control, Context names the host's context (Sitecore.Context), not the request's.</summary>
+        protected new static class Context
+        {
+            public static Sitecore.Web.UI.Sheer.ClientPage ClientPage
+            {
+                get { return Sitecore.Context.ClientPage; }
+            }
+
+            public static Sitecore.Data.Database ContentDatabase
+            {
+                get { return Sitecore.Context.ContentDatabase; }
+            }
+        }
 
         /// <summary>The name under which the browser posts the control's value.</summary>
         public virtual string PostKey
@@ -83,6 +149,11 @@ namespace Sitecore.Web.UI.HtmlControls
 
     public class Edit : Control
     {
+        protected override void Render(HtmlTextWriter output)
+        {
+            output.Write("<input" + GetControlAttributes() + " value=\"" + HttpUtility.HtmlAttributeEncode(Value) + "\" />");
+            RenderChildren(output);
+        }
     }
 
     /// <summary>A check box, posted as "1" when checked.</summary>
@@ -94,6 +165,11 @@ namespace Sitecore.Web.UI.HtmlControls
         {
             get { return Checked ? "1" : string.Empty; }
             set { Checked = value == "1" || value == "true" || value == "on"; }
+        }
+
+        protected override void Render(HtmlTextWriter output)
+        {
+            output.Write("<input type=\"checkbox\"" + GetControlAttributes() + (Checked ? " checked=\"checked\"" : string.Empty) + " />");
         }
     }
 

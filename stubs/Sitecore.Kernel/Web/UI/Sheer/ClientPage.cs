@@ -4,7 +4,9 @@
 // that calls WaitForPostBack is called again with the browser's answer as a postback. The browser's
 // answers are taken in turn from Answers (the console host's --answer values); an answer to an Input
 // prompt that fails its validation pattern gets the prompt's message and the next answer is taken, as
-// the browser does. With no answer left the pipeline waits, and the run ends there.
+// the browser does. With no answer left the pipeline waits, and the run ends there. A message that
+// the page sends runs the command of its name.
+using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
@@ -12,6 +14,8 @@ using System.Text.RegularExpressions;
 using System.Web.UI;
 using System.Xml;
 using Sitecore.Configuration;
+using Sitecore.Data.Items;
+using Sitecore.Shell.Framework.Commands;
 
 namespace Sitecore.Web.UI.Sheer
 {
@@ -40,9 +44,28 @@ namespace Sitecore.Web.UI.Sheer
         /// <summary>The browser's answers to the prompts and dialogs, in order.</summary>
         public Queue<string> Answers { get; private set; }
 
+        /// <summary>The control (the XML control) that the page shows.</summary>
+        public System.Web.UI.Control Root { get; set; }
+
+        /// <summary>The control of that ID on the page, or null.</summary>
+        public System.Web.UI.Control FindSubControl(string id)
+        {
+            return Root == null ? null : HtmlControls.Control.Descendants(Root).FirstOrDefault(c => c.ID == id);
+        }
+
+        /// <summary>Sends a message ("name(key=value,...)"); the command of that name in the configuration,
+        /// if any, runs with the message's parameters.</summary>
         public void SendMessage(object sender, string message)
         {
             ClientResponse.Add("message", message);
+            Match match = Regex.Match(message, @"^([^(]+)\((.*)\)$");
+            Command command = CommandManager.GetCommand(match.Success ? match.Groups[1].Value : message);
+            if (command == null)
+                return;
+            var context = new CommandContext(new Item[0]);
+            foreach (string parameter in match.Groups[2].Value.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+                context.Parameters[parameter.Split('=')[0].Trim()] = parameter.Substring(parameter.IndexOf('=') + 1);
+            command.Execute(context);
         }
 
         public void Start(string pipelineName, NameValueCollection parameters)

@@ -51,6 +51,24 @@ namespace Sitecore.Web.UI.Sheer
             return Add("dialog", url);
         }
 
+        public ClientCommand ShowModalDialog(string url, string width, string height, string message, bool response)
+        {
+            return Add("dialog", url, "width", width, "height", height);
+        }
+
+        /// <summary>Sends a control's new markup to the browser.</summary>
+        public ClientCommand Refresh(System.Web.UI.Control control)
+        {
+            var writer = new System.IO.StringWriter();
+            control.RenderControl(new System.Web.UI.HtmlTextWriter(writer));
+            return Add("refresh", writer.ToString(), "id", control.ID ?? string.Empty);
+        }
+
+        public ClientCommand SetInnerHtml(string id, string html)
+        {
+            return Add("setinnerhtml", html, "id", id);
+        }
+
         internal ClientCommand Add(string command, string value, params string[] arguments)
         {
             var result = new ClientCommand(command, value);
@@ -103,6 +121,11 @@ namespace Sitecore.Web.UI.Sheer
         public static ClientCommand ShowModalDialog(string url)
         {
             return Context.ClientPage.ClientResponse.ShowModalDialog(url);
+        }
+
+        public static ClientCommand SetInnerHtml(string id, string html)
+        {
+            return Context.ClientPage.ClientResponse.SetInnerHtml(id, html);
         }
 
         /// <summary>The value that the dialog hands back to its opener when it closes.</summary>

@@ -1,5 +1,5 @@
 // Stand-in for the host's sublayout control: it places the user control (.ascx) at its Path and hands
-// it the datasource of its rendering, which the user control reads from its parent.
+// it the datasource and parameters of its rendering, which the user control reads from its parent.
 using System;
 using System.Web.UI;
 
@@ -12,6 +12,9 @@ namespace Sitecore.Web.UI.WebControls
 
         /// <summary>The datasource of the rendering: an item's ID or path, empty when none was chosen.</summary>
         public string DataSource { get; set; }
+
+        /// <summary>The parameters of the rendering ("Width=640&amp;Height=360").</summary>
+        public string Parameters { get; set; }
 
         protected override void OnInit(EventArgs e)
         {

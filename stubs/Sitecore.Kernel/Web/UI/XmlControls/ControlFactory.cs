@@ -13,6 +13,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Xml;
 using Sitecore.Configuration;
 using Sitecore.Web.UI.Sheer;
@@ -31,24 +32,35 @@ namespace Sitecore.Web.UI.XmlControls
         public void Load()
         {
             Sitecore.Context.ClientPage.IsEvent = false;
+            Sitecore.Context.ClientPage.Root = this;
             Factory.Invoke(CodeBeside, "OnLoad", EventArgs.Empty);
         }
 
         /// <summary>A postback: the browser posts each control's value (or the one given in values), the
-        /// controls take their posted values, the form loads again, and On{message} handles the click.</summary>
+        /// controls take their posted values, the form loads again, and On{message} handles the click. A
+        /// message "Method(\"argument\", ...)" is a client event that calls the form's method, and
+        /// "ControlId.Method(...)" one of that control.</summary>
         public void PostBack(NameValueCollection values, string message)
         {
             ClientPage page = Sitecore.Context.ClientPage;
             page.IsEvent = true;
             NameValueCollection form = page.ClientRequest.Form;
-            foreach (Control control in Bound)
+            Control[] controls = Descendants(this).OfType<Control>().Where(c => c.ID != null).ToArray();
+            foreach (Control control in controls)
                 form[control.PostKey] = control.Value ?? string.Empty;
             foreach (string key in values.AllKeys)
                 form[key] = values[key];
-            foreach (Control control in Bound)
+            foreach (Control control in controls)
                 control.Value = form[control.PostKey];
             Factory.Invoke(CodeBeside, "OnLoad", EventArgs.Empty);
-            Factory.Invoke(CodeBeside, "On" + message, this, EventArgs.Empty);
+            Match call = Regex.Match(message, @"^(?:(\w+)\.)?(\w+)\((.*)\)$");
+            if (!call.Success)
+            {
+                Factory.Invoke(CodeBeside, "On" + message, this, EventArgs.Empty);
+                return;
+            }
+            object target = call.Groups[1].Success ? (object)controls.First(c => c.ID == call.Groups[1].Value) : CodeBeside;
+            Factory.Invoke(target, call.Groups[2].Value, Regex.Matches(call.Groups[3].Value, "\"([^\"]*)\"").Cast<Match>().Select(m => (object)m.Groups[1].Value).ToArray());
         }
     }
 

@@ -6,9 +6,9 @@ using Sitecore.Analytics.Data;
 
 namespace Sitecore.Analytics.Data.DataAccess.DataSets
 {
-    public class VisitorDataSet
+    public partial class VisitorDataSet
     {
-        public class PagesRow
+        public partial class PagesRow
         {
             internal PagesRow(string url, Guid itemId)
             {
