@@ -40,7 +40,7 @@ namespace Backend.Tests
     {
         private const string Player = "{3566D48A-EC0C-491C-A36F-A210A5C48D75}";
         private readonly MediaManager service;
-        private readonly Item account, media, video;
+        private readonly Item account, media, video, player;
         private readonly List<string> channels = new List<string>();
 
         public OoyalaEditorTests(OoyalaServer server)
@@ -61,8 +61,8 @@ namespace Backend.Tests
                 account[Templates.Account.ApiKey] = OoyalaServer.Key;
                 account[Templates.Account.ApiSecret] = OoyalaServer.Secret;
             }
-            foreach (string player in new[] { "Default Player|player-default", "Dark Player|player-dark" })
-                Edit(players.Add(player.Split('|')[0], new TemplateID(Templates.Player.TemplateID)), Templates.Player.ID, player.Split('|')[1]);
+            foreach (string name in new[] { "Default Player|player-default", "Dark Player|player-dark" })
+                Edit(player = players.Add(name.Split('|')[0], new TemplateID(Templates.Player.TemplateID)), Templates.Player.ID, name.Split('|')[1]);
             video = Asset(Templates.Video.TemplateID, "video-goal", "live", "Lighthouse " + Guid.NewGuid().ToString("N"));
         }
 
@@ -117,9 +117,11 @@ namespace Backend.Tests
         public void FieldTypesRenderByTheStatusOfTheVideo(string status, string statusControl, string editButton)
         {
             Edit(video, Templates.MediaElement.Status, status);
+            Edit(player, Templates.Player.IsDefault, "1");
             Context.ClientPage = new ClientPage();
             var parent = new PlaceHolder();
-            CorePipeline.Run("renderContentEditor", new RenderContentEditorArgs { Item = Master.GetItem(video.ID), Parent = parent, EditorFormatter = new EditorFormatter() });
+            foreach (Item item in new[] { video, player })
+                CorePipeline.Run("renderContentEditor", new RenderContentEditorArgs { Item = Master.GetItem(item.ID), Parent = parent, EditorFormatter = new EditorFormatter() });
             var html = new StringWriter();
             parent.RenderControl(new HtmlTextWriter(html));
 
@@ -127,6 +129,7 @@ namespace Backend.Tests
             Assert.Contains(editButton, html.ToString());
             Assert.Contains("<iframe id=\"FIELD8ADC26F3D3A049118B6AB13F9B981700\" width=\"340\" height=\"240\" src=\"/sitecore modules/Web/Ooyala/Sitecore.Ooyala/Layouts/OoyalaVideoPlayer/Default.aspx?height=240&amp;width=340&amp;embedCode=video-goal\"></iframe>", html.ToString());
             Assert.Contains("<input id=\"FIELD4C9FA990B2074E5A976C6D7803E1F980_text\" style=\"background:Transparent\" readonly=\"readonly\" value=\"video-goal\" />", html.ToString());
+            Assert.Contains("<input type=\"checkbox\" id=\"FIELDD01736E14E834716BEFAC152804B4335_1001\" disabled=\"disabled\" style=\"background:Transparent\" checked=\"checked\" />", html.ToString());
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 // Stand-in for the host's Sheer controls that dialog forms bind: each has an ID and a value that the
-// browser posts back under its ID; a data-bound control names its DataContext control by ID.
+// browser posts back under its ID; a data-bound control names its DataContext control by ID. A control
+// renders its markup (for the content editor's fields and a control refreshed in the browser).
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -45,7 +45,7 @@ namespace Sitecore.Web.UI.Sheer
         public Queue<string> Answers { get; private set; }
 
         /// <summary>The control (the XML control) that the page shows.</summary>
-        public System.Web.UI.Control Root { get; set; }
+        public System.Web.UI.Control Root { get; internal set; }
 
         /// <summary>The control of that ID on the page, or null.</summary>
         public System.Web.UI.Control FindSubControl(string id)

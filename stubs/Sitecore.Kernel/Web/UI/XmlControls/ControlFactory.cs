@@ -5,7 +5,7 @@
 // source of that prefix. The element's attributes set the control's properties, and each control is
 // bound to the form's field of its ID, as the host binds them. XmlControl runs the client page's
 // requests: the first one (Load), then a postback with the values that the browser posts and the
-// message of the button that was clicked.
+// message of the button that was clicked, or a client event.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
