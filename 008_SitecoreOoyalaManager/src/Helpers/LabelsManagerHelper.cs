@@ -403,7 +403,7 @@ namespace Sitecore.Ooyala.Manager.Helpers
         /// The mirror of AddAdditionalAssetsInAssetArrey: takes the videos of the moved label out of
         /// the Assets List of its previous parent and of every label ancestor above it.
         /// </summary>
-        private static void RemoveExtraAssetsInAssetArrey(object labels)
+        public static void RemoveExtraAssetsInAssetArrey(object labels)
         {
             try
             {
