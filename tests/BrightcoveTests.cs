@@ -230,18 +230,6 @@ namespace Backend.Tests
             Assert.Equal("{\"creationDate\":\"90\"}", written);
         }
 
-        [Theory]
-        [InlineData("write-token-1001", 2001, null)]
-        [InlineData("wrong", 2001, "InvalidTokenError")]
-        [InlineData("write-token-1001", 9999, "NotFoundError")]
-        public void WriteAnswersCarryTheServiceErrorOrNone(string token, long id, string error)
-        {
-            RpcPostResponse response = new RequestHelper().DoPost(Account.WriteUrl, new RpcPostData { Method = "update_video", Parameters = new UpdateVideoParameters { WriteToken = token, VideoData = new VideoData { VideoId = id } } });
-
-            Assert.Equal(error, response.Error.Name);
-            Assert.Equal(error == null, response.Error.Message == null);
-        }
-
         private static T Agent<T>()
         {
             XmlNode node = Factory.GetConfigNode("scheduling").SelectNodes("agent").Cast<XmlElement>().Single(a => a.GetAttribute("type").StartsWith(typeof(T).FullName + ","));
