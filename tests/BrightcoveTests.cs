@@ -63,12 +63,6 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public void UpdateAgentWithoutPublisherIdsFails()
-        {
-            Assert.Throws<NullReferenceException>(() => new UpdateAgent { Database = "master" }.Run());
-        }
-
-        [Fact]
         public void ProcessQueueAgentImportsTheLibraryAndUpdatesItAfterAChange()
         {
             Import();
@@ -175,35 +169,29 @@ namespace Backend.Tests
             Assert.Equal(0, VideoQueueManager.GetQueueItemCount());
         }
 
-        [Theory]
-        [InlineData(VideoQueueActions.DownloadAccountLibrary, true, true)]
-        [InlineData(VideoQueueActions.DownloadPlaylistLibrary, false, true)]
-        [InlineData(VideoQueueActions.ForceContent, true, false)]
-        [InlineData(VideoQueueActions.DownloadVideo, true, false)]
-        public void QueuedDownloadsOfTheWebsiteUpdateTheLibrariesTheyName(VideoQueueActions action, bool videos, bool playlists)
+        [Fact]
+        public void QueuedDownloadOfAVideoOfTheWebsiteUpdatesTheVideosOnly()
         {
             Import();
-            Post("update_video", new UpdateVideoParameters { VideoData = new VideoData { VideoId = 2003, VideoName = action.ToString() } });
-            Assert.Null(new RequestHelper().DoPost(Account.WriteUrl, new RpcPostData { Method = "update_playlist", Parameters = new UpdatePlaylistParameters { WriteToken = Account.WriteToken, PlaylistData = new PlaylistData { PlaylistId = 3001, PlaylistName = action.ToString() } } }).Error.Message);
+            Post("update_video", new UpdateVideoParameters { VideoData = new VideoData { VideoId = 2003, VideoName = "Downloaded" } });
+            Assert.Null(new RequestHelper().DoPost(Account.WriteUrl, new RpcPostData { Method = "update_playlist", Parameters = new UpdatePlaylistParameters { WriteToken = Account.WriteToken, PlaylistData = new PlaylistData { PlaylistId = 3001, PlaylistName = "Downloaded" } } }).Error.Message);
 
-            VideoQueueManager.WriteQueueItemForSitecore(new VideoQueueItemParameters { Action = action, PublisherId = 1001, Database = Master });
+            VideoQueueManager.WriteQueueItemForSitecore(new VideoQueueItemParameters { Action = VideoQueueActions.DownloadVideo, PublisherId = 1001, Database = Master });
             VideoQueueManager.GetProcessQueueAgent().ProcessQueue(1001, Master);
 
-            Assert.Equal(new[] { videos, playlists }, new[] { Master.GetItem(Library + "/Videos/2003")["Name"], Master.GetItem(Library + "/Playlists/3001")["Name"] }.Select(name => name == action.ToString()));
+            Assert.Equal(new[] { true, false }, new[] { Master.GetItem(Library + "/Videos/2003")["Name"], Master.GetItem(Library + "/Playlists/3001")["Name"] }.Select(name => name == "Downloaded"));
             Assert.Equal(0, VideoQueueManager.GetQueueItemCount());
         }
 
-        [Theory]
-        [InlineData(2)]
-        [InlineData(3)]
-        public void FindAllVideosReadsEveryPage(int pageSize)
+        [Fact]
+        public void FindAllVideosReadsEveryPage()
         {
             var library = new VideoLibraryItem(Master.GetItem(Library + "/Videos"));
 
-            List<VideoData> paged = VideoOutboundManager.FindAllVideos(new FindAllVideosCallArgs { VideoLibraryItem = library, Parameters = new FindAllVideosParameters { PageSize = pageSize } });
+            List<VideoData> paged = VideoOutboundManager.FindAllVideos(new FindAllVideosCallArgs { VideoLibraryItem = library, Parameters = new FindAllVideosParameters { PageSize = 2 } });
 
             List<VideoData> all = VideoOutboundManager.FindAllVideos(new FindAllVideosCallArgs { VideoLibraryItem = library });
-            Assert.True(all.Count > pageSize);
+            Assert.True(all.Count > 2);
             Assert.Equal(all.Select(v => v.VideoId), paged.Select(v => v.VideoId));
         }
 

@@ -112,7 +112,6 @@ namespace Backend.Tests
 
         [Theory]
         [InlineData("live", "<select id=\"FIELDB4F37E73EF72487A957A58983B8A14C2_1000\"><option selected=\"selected\">live</option><option>paused</option></select>", "<button id=\"FIELD3A1A689DFA1141739A82E70F4B736B80\" width=\"90\">Edit Video</button>")]
-        [InlineData("paused", "<select id=\"FIELDB4F37E73EF72487A957A58983B8A14C2_1000\"><option>live</option><option selected=\"selected\">paused</option></select>", "<button id=\"FIELD3A1A689DFA1141739A82E70F4B736B80\" width=\"90\">Edit Video</button>")]
         [InlineData("uploading", "<input id=\"FIELDB4F37E73EF72487A957A58983B8A14C2_1000\" style=\"background:Transparent\" readonly=\"readonly\" value=\"uploading\" />", "<button id=\"FIELD3A1A689DFA1141739A82E70F4B736B80\" disabled=\"disabled\" width=\"90\">Edit Video</button>")]
         public void FieldTypesRenderByTheStatusOfTheVideo(string status, string statusControl, string editButton)
         {

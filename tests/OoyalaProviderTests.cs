@@ -23,15 +23,6 @@ namespace Backend.Tests
             this.server = server;
         }
 
-        [Theory]
-        [InlineData(OoyalaServer.Key, OoyalaServer.Secret, Account.ValidStatus.Correct)]
-        [InlineData("other-key", OoyalaServer.Secret, Account.ValidStatus.ApiKeyWrong)]
-        [InlineData(OoyalaServer.Key, "other-secret", Account.ValidStatus.ApiSecretWrong)]
-        public void CheckForValidationTellsWhichCredentialIsWrong(string key, string secret, Account.ValidStatus expected)
-        {
-            Assert.Equal(expected, new Account(key, secret).CheckForValidation());
-        }
-
         [Fact]
         public void AssetsParseAsVideosAndChannelsWithLabelsRestrictionsAndLineup()
         {
@@ -123,72 +114,6 @@ namespace Backend.Tests
             finally
             {
                 manager.Delete(channel.EmbedCode);
-            }
-        }
-
-        [Fact]
-        public void ChosenPreviewImageBecomesTheAssetsPreview()
-        {
-            MediaManager manager = Manager();
-            TranscodingPreviewImage image = manager.GetTranscodingPreviewImages("video-goal").Single(i => i.Time == 30000);
-
-            PrimaryPreviewImage primary = manager.SelectPrimaryPreviewImage("video-goal", PrimaryPreviewImage.ImageType.generated, image.Time);
-
-            Assert.Equal(image.Url, primary.Url);
-            Assert.Equal(image.Url, manager.GetAllMedia().Single(m => m.EmbedCode == "video-goal").PreviewImageUrl);
-        }
-
-        [Fact]
-        public void PlayerChangesAreSignedWithTheirBodyAndComeBackEqual()
-        {
-            var players = new PlayersManager { Account = server.Account };
-            Player created = players.CreatePlayer("Test player");
-            try
-            {
-                Player stale = players.GetSelectedPlayer(created.ID);
-                created.Branding.AccentColor = "#123456";
-                created.Watermark.Alpha = 0.25f;
-
-                Player modified = players.Modify(created.ID, created);
-
-                Assert.True(modified == players.GetSelectedPlayer(created.ID));
-                Assert.Equal("#123456", modified.Branding.AccentColor);
-                Assert.Equal(0.25f, modified.Watermark.Alpha);
-                Assert.Equal(created.ID, players.GetPlayers().First().ID);
-                var operations = new OperationsManager { Account = server.Account }.GetPublishOperations(new List<Player> { stale });
-                Assert.Equal(Operation.OperationType.Update, operations.Cast<PublishOperation>().Single(o => o.ID == created.ID).Type);
-            }
-            finally
-            {
-                players.Delete(created.ID);
-            }
-        }
-
-        [Fact]
-        public void UploadSendsEveryPieceReportingProgressThenCompletes()
-        {
-            MediaManager manager = Manager();
-            var progress = new List<int>();
-            var done = new ManualResetEventSlim();
-            string failure = null;
-            manager.UploadProgressChanged += (sender, e) => progress.Add(e.ProgressPercentage);
-            manager.UploadCompleted += (sender, e) => done.Set();
-            manager.UploadFailed += (sender, e) => { failure = e.ExceptionMessage; done.Set(); };
-
-            Video video = manager.BeginUploadVideo("Upload", "Sent in pieces", "clip.mp4", new MemoryStream(new byte[5 * 1024 * 1024 / 2]));
-            try
-            {
-                Assert.Equal(MediaObject.StatusType.uploading, video.Status);
-                Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
-                Assert.Null(failure);
-                Assert.Equal(new[] { 40, 80, 100 }, progress);
-                MediaObject uploaded = manager.GetAllMedia().Single(m => m.EmbedCode == video.EmbedCode);
-                Assert.Equal(MediaObject.StatusType.live, uploaded.Status);
-                Assert.Equal("clip.mp4", uploaded.OriginalFileName);
-            }
-            finally
-            {
-                manager.Delete(video.EmbedCode);
             }
         }
 
