@@ -136,8 +136,9 @@ namespace Backend.Tests
             var context = new CommandContext(new[] { page });
 
             Assert.Equal(CommandState.Hidden, command.QueryState(context));
+            Job[] before = JobManager.GetJobs();
             command.Execute(context);
-            Job job = JobManager.GetJobs().Last(j => j.Name == "Migration content format");
+            Job job = JobManager.GetJobs().Except(before).Single(j => j.Name == "Migration content format");
             while (!job.IsDone)
                 Thread.Sleep(20);
 

@@ -52,12 +52,12 @@ namespace Backend.Tests
         [Fact]
         public void UpdateAgentQueuesAnUpdateOfEachConfiguredPublisher()
         {
-            int before = VideoQueueManager.GetQueueItemCount();
+            List<string> before = VideoQueueManager.ReadAllQueueItems().Select(q => q.QueueId).ToList();
 
             Agent<UpdateAgent>().Run();
 
-            BrightcoveQueueItem queued = VideoQueueManager.ReadAllQueueItems().Last(q => q.Action == VideoQueueActions.UpdateSitecore);
-            Assert.Equal(before + 1, VideoQueueManager.GetQueueItemCount());
+            BrightcoveQueueItem queued = Assert.Single(VideoQueueManager.ReadAllQueueItems(), q => !before.Contains(q.QueueId));
+            Assert.Equal(VideoQueueActions.UpdateSitecore, queued.Action);
             Assert.Equal(1001, queued.PublisherId);
             Assert.Equal("master", queued.DatabaseName);
         }

@@ -139,8 +139,9 @@ namespace Backend.Tests
             var context = new CommandContext(new[] { Master.GetItem(itemId) });
             if (deep != null)
                 context.Parameters["deep"] = deep;
+            Job[] before = JobManager.GetJobs();
             CommandManager.GetCommand(name).Execute(context);
-            Job job = JobManager.GetJobs().Last(j => j.Name.StartsWith("Migrate"));
+            Job job = JobManager.GetJobs().Except(before).Single(j => j.Name.StartsWith("Migrate"));
             while (!job.IsDone)
                 Thread.Sleep(20);
             Assert.False(job.Status.Failed);

@@ -45,10 +45,6 @@ namespace Backend.Tests
 
         public OoyalaEditorTests(OoyalaServer server)
         {
-            // 008's GetMaxFileSize reads the web root's web.config, which the tests' copy leaves out.
-            string webConfig = Path.Combine(Environment.GetEnvironmentVariable("SITECORE_WEBROOT"), "web.config");
-            if (!File.Exists(webConfig))
-                File.Copy(Path.Combine(SearchTests.Repository, "Website", "web.config"), webConfig);
             Context.SetActiveSite("shell");
             Context.User = User.FromName("sitecore\\admin", true);
             Context.ClientPage = new ClientPage { IsEvent = true };

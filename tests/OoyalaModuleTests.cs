@@ -37,13 +37,6 @@ namespace Backend.Tests
 
         public OoyalaModuleTests(OoyalaServer server)
         {
-            // 008's GetMaxFileSize reads the web root's web.config, which the tests' copy leaves out.
-            string webConfig = Path.Combine(Environment.GetEnvironmentVariable("SITECORE_WEBROOT"), "web.config");
-            var dir = new DirectoryInfo(Path.GetDirectoryName(typeof(OoyalaModuleTests).Assembly.Location));
-            while (!File.Exists(Path.Combine(dir.FullName, "Website", "web.config")))
-                dir = dir.Parent;
-            if (!File.Exists(webConfig))
-                File.Copy(Path.Combine(dir.FullName, "Website", "web.config"), webConfig);
             Context.SetActiveSite("shell");
             Context.User = User.FromName("sitecore\\admin", true);
             service = new MediaManager { Account = server.Account };
