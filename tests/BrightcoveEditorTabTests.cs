@@ -63,19 +63,23 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public void LibraryTabListsTheQueueFilesByTheStartOfTheirNames()
+        public void LibraryTabListsTheQueueFilesAndShowsAShortFileNameWhole()
         {
-            string file = Path.Combine(tabs.Root, "App_Data", "brightcove", "20250102030405678DownloadVideo1001.xml");
-            File.WriteAllText(file, "<BrightcoveQueueItem><Action>DownloadVideo</Action><PublisherId>1001</PublisherId><ItemID>" + tabs.Item(Library + "/Videos/2002").Attribute("id").Value + "</ItemID><DatabaseName>master</DatabaseName></BrightcoveQueueItem>");
+            string folder = Path.Combine(tabs.Root, "App_Data", "brightcove");
+            string entry = "<BrightcoveQueueItem><Action>{0}</Action><PublisherId>1001</PublisherId><ItemID>{1}</ItemID><DatabaseName>master</DatabaseName></BrightcoveQueueItem>";
+            File.WriteAllText(Path.Combine(folder, "q1.xml"), string.Format(entry, "DownloadVideo", tabs.Item(Library + "/Videos/2002").Attribute("id").Value));
+            File.WriteAllText(Path.Combine(folder, "20250102030405678DownloadAccountLibrary1001.xml"), string.Format(entry, "DownloadAccountLibrary", string.Empty));
             try
             {
                 string page = tabs.Get(tabs.Tab("/sitecore/media library/Modules/Brightcove Media", "Library"));
 
-                Assert.Contains("<tr><td>20250102030405</td><td>DownloadVideo</td><td>1001</td><td>2002</td></tr>", page);
+                Assert.Contains("<tr><td>q1</td><td>DownloadVideo</td><td>1001</td><td>2002</td></tr>", page);
+                Assert.Contains("<tr><td>20250102030405</td><td>DownloadAccountLibrary</td><td>1001</td><td></td></tr>", page);
             }
             finally
             {
-                File.Delete(file);
+                File.Delete(Path.Combine(folder, "q1.xml"));
+                File.Delete(Path.Combine(folder, "20250102030405678DownloadAccountLibrary1001.xml"));
             }
         }
 

@@ -38,9 +38,10 @@ namespace Sitecore.Video.Brightcove.Website.EditorTabs
                     itemName = item.Name;
                 }
             }
-            // Shows only the first 14 characters of the queue file name without its extension. A
-            // name shorter than 14 characters throws ArgumentOutOfRangeException.
-            var queueFileName = Path.GetFileNameWithoutExtension(queueItem.QueueId).Substring(0, 14);
+            // Shows only the first 14 characters of the queue file name without its extension, or
+            // the whole of a shorter name.
+            var queueFileName = Path.GetFileNameWithoutExtension(queueItem.QueueId);
+            queueFileName = queueFileName.Substring(0, Math.Min(14, queueFileName.Length));
             var format = "<tr><td>{0}</td><td>{1}</td><td>{2}</td><td>{3}</td></tr>";
             var markup = String.Format(format, queueFileName, queueItem.Action, queueItem.PublisherId, itemName);
             return markup;
