@@ -7,11 +7,7 @@ namespace Sitecore
     public static class ItemIDs
     {
         public static readonly ID RootID = new ID("{5C1A0001-0000-4000-8000-000000000001}");
-        public static readonly ID ContentRoot = new ID("{5C1A0001-0000-4000-8000-000000000002}");
         public static readonly ID MediaLibraryRoot = new ID("{5C1A0001-0000-4000-8000-000000000003}");
-        public static readonly ID TemplateRoot = new ID("{5C1A0001-0000-4000-8000-000000000004}");
-        public static readonly ID SystemRoot = new ID("{5C1A0001-0000-4000-8000-000000000005}");
-        public static readonly ID LayoutRoot = new ID("{5C1A0001-0000-4000-8000-000000000006}");
     }
 
     public static class TemplateIDs

@@ -27,8 +27,6 @@ namespace Sitecore.ContentSearch
 
     public interface ISearchIndex
     {
-        string Name { get; }
-
         IProviderSearchContext CreateSearchContext();
     }
 
@@ -41,10 +39,7 @@ namespace Sitecore.ContentSearch
     {
         public ItemIndex(string name)
         {
-            Name = name;
         }
-
-        public string Name { get; private set; }
 
         public string Database { get; set; }
 

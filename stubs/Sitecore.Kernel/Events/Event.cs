@@ -4,7 +4,6 @@ using System;
 using System.Linq;
 using System.Xml;
 using Sitecore.Configuration;
-using Sitecore.Data;
 
 namespace Sitecore.Events
 {
@@ -12,7 +11,7 @@ namespace Sitecore.Events
     {
         public static void RaiseEvent(string eventName, params object[] parameters)
         {
-            var args = new SitecoreEventArgs(eventName, parameters, ID.NewID);
+            var args = new SitecoreEventArgs(eventName, parameters);
             XmlNode node = Factory.GetConfigNode("events/event[@name='" + eventName + "']");
             if (node == null)
                 return;
@@ -29,17 +28,14 @@ namespace Sitecore.Events
 
     public class SitecoreEventArgs : EventArgs
     {
-        public SitecoreEventArgs(string eventName, object[] parameters, ID eventId)
+        public SitecoreEventArgs(string eventName, object[] parameters)
         {
             EventName = eventName;
             Parameters = parameters;
-            EventId = eventId;
         }
 
         public string EventName { get; private set; }
 
         public object[] Parameters { get; private set; }
-
-        public ID EventId { get; private set; }
     }
 }

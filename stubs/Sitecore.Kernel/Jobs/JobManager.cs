@@ -23,7 +23,6 @@ namespace Sitecore.Jobs
         public JobOptions(string jobName, string category, string siteName, object obj, string methodName, object[] parameters)
         {
             JobName = jobName;
-            Category = category;
             SiteName = siteName;
             Object = obj;
             MethodName = methodName;
@@ -33,8 +32,6 @@ namespace Sitecore.Jobs
         }
 
         public string JobName { get; private set; }
-
-        public string Category { get; private set; }
 
         public string SiteName { get; private set; }
 

@@ -50,11 +50,6 @@ namespace Sitecore.Layouts
             this.element = element;
         }
 
-        public string ID
-        {
-            get { return (string)element.Attribute("id"); }
-        }
-
         public IEnumerable<RenderingDefinition> Renderings
         {
             get { return element.Elements("r").Select(r => new RenderingDefinition(r)); }
@@ -86,11 +81,6 @@ namespace Sitecore.Layouts
         }
 
         internal XElement Element { get; private set; }
-
-        public string UniqueId
-        {
-            get { return (string)Element.Attribute("uid"); }
-        }
 
         public string ItemID
         {

@@ -27,17 +27,7 @@ namespace Sitecore.Links
 
         public static string GetItemUrl(Item item)
         {
-            return GetItemUrl(item, GetDefaultUrlOptions());
-        }
-
-        public static string GetItemUrl(Item item, UrlOptions options)
-        {
-            return Provider.GetItemUrl(item, options);
-        }
-
-        public static UrlOptions GetDefaultUrlOptions()
-        {
-            return Provider.GetDefaultUrlOptions();
+            return Provider.GetItemUrl(item, Provider.GetDefaultUrlOptions());
         }
 
         private static LinkProviderCollection LoadProviders()

@@ -31,12 +31,12 @@ namespace Sitecore.Pipelines
             Aborted = true;
         }
 
-        /// <summary>The messages that processors leave for the caller.</summary>
-        public System.Collections.Generic.List<string> Messages { get; } = new System.Collections.Generic.List<string>();
+        /// <summary>The messages that processors leave (kept with the args; no caller reads them).</summary>
+        private readonly System.Collections.Generic.List<string> messages = new System.Collections.Generic.List<string>();
 
         public void AddMessage(string message)
         {
-            Messages.Add(message);
+            messages.Add(message);
         }
     }
 }

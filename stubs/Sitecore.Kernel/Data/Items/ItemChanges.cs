@@ -13,7 +13,7 @@ namespace Sitecore.Data.Items
             Item = item;
             FieldChanges = new FieldChangeList(before.Keys.Union(after.Keys)
                 .Where(id => Value(before, id) != Value(after, id))
-                .Select(id => new FieldChange(item, id, Value(after, id), Value(before, id)))
+                .Select(id => new FieldChange(item, id, Value(after, id)))
                 .Where(change => change.Definition != null).ToList());
         }
 
@@ -42,11 +42,10 @@ namespace Sitecore.Data.Items
 
     public class FieldChange
     {
-        internal FieldChange(Item item, ID fieldId, string value, string originalValue)
+        internal FieldChange(Item item, ID fieldId, string value)
         {
             FieldID = fieldId;
             Value = value;
-            OriginalValue = originalValue;
             Definition = item.TemplateDefinition == null ? null : item.TemplateDefinition.GetField(fieldId);
         }
 
@@ -55,7 +54,5 @@ namespace Sitecore.Data.Items
         public TemplateField Definition { get; private set; }
 
         public string Value { get; private set; }
-
-        public string OriginalValue { get; private set; }
     }
 }

@@ -26,7 +26,6 @@ namespace Sitecore.Pipelines.HttpRequest
         {
             int query = rawUrl.IndexOf('?');
             FilePath = HttpUtility.UrlDecode(query < 0 ? rawUrl : rawUrl.Substring(0, query));
-            QueryString = query < 0 ? string.Empty : rawUrl.Substring(query + 1);
             string itemPath = FilePath.EndsWith(".aspx", StringComparison.OrdinalIgnoreCase) ? FilePath.Substring(0, FilePath.Length - 5) : FilePath;
             ItemPath = itemPath.TrimEnd('/');
         }
@@ -34,8 +33,6 @@ namespace Sitecore.Pipelines.HttpRequest
         public string FilePath { get; private set; }
 
         public string ItemPath { get; private set; }
-
-        public string QueryString { get; private set; }
     }
 
     public abstract class HttpRequestProcessor

@@ -11,10 +11,7 @@ namespace Sitecore.Shell.Controls.RichTextEditor
     {
         public EditorConfiguration(Item profile)
         {
-            Profile = profile;
         }
-
-        protected Item Profile { get; private set; }
 
         protected RadEditor Editor { get; private set; }
 

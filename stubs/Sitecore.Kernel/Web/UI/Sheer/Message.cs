@@ -6,9 +6,6 @@ namespace Sitecore.Web.UI.Sheer
     {
         public Message(string name)
         {
-            Name = name;
         }
-
-        public string Name { get; private set; }
     }
 }

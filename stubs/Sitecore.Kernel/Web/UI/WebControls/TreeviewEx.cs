@@ -14,8 +14,6 @@ namespace Sitecore.Web.UI.WebControls
             SelectedIDs = new List<string>();
         }
 
-        public string DataContext { get; set; }
-
         public List<string> SelectedIDs { get; private set; }
 
         public override string Value
