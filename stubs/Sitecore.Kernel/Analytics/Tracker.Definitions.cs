@@ -1,5 +1,5 @@
-// Stand-in for the host's analytics tracker (continued): whether it tracks (setting Analytics.Enabled,
-// on unless "false"), and the definitions of goals and page events: items of the definition database
+// Stand-in for the host's analytics tracker (continued): whether it tracks (Settings.Analytics.Enabled),
+// and the definitions of goals and page events: items of the definition database
 // (setting Analytics.DefinitionDatabase, master unless given) below /sitecore/system/Marketing
 // Center/Goals and .../Page Events, found by item name.
 using System;
@@ -15,7 +15,7 @@ namespace Sitecore.Analytics
     {
         public static bool IsActive
         {
-            get { return Settings.GetBoolSetting("Analytics.Enabled", true); }
+            get { return Settings.Analytics.Enabled; }
         }
 
         public static Database DefinitionDatabase
