@@ -1,10 +1,9 @@
 // Stand-in for the host's link manager: the providers of <linkManager defaultProvider="..."><providers>
-// <add name type .../></providers></linkManager>; the other attributes of <add> go to Initialize.
+// <add name type .../></providers></linkManager>, read as every provider section is (ProviderHelper).
 using System;
 using System.Collections.Specialized;
 using System.Configuration.Provider;
 using System.Linq;
-using System.Xml;
 using Sitecore.Configuration;
 using Sitecore.Data.Items;
 using Sitecore.Sites;
@@ -13,36 +12,21 @@ namespace Sitecore.Links
 {
     public static class LinkManager
     {
-        private static readonly Lazy<LinkProviderCollection> LoadedProviders = new Lazy<LinkProviderCollection>(LoadProviders);
+        private static readonly ProviderHelper<LinkProvider, LinkProviderCollection> Helper = new ProviderHelper<LinkProvider, LinkProviderCollection>("linkManager");
 
         public static LinkProviderCollection Providers
         {
-            get { return LoadedProviders.Value; }
+            get { return Helper.Providers; }
         }
 
         public static LinkProvider Provider
         {
-            get { return Providers[((XmlElement)Factory.GetConfigNode("linkManager", true)).GetAttribute("defaultProvider")]; }
+            get { return Helper.Provider; }
         }
 
         public static string GetItemUrl(Item item)
         {
             return Provider.GetItemUrl(item, Provider.GetDefaultUrlOptions());
-        }
-
-        private static LinkProviderCollection LoadProviders()
-        {
-            var providers = new LinkProviderCollection();
-            foreach (XmlElement node in Factory.GetConfigNode("linkManager/providers", true).SelectNodes("add").OfType<XmlElement>())
-            {
-                var provider = (LinkProvider)Activator.CreateInstance(Type.GetType(node.GetAttribute("type"), true));
-                var settings = new NameValueCollection();
-                foreach (XmlAttribute attribute in node.Attributes.OfType<XmlAttribute>().Where(a => a.Name != "name" && a.Name != "type"))
-                    settings.Add(attribute.Name, attribute.Value);
-                provider.Initialize(node.GetAttribute("name"), settings);
-                providers.Add(provider);
-            }
-            return providers;
         }
     }
 
