@@ -1,14 +1,11 @@
 // Stand-in for the host's branch items: an item under the branches whose subtree is copied when it is added.
 namespace Sitecore.Data.Items
 {
-    public class BranchItem
+    public class BranchItem : CustomItemBase
     {
-        public BranchItem(Item item)
+        public BranchItem(Item item) : base(item)
         {
-            InnerItem = item;
         }
-
-        public Item InnerItem { get; private set; }
 
         public static explicit operator BranchItem(Item item)
         {

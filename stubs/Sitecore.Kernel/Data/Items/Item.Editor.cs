@@ -31,7 +31,7 @@ namespace Sitecore.Data.Items
 
         public TemplateItem Template
         {
-            get { return TemplateDefinition == null ? null : new TemplateItem(Database.GetItem(TemplateID)); }
+            get { return Database.GetTemplate(TemplateID); }
         }
 
         public ItemAccess Access
@@ -52,45 +52,27 @@ namespace Sitecore.Data.Items
     }
 
     /// <summary>A template item; its standard values item is named by its "__Standard values" field.</summary>
-    public class TemplateItem
+    public class TemplateItem : CustomItemBase
     {
-        private readonly Item item;
-
-        public TemplateItem(Item item)
+        public TemplateItem(Item item) : base(item)
         {
-            this.item = item;
-        }
-
-        public Item InnerItem
-        {
-            get { return item; }
         }
 
         public Item StandardValues
         {
-            get { return item.Database.GetItem(item.Database.GetTemplateDefinition(item.ID).StandardValueHolderId); }
-        }
-
-        public ID ID
-        {
-            get { return item.ID; }
-        }
-
-        public string Name
-        {
-            get { return item.Name; }
+            get { return Database.GetItem(Database.GetTemplateDefinition(ID).StandardValueHolderId); }
         }
 
         /// <summary>The path under /sitecore/templates, e.g. "System/Templates/Template".</summary>
         public string FullName
         {
-            get { return item.Paths.FullPath.Substring("/sitecore/templates/".Length); }
+            get { return InnerItem.Paths.FullPath.Substring("/sitecore/templates/".Length); }
         }
 
         /// <summary>The template items that the "__Base template" field names.</summary>
         public TemplateItem[] BaseTemplates
         {
-            get { return item.Database.GetTemplateDefinition(item.ID).BaseIDs.Select(item.Database.GetTemplate).Where(t => t != null).ToArray(); }
+            get { return Database.GetTemplateDefinition(ID).BaseIDs.Select(Database.GetTemplate).Where(t => t != null).ToArray(); }
         }
 
         public static explicit operator TemplateItem(Item item)

@@ -39,18 +39,10 @@ namespace Sitecore.Data.Items
     }
 
     /// <summary>A device item (under /sitecore/layout/Devices).</summary>
-    public class DeviceItem
+    public class DeviceItem : CustomItemBase
     {
-        private readonly Item item;
-
-        public DeviceItem(Item item)
+        public DeviceItem(Item item) : base(item)
         {
-            this.item = item;
-        }
-
-        public ID ID
-        {
-            get { return item.ID; }
         }
 
         public static explicit operator DeviceItem(Item item)

@@ -19,9 +19,7 @@ namespace Sitecore.Shell.Applications.ContentEditor
             foreach (Item editor in item["__Editors"].Split('|').Where(ID.IsID).Select(id => core.GetItem(ID.Parse(id))).Where(e => e != null))
             {
                 var url = new UrlString(editor["Url"]);
-                url["id"] = item.ID.ToString();
-                url["la"] = item.Language.Name;
-                url["vs"] = item.Version.Number.ToString();
+                item.Uri.AddToUrlString(url);
                 url["database"] = item.Database.Name;
                 url["db"] = item.Database.Name;
                 tabs.Add(new KeyValuePair<string, string>(editor["Header"], url.ToString()));
