@@ -11,14 +11,25 @@ namespace Sitecore.Pipelines
     {
         public static void Run(string pipelineName, PipelineArgs args)
         {
-            XmlNode pipeline = Factory.GetConfigNode("pipelines/" + pipelineName) ?? Factory.GetConfigNode("processors/" + pipelineName, true);
-            foreach (XmlElement node in pipeline.SelectNodes("processor").OfType<XmlElement>())
+            foreach (XmlElement node in GetProcessors(pipelineName))
             {
-                string methodName = node.HasAttribute("method") ? node.GetAttribute("method") : "Process";
-                Factory.Invoke(Factory.GetSharedObject(node), methodName, args);
+                Process(node, args);
                 if (args.Aborted)
                     break;
             }
+        }
+
+        /// <summary>The processors of &lt;pipelines&gt;&lt;NAME&gt;, else of &lt;processors&gt;&lt;NAME&gt;, in order.</summary>
+        internal static XmlElement[] GetProcessors(string pipelineName)
+        {
+            XmlNode pipeline = Factory.GetConfigNode("pipelines/" + pipelineName) ?? Factory.GetConfigNode("processors/" + pipelineName, true);
+            return pipeline.SelectNodes("processor").OfType<XmlElement>().ToArray();
+        }
+
+        /// <summary>Calls the processor's method (its "method" attribute, else Process) with the args.</summary>
+        internal static void Process(XmlElement node, PipelineArgs args)
+        {
+            Factory.Invoke(Factory.GetSharedObject(node), node.HasAttribute("method") ? node.GetAttribute("method") : "Process", args);
         }
     }
 

@@ -13,8 +13,8 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Web.UI;
 using System.Xml;
-using Sitecore.Configuration;
 using Sitecore.Data.Items;
+using Sitecore.Pipelines;
 using Sitecore.Shell.Framework.Commands;
 
 namespace Sitecore.Web.UI.Sheer
@@ -75,13 +75,11 @@ namespace Sitecore.Web.UI.Sheer
 
         public void Start(string pipelineName, ClientPipelineArgs args)
         {
-            XmlNode pipeline = Factory.GetConfigNode("pipelines/" + pipelineName) ?? Factory.GetConfigNode("processors/" + pipelineName, true);
-            XmlElement[] processors = pipeline.SelectNodes("processor").OfType<XmlElement>().ToArray();
+            XmlElement[] processors = CorePipeline.GetProcessors(pipelineName);
             for (int index = 0; index < processors.Length && !args.Aborted;)
             {
                 args.Suspended = false;
-                XmlElement node = processors[index];
-                Factory.Invoke(Factory.GetSharedObject(node), node.HasAttribute("method") ? node.GetAttribute("method") : "Process", args);
+                CorePipeline.Process(processors[index], args);
                 if (args.Aborted)
                     break;
                 if (!args.Suspended)
