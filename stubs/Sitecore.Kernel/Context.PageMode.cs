@@ -12,38 +12,31 @@ namespace Sitecore
         {
             public static bool IsPageEditor
             {
-                get
-                {
-                    HttpContext http = HttpContext.Current;
-                    string mode = http == null ? null : http.Request.QueryString["sc_mode"];
-                    return "edit".Equals(mode, StringComparison.OrdinalIgnoreCase) && User.IsAuthenticated;
-                }
+                get { return Is("sc_mode", "edit"); }
             }
 
             /// <summary>A signed-in user's preview (sc_mode=preview).</summary>
             public static bool IsPreview
             {
-                get
-                {
-                    HttpContext http = HttpContext.Current;
-                    string mode = http == null ? null : http.Request.QueryString["sc_mode"];
-                    return "preview".Equals(mode, StringComparison.OrdinalIgnoreCase) && User.IsAuthenticated;
-                }
+                get { return Is("sc_mode", "preview"); }
             }
 
             /// <summary>A signed-in user's debugging of the page (sc_debug=1).</summary>
             public static bool IsDebugging
             {
-                get
-                {
-                    HttpContext http = HttpContext.Current;
-                    return http != null && http.Request.QueryString["sc_debug"] == "1" && User.IsAuthenticated;
-                }
+                get { return Is("sc_debug", "1"); }
             }
 
             public static bool IsNormal
             {
                 get { return !IsPageEditor && !IsPreview && !IsDebugging; }
+            }
+
+            /// <summary>Whether a signed-in user's request gives the query string value (any case).</summary>
+            private static bool Is(string name, string value)
+            {
+                HttpContext http = HttpContext.Current;
+                return http != null && value.Equals(http.Request.QueryString[name], StringComparison.OrdinalIgnoreCase) && User.IsAuthenticated;
             }
         }
     }
