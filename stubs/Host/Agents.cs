@@ -25,16 +25,23 @@ namespace Host
                 return NotFound("agent " + name);
             object agentObject = Factory.CreateObject(node, true);
             string method = node.HasAttribute("method") ? node.GetAttribute("method") : "Execute";
+            Call(agentObject.GetType().GetMethod(method, Type.EmptyTypes), agentObject, null);
+            Console.WriteLine("agent: {0}.{1} ran", agentObject.GetType().FullName, method);
+            return 0;
+        }
+
+        /// <summary>Calls a method of a module's object, passing on what it throws.</summary>
+        private static object Call(MethodInfo method, object target, object[] parameters)
+        {
             try
             {
-                agentObject.GetType().GetMethod(method, Type.EmptyTypes).Invoke(agentObject, null);
+                return method.Invoke(target, parameters);
             }
             catch (TargetInvocationException e)
             {
                 ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                throw;
             }
-            Console.WriteLine("agent: {0}.{1} ran", agentObject.GetType().FullName, method);
-            return 0;
         }
     }
 }

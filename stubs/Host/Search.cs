@@ -9,7 +9,6 @@ using System.Configuration.Provider;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 using Lucene.Net.Index;
 using Sitecore;
 using Sitecore.Configuration;
@@ -37,15 +36,7 @@ namespace Host
             MethodInfo method = provider.GetType().GetMethods().FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
             if (method == null)
                 return NotFound(section + " method " + methodName + " with " + args.Length + " parameters");
-            object result = null;
-            try
-            {
-                result = method.Invoke(provider, method.GetParameters().Select((p, i) => Argument(args[i], p.ParameterType)).ToArray());
-            }
-            catch (TargetInvocationException e)
-            {
-                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-            }
+            object result = Call(method, provider, method.GetParameters().Select((p, i) => Argument(args[i], p.ParameterType)).ToArray());
             var list = result as IEnumerable;
             foreach (object value in list != null && !(result is string) ? list.Cast<object>() : new[] { result })
                 Console.WriteLine(Describe(value));
