@@ -48,7 +48,7 @@ namespace Backend.Tests
             Assert.Equal(100, (int)status["Status"]);
             XElement video = site.Items().Single(e => (string)e.Attribute("id") == "{00700003-0000-4000-8000-0000000000A4}");
             Assert.Equal((string)sent["Embed"], Field(video, "Embed"));
-            Assert.Equal("Uploaded clip|uploading|", Field(video, "Name") + "|" + Field(video, "Status") + "|" + Field(video, "{39C4902E-9960-4469-AEEF-E878E9C8218F}"));
+            Assert.Equal("Uploaded clip|uploading|", Field(video, "Name") + "|" + Field(video, "Status") + "|" + Field(video, "{5C1A0003-0000-4000-8000-000000000105}"));
             Assert.Contains(service.GetAllMedia(), m => m.EmbedCode == (string)sent["Embed"]);
             service.Delete((string)sent["Embed"]);
         }
@@ -246,7 +246,7 @@ namespace Backend.Tests
       <item id=""{00700003-0000-4000-8000-0000000000A3}"" name=""Highlights"" template=""{C65C1931-8EA9-413A-A613-5FF7F4E669EB}"">
         <field name=""Embed"">channel-highlights</field><field name=""Name"">Highlights</field><field name=""Status"">live</field>
       </item>
-      <item id=""{00700003-0000-4000-8000-0000000000A4}"" name=""To upload"" template=""{4C2B446E-43F9-4449-85A7-ABC84FD9A2F1}""><field id=""{39C4902E-9960-4469-AEEF-E878E9C8218F}"">1</field></item>
+      <item id=""{00700003-0000-4000-8000-0000000000A4}"" name=""To upload"" template=""{4C2B446E-43F9-4449-85A7-ABC84FD9A2F1}""><field id=""{5C1A0003-0000-4000-8000-000000000105}"">1</field></item>
       <item id=""{00700003-0000-4000-8000-0000000000A5}"" name=""To cancel"" template=""{4C2B446E-43F9-4449-85A7-ABC84FD9A2F1}"" />
       <item id=""{00700003-0000-4000-8000-0000000000A6}"" name=""To close"" template=""{4C2B446E-43F9-4449-85A7-ABC84FD9A2F1}"" />
       <item id=""{00700003-0000-4000-8000-0000000000A7}"" name=""Too large"" template=""{4C2B446E-43F9-4449-85A7-ABC84FD9A2F1}"" />

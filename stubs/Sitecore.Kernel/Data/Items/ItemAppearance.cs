@@ -1,10 +1,11 @@
-// Stand-in for the host's item appearance: whether the content editor hides the item (its __Hidden field)
-// and the name it shows (its __Display name field, else the item name).
+// Stand-in for the host's item appearance: whether the content editor hides the item (a value kept under a
+// field ID of the stand-in's own, which no template names) and the name it shows (its __Display name field,
+// else the item name).
 namespace Sitecore.Data.Items
 {
     public class ItemAppearance
     {
-        private static readonly ID HiddenField = new ID("{39C4902E-9960-4469-AEEF-E878E9C8218F}");
+        private static readonly ID HiddenField = new ID("{5C1A0003-0000-4000-8000-000000000105}");
 
         private readonly Item item;
 
