@@ -49,7 +49,6 @@ namespace BrightcoveApi
         private readonly List<JObject> videos = new List<JObject>();
         private readonly List<JObject> playlists = new List<JObject>();
         private readonly Dictionary<long, byte[]> images = new Dictionary<long, byte[]>();
-        private readonly Dictionary<long, byte[]> uploads = new Dictionary<long, byte[]>();
         private long lastId;
 
         public ApiServer(int port, string readToken, string writeToken, string seedFile)
@@ -291,7 +290,6 @@ namespace BrightcoveApi
             video["itemState"] = video["itemState"] ?? "ACTIVE";
             video["playsTotal"] = video["playsTrailingWeek"] = 0;
             videos.Add(video);
-            uploads[id] = file;
             return id;
         }
 
