@@ -14,8 +14,6 @@ namespace Sitecore.Security.AccessControl
     public enum PropagationType
     {
         Unknown,
-        Entity,
-        Descendants,
         Any
     }
 

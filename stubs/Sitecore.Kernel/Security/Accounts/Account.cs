@@ -15,7 +15,6 @@ namespace Sitecore.Security.Accounts
     public enum AccountType
     {
         Unknown,
-        User,
         Role
     }
 

@@ -4,8 +4,6 @@ namespace Sitecore.Shell.Framework.Commands
     public enum CommandState
     {
         Enabled,
-        Disabled,
-        Hidden,
-        Down
+        Hidden
     }
 }
