@@ -1,5 +1,5 @@
 // Stand-in for the host's database (continued): items by path or ID string (Items) and template items
-// by their path under /sitecore/templates.
+// by their path under /sitecore/templates or by their ID.
 using Sitecore.Data.Items;
 using Sitecore.Globalization;
 
@@ -17,6 +17,11 @@ namespace Sitecore.Data
         {
             Item item = GetItem("/sitecore/templates/" + fullName);
             return item == null ? null : new TemplateItem(item);
+        }
+
+        public TemplateItem GetTemplate(ID templateId)
+        {
+            return GetTemplateDefinition(templateId) == null ? null : new TemplateItem(GetItem(templateId));
         }
     }
 

@@ -1,5 +1,8 @@
-// Stand-in for the host's content item (continued): its children, adding from a template item, its
-// appearance in the content editor and reading it again.
+// Stand-in for the host's content item (continued): its children (as a list: the stand-in checks no access
+// when it lists them, so every option gives all of them), adding from a template item, its appearance in
+// the content editor and reading it again.
+using Sitecore.Collections;
+
 namespace Sitecore.Data.Items
 {
     public partial class Item
@@ -7,6 +10,16 @@ namespace Sitecore.Data.Items
         public bool HasChildren
         {
             get { return Record.Children.Count > 0; }
+        }
+
+        public ChildList GetChildren()
+        {
+            return Children;
+        }
+
+        public ChildList GetChildren(ChildListOptions options)
+        {
+            return Children;
         }
 
         public ItemAppearance Appearance
