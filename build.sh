@@ -14,7 +14,8 @@ if [ "${1:-}" = test ]; then
   packages=$(dotnet nuget locals global-packages --list | sed 's/^global-packages: *//')
   log=$(mktemp)
   status=0
-  mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/Release/Backend.Tests.dll -noappdomain > "$log" 2>&1 || status=$?
+  # One class at a time: the test classes share the process, its host context and one copy of the web root.
+  mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/Release/Backend.Tests.dll -noappdomain -parallel none > "$log" 2>&1 || status=$?
   cat "$log"
   # The plain closing line: "N passed, N failed".
   sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' "$log" |

@@ -1,5 +1,6 @@
 // Stand-in for the host's data manager: each database has one, holding its data engine. The records
 // of an item move here too (Item.MoveTo).
+using System.Linq;
 using System.Threading;
 
 namespace Sitecore.Data
@@ -22,8 +23,8 @@ namespace Sitecore.Data
         {
             lock (sync)
             {
-                Records[record.ParentID].Children.Remove(record.ID);
-                Records[parentId].Children.Add(record.ID);
+                Records[record.ParentID].Children = Records[record.ParentID].Children.Where(id => id != record.ID).ToList();
+                Records[parentId].Children = Records[parentId].Children.Concat(new[] { record.ID }).ToList();
                 record.ParentID = parentId;
                 Save();
             }

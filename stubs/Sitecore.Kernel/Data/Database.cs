@@ -39,7 +39,8 @@ namespace Sitecore.Data
         public Item GetItem(ID id)
         {
             ItemRecord record;
-            return !ReferenceEquals(id, null) && Records.TryGetValue(id, out record) ? new Item(this, record) : null;
+            lock (sync)
+                return !ReferenceEquals(id, null) && Records.TryGetValue(id, out record) ? new Item(this, record) : null;
         }
 
         /// <summary>An ID, or a path from /sitecore down by item names (any case).</summary>
@@ -90,7 +91,7 @@ namespace Sitecore.Data
             {
                 var record = new ItemRecord { ID = id ?? ID.NewID, Name = name, TemplateID = templateId, ParentID = parentId };
                 Records.Add(record.ID, record);
-                Records[parentId].Children.Add(record.ID);
+                Records[parentId].Children = Records[parentId].Children.Concat(new[] { record.ID }).ToList();
                 Save();
                 return record;
             }
@@ -100,9 +101,7 @@ namespace Sitecore.Data
         {
             lock (sync)
             {
-                record.Fields.Clear();
-                foreach (var field in fields)
-                    record.Fields[field.Key] = field.Value;
+                record.Fields = new Dictionary<ID, string>(fields);
                 Save();
             }
         }
@@ -123,7 +122,7 @@ namespace Sitecore.Data
             Records.Remove(record.ID);
             ItemRecord parent;
             if (Records.TryGetValue(record.ParentID, out parent))
-                parent.Children.Remove(record.ID);
+                parent.Children = parent.Children.Where(id => id != record.ID).ToList();
         }
 
         /// <summary>Called under the database's lock by each change.</summary>
@@ -206,13 +205,15 @@ namespace Sitecore.Data
         }
     }
 
+    /// <summary>An item's data. A change replaces its field and child collections (under the database's
+    /// lock), so that other threads read a collection that does not change while they read it.</summary>
     internal class ItemRecord
     {
         public ID ID;
         public string Name;
         public ID TemplateID;
         public ID ParentID;
-        public readonly Dictionary<ID, string> Fields = new Dictionary<ID, string>();
-        public readonly List<ID> Children = new List<ID>();
+        public Dictionary<ID, string> Fields = new Dictionary<ID, string>();
+        public List<ID> Children = new List<ID>();
     }
 }

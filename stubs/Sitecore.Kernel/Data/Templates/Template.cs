@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Sitecore.Data.Items;
 
 namespace Sitecore.Data.Templates
 {
@@ -98,9 +99,9 @@ namespace Sitecore.Data.Templates
         {
             foreach (Template template in GetTemplates())
             {
-                ItemRecord holder;
+                Item holder = database.GetItem(template.StandardValueHolderId);
                 string value;
-                if (database.Records.TryGetValue(template.StandardValueHolderId, out holder) && holder.Fields.TryGetValue(fieldId, out value))
+                if (holder != null && holder.Record.Fields.TryGetValue(fieldId, out value))
                     return value;
             }
             return null;
