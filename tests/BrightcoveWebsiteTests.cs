@@ -31,7 +31,7 @@ namespace Backend.Tests
         [InlineData("embedCode=", 500, "<h1>System.ArgumentException</h1>", "")]
         public void PlayerPageShowsThePlayerOfTheEmbedCode(string query, int status, string start, string parameters)
         {
-            KeyValuePair<int, string> page = Request(Modules + "Web/Brightcove/Player/Default.aspx?" + query);
+            KeyValuePair<int, string> page = host.Request(Modules + "Web/Brightcove/Player/Default.aspx?" + query);
 
             Assert.Equal(status, page.Key);
             Assert.Contains(start, page.Value);
@@ -46,7 +46,7 @@ namespace Backend.Tests
         {
             string url = Modules + "Web/Brightcove/Analytics/BrightcoveVideo" + name + "Event.aspx" + query;
 
-            Assert.Equal(200, Request(url).Key);
+            Assert.Equal(200, host.Request(url).Key);
 
             XElement page = XDocument.Load(Path.Combine(host.Root, "App_Data", "analytics.xml")).Root.Elements("page").Single(p => (string)p.Attribute("url") == url);
             XElement registered = Assert.Single(page.Elements("pageEvent"));
@@ -61,7 +61,7 @@ namespace Backend.Tests
         [InlineData("{B0C00004-0000-4000-8000-000000000004}", null, "No player could be found for this item. Default player may not be set.", "")]
         public void PreviewTabShowsThePlayerOfTheItem(string id, string userAgent, string start, string parameters)
         {
-            string page = Request(Modules + "Shell/Brightcove/EditorTabs/BrightcoveVideoPreviewTab.aspx?id=" + WebUtility.UrlEncode(id) + "&database=master", userAgent).Value;
+            string page = host.Request(Modules + "Shell/Brightcove/EditorTabs/BrightcoveVideoPreviewTab.aspx?id=" + WebUtility.UrlEncode(id) + "&database=master", null, null, userAgent).Value;
 
             Assert.Contains(start, page);
             Assert.All(parameters.Split(new[] { '|' }, System.StringSplitOptions.RemoveEmptyEntries), parameter => Assert.Contains(parameter, page));
@@ -77,9 +77,9 @@ namespace Backend.Tests
         {
             var cookies = new CookieContainer();
             if (signedIn)
-                SignIn(cookies, "sitecore\\admin", "admin");
+                host.SignIn(cookies);
 
-            string html = Request("/Player%20Pages/" + page, null, cookies).Value;
+            string html = host.Request("/Player%20Pages/" + page, cookies).Value;
 
             Assert.Contains("<script type=\"text/javascript\" src=\"/sitecore modules/Web/Brightcove/Player/VideoEvents.js\"></script>", html);
             Assert.Equal(expected == null ? 0 : 1, expected == null ? Regex.Matches(html, "<object|<span").Count : Regex.Matches(html, Regex.Escape(expected)).Count);
@@ -108,11 +108,11 @@ namespace Backend.Tests
         public void SearchTabFindsTheItemsBelowItsItemByTextAndTwoFieldPairsForASignedInUserOnly()
         {
             string tab = Modules + "Shell/Brightcove/Media%20Folder/BrightcoveSearchTab.aspx?id=%7B5EA00000-0000-4000-8000-000000000001%7D&la=en&vs=1&db=master";
-            Assert.Contains("<title>Sign in</title>", Request(tab).Value);
+            Assert.Contains("<title>Sign in</title>", host.Request(tab).Value);
             var cookies = new CookieContainer();
-            SignIn(cookies, "sitecore\\admin", "admin");
+            host.SignIn(cookies);
 
-            string page = Submit(tab, cookies, new Dictionary<string, string> { { "txtQuery", "river" }, { "txtFieldName1", "Economics" }, { "txtFieldValue1", "free" }, { "txtFieldName2", "Short Description" }, { "txtFieldValue2", "by night" }, { "btnSearch", "Search" } });
+            string page = host.Submit(tab, new Dictionary<string, string> { { "txtQuery", "river" }, { "txtFieldName1", "Economics" }, { "txtFieldValue1", "free" }, { "txtFieldName2", "Short Description" }, { "txtFieldValue2", "by night" }, { "btnSearch", "Search" } }, cookies).Value;
 
             Assert.Contains("<p>1 results in ", page);
             Assert.Contains("<li><a target=\"_parent\" href=\"/sitecore/shell/sitecore/content/Applications/Content Editor.aspx?id={5EA00000-0000-4000-8000-000000000013}&la=en&fo={5EA00000-0000-4000-8000-000000000013}\">4003 {5EA00000-0000-4000-8000-000000000013}</a></li>", page);
@@ -122,20 +122,20 @@ namespace Backend.Tests
         public void IndexUtilityRebuildsTheChosenIndexesAsJobsAndSearchesWithItsFields()
         {
             string utility = Modules + "Shell/Brightcove/Media%20Folder/LuceneIndexUtility.aspx";
-            Assert.Contains("<title>Sign in</title>", Request(utility).Value);
+            Assert.Contains("<title>Sign in</title>", host.Request(utility).Value);
             var cookies = new CookieContainer();
-            SignIn(cookies, "sitecore\\admin", "admin");
+            host.SignIn(cookies);
             string[] brightcove = Directory.GetFiles(Path.Combine(host.Root, "App_Data", "indexes", "brightcove"));
 
-            Assert.Contains("<label for=\"cblIndexes_1\">content</label>", Submit(utility, cookies, new Dictionary<string, string> { { "cblIndexes$1", "content" }, { "btnRebuild", "Rebuild" } }));
+            Assert.Contains("<label for=\"cblIndexes_1\">content</label>", host.Submit(utility, new Dictionary<string, string> { { "cblIndexes$1", "content" }, { "btnRebuild", "Rebuild" } }, cookies).Value);
             var pages = new Dictionary<string, string> { { "ddlIndexes", "content" }, { "ddlLanguages", "en" }, { "txtRoot", "{C2DA0000-0000-4000-8000-000000000040}" }, { "btnSearch", "Search" } };
             string found = null;
             for (var wait = Stopwatch.StartNew(); wait.ElapsedMilliseconds < 20000 && (found == null || found.Contains("<p>0 results")); Thread.Sleep(200))
-                found = Submit(utility, cookies, new Dictionary<string, string>(pages));
+                found = host.Submit(utility, new Dictionary<string, string>(pages), cookies).Value;
             Assert.Equal(new[] { "Player Pages", "Playlist Page", "Select Page", "Video Page" }, Regex.Matches(found, "<li>(.*?) \\{").Cast<Match>().Select(m => m.Groups[1].Value).OrderBy(n => n));
             Assert.Equal(brightcove, Directory.GetFiles(Path.Combine(host.Root, "App_Data", "indexes", "brightcove")));
 
-            string videos = Submit(utility, cookies, new Dictionary<string, string> { { "ddlIndexes", "brightcove" }, { "ddlLanguages", "en" }, { "txtRoot", "{5EA00000-0000-4000-8000-000000000001}" }, { "txtTemplates", "{5A2C6142-4BCE-4546-9392-64E25F0CE5CE}" }, { "txtFieldName1", "Economics" }, { "txtFieldValue1", "free" }, { "txtFieldName2", "Short Description" }, { "txtFieldValue2", "by night" }, { "txtQuery", "river" }, { "btnSearch", "Search" } });
+            string videos = host.Submit(utility, new Dictionary<string, string> { { "ddlIndexes", "brightcove" }, { "ddlLanguages", "en" }, { "txtRoot", "{5EA00000-0000-4000-8000-000000000001}" }, { "txtTemplates", "{5A2C6142-4BCE-4546-9392-64E25F0CE5CE}" }, { "txtFieldName1", "Economics" }, { "txtFieldValue1", "free" }, { "txtFieldName2", "Short Description" }, { "txtFieldValue2", "by night" }, { "txtQuery", "river" }, { "btnSearch", "Search" } }, cookies).Value;
             Assert.Contains("<p>1 results in ", videos);
             Assert.Contains("<li>4003 {5EA00000-0000-4000-8000-000000000013} en</li>", videos);
         }
@@ -143,49 +143,10 @@ namespace Backend.Tests
         [Fact]
         public void TestingLayoutShowsTheFirstPlayerOfTheMediaLibraryWithItsFirstVideo()
         {
-            string page = Request("/layouts/testing/Default.aspx").Value;
+            string page = host.Request("/layouts/testing/Default.aspx").Value;
 
             Assert.Contains("<object id=\"vpPlayer\" class=\"BrightcoveExperience\"", page);
             Assert.All(new[] { "playerID\" value=\"4001", "width\" value=\"480", "wmode\" value=\"Window", "@videoPlayer\" value=\"5001" }, parameter => Assert.Contains("<param name=\"" + parameter + "\" />", page));
-        }
-
-        private void SignIn(CookieContainer cookies, string user, string password)
-        {
-            Submit("/sitecore/login/?ReturnUrl=%2f", cookies, new Dictionary<string, string> { { "UserName", user }, { "Password", password }, { "SignInButton", "Sign in" } });
-        }
-
-        /// <summary>Posts a page's form with its hidden fields and the values; the page that it answers.</summary>
-        private string Submit(string url, CookieContainer cookies, Dictionary<string, string> values)
-        {
-            foreach (Match hidden in Regex.Matches(Request(url, null, cookies).Value, "name=\"(__\\w+)\" id=\"\\w+\" value=\"([^\"]*)\""))
-                values[hidden.Groups[1].Value] = hidden.Groups[2].Value;
-            return Request(url, null, cookies, string.Join("&", values.Select(v => v.Key + "=" + WebUtility.UrlEncode(v.Value)))).Value;
-        }
-
-        private KeyValuePair<int, string> Request(string url, string userAgent = null, CookieContainer cookies = null, string form = null)
-        {
-            var request = (HttpWebRequest)WebRequest.Create(host.BaseUrl + url);
-            request.UserAgent = userAgent;
-            request.CookieContainer = cookies;
-            if (form != null)
-            {
-                request.Method = "POST";
-                request.ContentType = "application/x-www-form-urlencoded";
-                using (var writer = new StreamWriter(request.GetRequestStream()))
-                    writer.Write(form);
-            }
-            HttpWebResponse response;
-            try
-            {
-                response = (HttpWebResponse)request.GetResponse();
-            }
-            catch (WebException e)
-            {
-                response = (HttpWebResponse)e.Response;
-            }
-            using (response)
-            using (var reader = new StreamReader(response.GetResponseStream()))
-                return new KeyValuePair<int, string>((int)response.StatusCode, reader.ReadToEnd());
         }
 
         /// <summary>The web host, with the player and search content of tests/Data, the index "brightcove" rebuilt by Host.exe and a second index, "content".</summary>

@@ -83,7 +83,7 @@ namespace Backend.Tests
                 process = Process.Start(start);
                 process.BeginOutputReadLine();
                 process.BeginErrorReadLine();
-                for (int i = 0; i < 100 && Send("GET", "/", null).Key == 0; i++)
+                for (int i = 0; i < 100 && Request("/").Key == 0; i++)
                     Thread.Sleep(200);
             }
 
@@ -93,13 +93,19 @@ namespace Backend.Tests
                 return (HttpStatusCode)Submit("/sitecore%20modules/shell/silo/" + page, values).Key;
             }
 
-            /// <summary>Posts a page's form with the given values: the status and the page that it answers.</summary>
-            public KeyValuePair<int, string> Submit(string url, Dictionary<string, string> values)
+            /// <summary>Posts a page's form with its hidden fields and the given values: the status and the page that it answers.</summary>
+            public KeyValuePair<int, string> Submit(string url, Dictionary<string, string> values, CookieContainer cookies = null)
             {
-                string form = Send("GET", url, null).Value;
+                string form = Request(url, cookies).Value;
                 foreach (Match hidden in Regex.Matches(form, "name=\"(__\\w+)\" id=\"\\w+\" value=\"([^\"]*)\""))
                     values[hidden.Groups[1].Value] = hidden.Groups[2].Value;
-                return Send("POST", url, string.Join("&", values.Select(v => v.Key + "=" + Uri.EscapeDataString(v.Value))));
+                return Request(url, cookies, string.Join("&", values.Select(v => v.Key + "=" + Uri.EscapeDataString(v.Value))));
+            }
+
+            /// <summary>Signs sitecore\admin in on the sign-in page; the cookies then carry the sign-in.</summary>
+            public void SignIn(CookieContainer cookies)
+            {
+                Submit("/sitecore/login/?ReturnUrl=%2f", new Dictionary<string, string> { { "UserName", "sitecore\\admin" }, { "Password", "admin" }, { "SignInButton", "Sign in" } }, cookies);
             }
 
             /// <summary>The host's address, http://127.0.0.1:PORT.</summary>
@@ -117,7 +123,7 @@ namespace Backend.Tests
             /// <summary>The page at a URL, or null when it is not found.</summary>
             public string Get(string url)
             {
-                KeyValuePair<int, string> response = Send("GET", url, null);
+                KeyValuePair<int, string> response = Request(url);
                 return response.Key == 404 ? null : response.Value;
             }
 
@@ -132,12 +138,15 @@ namespace Backend.Tests
                 return string.Concat(item.AncestorsAndSelf("item").Reverse().Select(e => "/" + (string)e.Attribute("name")));
             }
 
-            private KeyValuePair<int, string> Send(string method, string url, string form)
+            /// <summary>A GET, or with a form a POST, of a URL of the host: the status (0 when the host does not answer) and the page.</summary>
+            public KeyValuePair<int, string> Request(string url, CookieContainer cookies = null, string form = null, string userAgent = null)
             {
-                var request = (HttpWebRequest)WebRequest.Create("http://127.0.0.1:" + port + url);
-                request.Method = method;
+                var request = (HttpWebRequest)WebRequest.Create(BaseUrl + url);
+                request.CookieContainer = cookies;
+                request.UserAgent = userAgent;
                 if (form != null)
                 {
+                    request.Method = "POST";
                     request.ContentType = "application/x-www-form-urlencoded";
                     using (var writer = new StreamWriter(request.GetRequestStream()))
                         writer.Write(form);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Text.RegularExpressions;
 using System.Threading;
 using System.Xml.Linq;
 using Newtonsoft.Json.Linq;
@@ -57,9 +56,9 @@ namespace Backend.Tests
         public void UploadIsCancelledClosedOrRefusedWhenTooLarge()
         {
             JObject cancelled = Upload("{00700003-0000-4000-8000-0000000000A5}", 1500000);
-            Assert.Equal("1", Request(Shell + "OoyalaHttpHandler.ashx?type=3&videoId={00700003-0000-4000-8000-0000000000A5}").Value);
-            Request(Shell + "UploadVideo.aspx?accId=" + Account + "&videoId={00700003-0000-4000-8000-0000000000A6}");
-            Assert.Equal("1", Request(Shell + "OoyalaHttpHandler.ashx?type=4&videoId={00700003-0000-4000-8000-0000000000A6}").Value);
+            Assert.Equal("1", site.Request(Shell + "OoyalaHttpHandler.ashx?type=3&videoId={00700003-0000-4000-8000-0000000000A5}").Value);
+            site.Request(Shell + "UploadVideo.aspx?accId=" + Account + "&videoId={00700003-0000-4000-8000-0000000000A6}");
+            Assert.Equal("1", site.Request(Shell + "OoyalaHttpHandler.ashx?type=4&videoId={00700003-0000-4000-8000-0000000000A6}").Value);
             JObject tooLarge = Upload("{00700003-0000-4000-8000-0000000000A7}", 2500000);
 
             Assert.DoesNotContain(service.GetAllMedia(), m => m.EmbedCode == (string)cancelled["Embed"]);
@@ -92,7 +91,7 @@ namespace Backend.Tests
         {
             var cookies = new CookieContainer();
 
-            string page = Request(Web + "Layouts/OoyalaVideoPlayer/Default.aspx?height=270&width=480&embedCode=video-goal", cookies).Value;
+            string page = site.Request(Web + "Layouts/OoyalaVideoPlayer/Default.aspx?height=270&width=480&embedCode=video-goal", cookies).Value;
 
             Assert.Contains("<script type=\"text/javascript\" src=\"http://player.ooyala.com/player.js?callback=receiveOoyalaEvent&amp;width=480&amp;height=270&amp;embedCode=video-goal\"></script>", page);
             Assert.Contains("<input type=\"hidden\" id=\"RTEInfoHiddenField\" name=\"RTEInfoHiddenField\" />", page);
@@ -109,9 +108,9 @@ namespace Backend.Tests
         {
             var cookies = new CookieContainer();
             if (signedIn)
-                SignIn(cookies);
+                site.SignIn(cookies);
 
-            Assert.Contains(expected, Request("/Ooyala%20Pages/" + page, cookies).Value);
+            Assert.Contains(expected, site.Request("/Ooyala%20Pages/" + page, cookies).Value);
         }
 
         [Theory]
@@ -123,8 +122,8 @@ namespace Backend.Tests
         public void PlayerRecordingRegistersTheVideosTriggeredEventsOnThePageOfThePlayer(string page, string query, int status, string expected)
         {
             var cookies = new CookieContainer();
-            SignIn(cookies);
-            Request("/Ooyala%20Pages/" + page, cookies);
+            site.SignIn(cookies);
+            site.Request("/Ooyala%20Pages/" + page, cookies);
 
             string[] recorded = Record(cookies, "eventName=" + query, status);
 
@@ -139,7 +138,7 @@ namespace Backend.Tests
         {
             foreach (var cookies in new[] { new CookieContainer(), new CookieContainer() })
             {
-                Request(Web + "Layouts/OoyalaVideoPlayer/Default.aspx?embedCode=video-goal", cookies);
+                site.Request(Web + "Layouts/OoyalaVideoPlayer/Default.aspx?embedCode=video-goal", cookies);
 
                 string[] recorded = playheads.Split(' ').SelectMany(p => Record(cookies, "eventName=ProccessPlayheadTimeChanged&video=video-goal&playheadTime=" + p.Split('/')[0] + "&totalTime=" + p.Split('/')[1], 200)).ToArray();
 
@@ -151,7 +150,7 @@ namespace Backend.Tests
         private string[] Record(CookieContainer cookies, string query, int status)
         {
             int before = Recorded().Count();
-            Assert.Equal(status, Request(Web + "Analytics/PlayerRecording.ashx?" + query, cookies).Key);
+            Assert.Equal(status, site.Request(Web + "Analytics/PlayerRecording.ashx?" + query, cookies).Key);
             return Recorded().Skip(before).Select(e => e.Attribute("name").Value + "|" + e.Attribute("text").Value + "|" + e.Parent.Attribute("item").Value).ToArray();
         }
 
@@ -164,7 +163,7 @@ namespace Backend.Tests
         /// <summary>The upload form for a video item, then the file sent to the handler (type 1); its answer.</summary>
         private JObject Upload(string videoId, int size)
         {
-            Request(Shell + "UploadVideo.aspx?accId=" + Account + "&videoId=" + videoId + "&name=Clip&maxFileSize=2000000&type=0");
+            site.Request(Shell + "UploadVideo.aspx?accId=" + Account + "&videoId=" + videoId + "&name=Clip&maxFileSize=2000000&type=0");
             string file = Path.Combine(site.Root, "clip.mp4");
             File.WriteAllBytes(file, new byte[size]);
             using (var client = new WebClient())
@@ -173,47 +172,13 @@ namespace Backend.Tests
 
         private JObject Handler(int type, string videoId)
         {
-            return JObject.Parse(Request(Shell + "OoyalaHttpHandler.ashx?type=" + type + "&videoId=" + videoId).Value);
+            return JObject.Parse(site.Request(Shell + "OoyalaHttpHandler.ashx?type=" + type + "&videoId=" + videoId).Value);
         }
 
         private static string Field(XElement item, string name)
         {
             XElement field = item.Elements("field").SingleOrDefault(f => (string)f.Attribute("name") == name || (string)f.Attribute("id") == name);
             return field == null ? string.Empty : field.Value;
-        }
-
-        private void SignIn(CookieContainer cookies)
-        {
-            string login = "/sitecore/login/?ReturnUrl=%2f";
-            var values = new Dictionary<string, string> { { "UserName", "sitecore\\admin" }, { "Password", "admin" }, { "SignInButton", "Sign in" } };
-            foreach (Match hidden in Regex.Matches(Request(login, cookies).Value, "name=\"(__\\w+)\" id=\"\\w+\" value=\"([^\"]*)\""))
-                values[hidden.Groups[1].Value] = hidden.Groups[2].Value;
-            Request(login, cookies, string.Join("&", values.Select(v => v.Key + "=" + WebUtility.UrlEncode(v.Value))));
-        }
-
-        private KeyValuePair<int, string> Request(string url, CookieContainer cookies = null, string form = null)
-        {
-            var request = (HttpWebRequest)WebRequest.Create(site.BaseUrl + url);
-            request.CookieContainer = cookies;
-            if (form != null)
-            {
-                request.Method = "POST";
-                request.ContentType = "application/x-www-form-urlencoded";
-                using (var writer = new StreamWriter(request.GetRequestStream()))
-                    writer.Write(form);
-            }
-            HttpWebResponse response;
-            try
-            {
-                response = (HttpWebResponse)request.GetResponse();
-            }
-            catch (WebException e)
-            {
-                response = (HttpWebResponse)e.Response;
-            }
-            using (response)
-            using (var reader = new StreamReader(response.GetResponseStream()))
-                return new KeyValuePair<int, string>((int)response.StatusCode, reader.ReadToEnd());
         }
 
         /// <summary>

@@ -1,9 +1,6 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Xml.Linq;
@@ -24,7 +21,6 @@ namespace Backend.Tests
         public OoyalaWebTests(OoyalaServer server, WebSite site)
         {
             this.site = site;
-            site.Start();
         }
 
         [Fact]
@@ -51,68 +47,18 @@ namespace Backend.Tests
             Assert.Equal(0, (int)JObject.Parse(site.Get(Handler + "type=7&accountId=nonsense"))["Status"]);
         }
 
-        /// <summary>The web host on a copy of the web root, with an account of the test server.</summary>
-        public class WebSite : IDisposable
+        /// <summary>The web host on a copy of the web root, pointed at the server of the tests' web root, with an account of that server.</summary>
+        public class WebSite : ContentSiloWebTests.WebHost
         {
-            private Process process;
-            private int port;
-
-            public WebSite()
+            public WebSite() : base(root =>
             {
-                Root = Path.Combine(Path.GetTempPath(), "backend-ooyala-" + Guid.NewGuid().ToString("N"));
-            }
-
-            public string Root { get; private set; }
-
-            /// <summary>Starts the web host once, pointed at the server of the tests' web root.</summary>
-            public void Start()
-            {
-                if (process != null)
-                    return;
-                var dir = new DirectoryInfo(Path.GetDirectoryName(typeof(WebSite).Assembly.Location));
-                while (!Directory.Exists(Path.Combine(dir.FullName, "Website", "App_Config")))
-                    dir = dir.Parent;
-                WebRoot.CopyFolder(Path.Combine(dir.FullName, "Website"), Root);
                 string config = Path.Combine("App_Config", "Include", "Sitecore.Ooyala.config");
-                File.Copy(Path.Combine(Environment.GetEnvironmentVariable("SITECORE_WEBROOT"), config), Path.Combine(Root, config), true);
-                File.WriteAllText(Path.Combine(Root, "App_Data", "items", "master", "account.xml"), string.Format(
+                File.Copy(Path.Combine(Environment.GetEnvironmentVariable("SITECORE_WEBROOT"), config), Path.Combine(root, config), true);
+                File.WriteAllText(Path.Combine(root, "App_Data", "items", "master", "account.xml"), string.Format(
                     "<items><item id=\"{0}\" name=\"Web Account\" template=\"{{C4F77C63-059A-41A0-862C-FA29B8DA262E}}\" parent=\"{{3D6658D8-A0BF-4E75-B3E2-D050FABCF4E1}}\">" +
                     "<field name=\"API Key\">{1}</field><field name=\"API Secret\">{2}</field></item></items>", AccountId, OoyalaServer.Key, OoyalaServer.Secret));
-                var listener = new TcpListener(IPAddress.Loopback, 0);
-                listener.Start();
-                port = ((IPEndPoint)listener.LocalEndpoint).Port;
-                listener.Stop();
-                var start = new ProcessStartInfo("mono", string.Format("\"{0}\" --port {1}", Path.Combine(Root, "bin", "WebHost.exe"), port)) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
-                start.EnvironmentVariables["SITECORE_WEBROOT"] = Root;
-                process = Process.Start(start);
-                process.BeginOutputReadLine();
-                process.BeginErrorReadLine();
-                for (int i = 0; i < 100 && Get("/") == null; i++)
-                    Thread.Sleep(200);
-            }
-
-            /// <summary>The answer to a GET, or null when the host does not answer.</summary>
-            public string Get(string url)
+            })
             {
-                try
-                {
-                    using (var client = new WebClient())
-                        return client.DownloadString("http://127.0.0.1:" + port + url);
-                }
-                catch (WebException e)
-                {
-                    return e.Response == null ? null : new StreamReader(e.Response.GetResponseStream()).ReadToEnd();
-                }
-            }
-
-            public void Dispose()
-            {
-                if (process != null)
-                {
-                    process.Kill();
-                    process.WaitForExit();
-                }
-                Directory.Delete(Root, true);
             }
         }
     }
