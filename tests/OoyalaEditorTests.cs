@@ -155,7 +155,7 @@ namespace Backend.Tests
             Command insert = CommandManager.GetCommand("webedit:addrendering");
             var context = new CommandContext(new[] { page });
             context.Parameters["placeholder"] = "main";
-            string[] dialogs = new[] { "{B0C00007-0000-4000-8000-000000000001}", Player }.Select(rendering =>
+            string[] dialogs = new[] { "{431045A1-3F48-418E-83C3-A992C6A1C675}", Player }.Select(rendering =>
             {
                 context.Parameters["rendering"] = rendering;
                 Context.ClientPage = new ClientPage();
