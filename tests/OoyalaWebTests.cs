@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Backend.Tests
 {
-    /// <summary>The account's "Load Content" tab and OoyalaHttpHandler on the web host (WebHost.exe on a copy of the web root).</summary>
+    /// <summary>The account's "Load Content" tab (as the content editor lists it) and OoyalaHttpHandler on the web host (WebHost.exe on a copy of the web root).</summary>
     [Collection("Ooyala API")]
     public class OoyalaWebTests : IClassFixture<OoyalaWebTests.WebSite>
     {
@@ -26,7 +26,9 @@ namespace Backend.Tests
         [Fact]
         public void LoadContentTabLoadsItsAccountThroughTheHandlerAndFollowsTheJob()
         {
-            string page = site.Get("/sitecore%20modules/shell/Ooyala/EditorTabs/ContentLoader.aspx?id=" + AccountId);
+            string tab = Regex.Match(SearchTests.RunHost(site.Root, "editor", AccountId), "^tab: Load Content (.+)$", RegexOptions.Multiline).Groups[1].Value.TrimEnd('\r');
+            Assert.StartsWith("/sitecore modules/shell/Ooyala/EditorTabs/ContentLoader.aspx?id=", tab);
+            string page = site.Get(tab);
             Func<string, string> hidden = id => Uri.EscapeDataString(Regex.Match(page, "id=\"" + id + "\" type=\"hidden\" value=\"([^\"]*)\"").Groups[1].Value);
             string account = "accountId=" + hidden("dAccountItemId");
 
