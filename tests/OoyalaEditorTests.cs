@@ -7,7 +7,6 @@ using System.Net;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Web;
-using System.Web.SessionState;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Sitecore;
@@ -149,38 +148,20 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public void PlayerRenderingChoosesItsDatasourceInTheWizardAndTakesTheSizeLeftInTheSession()
+        public void PlayerRenderingTakesTheVideoAndTheSizeChosenInItsWizard()
         {
             Item page = Master.GetItem("/sitecore/content/Home").Add("Page " + Guid.NewGuid().ToString("N"), new TemplateID(TemplateIDs.Folder));
-            Command insert = CommandManager.GetCommand("webedit:addrendering");
             var context = new CommandContext(new[] { page });
+            context.Parameters["rendering"] = "{B0C00007-0000-4000-8000-000000000001}";
             context.Parameters["placeholder"] = "main";
-            string[] dialogs = new[] { "{B0C00007-0000-4000-8000-000000000001}", Player }.Select(rendering =>
-            {
-                context.Parameters["rendering"] = rendering;
-                Context.ClientPage = new ClientPage();
-                insert.Execute(context);
-                return Context.ClientPage.ClientResponse.Commands.Single().Value;
-            }).ToArray();
-            HttpContext.Current = new HttpContext(new HttpRequest(string.Empty, "http://127.0.0.1/", string.Empty), new HttpResponse(TextWriter.Null));
-            SessionStateUtility.AddHttpSessionStateToContext(HttpContext.Current, new HttpSessionStateContainer("s", new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
-            HttpContext.Current.Session["SCOoyalaIsertedRenderingWidth" + video.ID] = "640";
-            HttpContext.Current.Session["SCOoyalaIsertedRenderingHeight" + video.ID] = "360";
-            context.Parameters["datasource"] = video.ID.ToString();
+            CommandManager.GetCommand("webedit:addrendering").Execute(context);
+            string root = Environment.GetEnvironmentVariable("SITECORE_WEBROOT");
 
-            try
-            {
-                insert.Execute(context);
-                Assert.Equal(0, HttpContext.Current.Session.Count);
-            }
-            finally
-            {
-                HttpContext.Current = null;
-            }
+            string insert = SearchTests.RunHost(root, "command", "webedit:addrendering", page.ID.ToString(), "rendering=" + Player, "placeholder=main", "SearcherBox=" + video.Name.Substring(11), "--event", "SearcherBox.Search()", "--event", "ItemSelected(\"" + video.ID + "\")", "PlayerWidth=640", "PlayerHeight=360", "--ok");
 
-            Assert.StartsWith("/sitecore/shell/default.aspx?xmlcontrol=Sitecore.Shell.Applications.Dialogs.SelectRenderingDatasource&", dialogs[0]);
-            Assert.StartsWith("/sitecore/shell/default.aspx?xmlcontrol=InsertPlayerWizard&", dialogs[1]);
-            Assert.Matches("<r uid=\"[^\"]+\" s:id=\"" + Player + "\" s:ph=\"main\" s:ds=\"" + video.ID + "\" s:par=\"Width=640&amp;Height=360\" /></d></r>$", Master.GetItem(page.ID)["__Renderings"]);
+            Assert.StartsWith("/sitecore/shell/default.aspx?xmlcontrol=Sitecore.Shell.Applications.Dialogs.SelectRenderingDatasource&", Context.ClientPage.ClientResponse.Commands.Single().Value);
+            Assert.StartsWith("dialog: /sitecore/shell/default.aspx?xmlcontrol=InsertPlayerWizard&", insert);
+            Assert.Matches("<r uid=\"[^\"]+\" s:id=\"" + Player + "\" s:ph=\"main\" s:ds=\"" + video.ID + "\" s:par=\"Width=640&amp;Height=360\" /></d></r>", SearchTests.RunHost(root, "items", page.ID.ToString()));
             Master.GetItem(page.ID).Delete();
         }
 

@@ -49,7 +49,7 @@ namespace Backend.Tests
         /// <summary>Runs Host.exe (the build's Website/bin) on a web root; what it prints.</summary>
         internal static string RunHost(string root, params string[] args)
         {
-            var start = new ProcessStartInfo("mono", string.Join(" ", new[] { Path.Combine(Repository, "Website", "bin", "Host.exe") }.Concat(args).Select(a => "\"" + a + "\"")))
+            var start = new ProcessStartInfo("mono", string.Join(" ", new[] { Path.Combine(Repository, "Website", "bin", "Host.exe") }.Concat(args).Select(a => "\"" + a.Replace("\"", "\\\"") + "\"")))
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,

@@ -5,6 +5,7 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Web;
+using System.Web.SessionState;
 using Sitecore;
 using Sitecore.Configuration;
 using Sitecore.Data;
@@ -33,10 +34,15 @@ namespace Host
             string address = args.Skip(1).FirstOrDefault(a => a.StartsWith("?") || a.StartsWith("http"));
             var url = new Uri(address != null && address.StartsWith("http") ? address : "http://127.0.0.1/sitecore/shell/default.aspx?xmlcontrol=" + name + "&" + (address ?? "?").Substring(1));
             // Mono reads System.Net's settings through ASP.NET's configuration once a request is set, which
-            // a console has not: they are read first.
+            // a console has not: they are read first, without the request of a command that opened the dialog,
+            // whose session the dialog shares.
+            HttpContext opener = HttpContext.Current;
+            HttpContext.Current = null;
             System.Net.WebRequest.Create(url);
             System.Net.ServicePointManager.FindServicePoint(url);
             HttpContext.Current = new HttpContext(new HttpRequest(string.Empty, url.GetLeftPart(UriPartial.Path), url.Query.TrimStart('?')), new HttpResponse(TextWriter.Null));
+            if (opener != null)
+                SessionStateUtility.AddHttpSessionStateToContext(HttpContext.Current, SessionStateUtility.GetHttpSessionStateFromContext(opener));
             var page = new ClientPage();
             Context.ClientPage = page;
             XmlControl control = ControlFactory.GetControl(name);

@@ -16,9 +16,10 @@ namespace Host
         private const string Usage = @"usage: Host.exe VERB ...
   url ITEM [PROVIDER]     the URL that the link manager gives an item (path or ID) of the website site
   items PATH [DATABASE]   a subtree with the items' own field values (database master by default)
-  command NAME ITEM [k=v ...] [--answer VALUE ...]
+  command NAME ITEM [k=v ...] [--answer VALUE ...] [--event MESSAGE ...] [--ok|--cancel]
                           a shell command on an item (k=v: its parameters and posted form values);
-                          prints what goes to the browser; each --answer replies to the next prompt
+                          prints what goes to the browser; each --answer replies to the next prompt;
+                          a dialog that it opens runs as with dialog, its value answers the command
   add PARENT TEMPLATE NAME [--answer VALUE ...]   the content editor's insert (uiAddFromTemplate)
   save ITEM FIELD=VALUE ... [--answer VALUE ...]  the content editor's save (saveUI)
   delete ITEM [--answer VALUE ...]                the content editor's delete (uiDeleteItems)

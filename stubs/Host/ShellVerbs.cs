@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Sitecore;
@@ -35,6 +36,7 @@ namespace Host
             if (verb == "editor")
                 return Editor(item);
             var values = new NameValueCollection();
+            int printed = 0;
             ClientPage page = StartClient(args.Skip(verb == "add" ? 3 : verb == "command" ? 2 : 1), values);
             var parameters = new NameValueCollection { { "database", item.Database.Name }, { "id", item.ID.ToString() }, { "items", item.ID.ToString() }, { "language", item.Language.Name } };
             switch (verb)
@@ -46,6 +48,8 @@ namespace Host
                     var context = new CommandContext(new[] { item });
                     context.Parameters.Add(values);
                     page.ClientRequest.Form.Add(values);
+                    if (args.Any(a => a == "--event" || a == "--ok" || a == "--cancel"))
+                        page.RunDialog = url => RunDialog(page, url, args.Skip(2), ref printed);
                     CommandState state = command.QueryState(context);
                     if (state == CommandState.Enabled)
                         command.Execute(context);
@@ -70,14 +74,14 @@ namespace Host
                     page.Start("uiDeleteItems", parameters);
                     break;
             }
-            foreach (ClientCommand command in page.ClientResponse.Commands)
-                Console.WriteLine(command);
+            Print(page, ref printed);
             if (!string.IsNullOrEmpty(parameters["resultId"]))
                 Console.WriteLine("added: " + Context.ContentDatabase.GetItem(parameters["resultId"]).Paths.FullPath + " " + parameters["resultId"]);
             return 0;
         }
 
-        /// <summary>A client page handling an event, with the --answer values as the browser's answers; the other arguments (k=v) go to values.</summary>
+        /// <summary>A client page handling an event, with the --answer values as the browser's answers; the other arguments (k=v) go to values
+        /// (--event, --ok and --cancel are for a dialog that a command opens, RunDialog).</summary>
         private static ClientPage StartClient(IEnumerable<string> args, NameValueCollection values)
         {
             var page = new ClientPage { IsEvent = true };
@@ -87,12 +91,34 @@ namespace Host
             {
                 if (list[i] == "--answer" && i + 1 < list.Count)
                     page.Answers.Enqueue(list[++i]);
+                else if (list[i] == "--event" && i + 1 < list.Count)
+                    i++;
                 else if (list[i].Contains("="))
                     values[list[i].Substring(0, list[i].IndexOf('='))] = list[i].Substring(list[i].IndexOf('=') + 1);
-                else
-                    throw new ArgumentException("Expected k=v or --answer VALUE: " + list[i]);
+                else if (list[i] != "--ok" && list[i] != "--cancel")
+                    throw new ArgumentException("Expected k=v, --answer VALUE or a dialog's --event MESSAGE, --ok or --cancel: " + list[i]);
             }
             return page;
+        }
+
+        /// <summary>The browser's run of a dialog that a command opened (its URL): the dialog verb on it, with the
+        /// values, events and button given to the command, in the command's request and session; the value that
+        /// the dialog hands back, or null. What the command sent before is printed first.</summary>
+        private static string RunDialog(ClientPage opener, string url, IEnumerable<string> args, ref int printed)
+        {
+            Print(opener, ref printed);
+            HttpContext request = HttpContext.Current;
+            Dialog(new[] { HttpUtility.ParseQueryString(url.Substring(url.IndexOf('?') + 1))["xmlcontrol"], "http://127.0.0.1" + url }.Concat(args).ToArray());
+            ClientCommand value = Context.ClientPage.ClientResponse.Commands.LastOrDefault(c => c.Command == "dialogvalue");
+            Context.ClientPage = opener;
+            HttpContext.Current = request;
+            return value == null ? null : value.Value;
+        }
+
+        private static void Print(ClientPage page, ref int printed)
+        {
+            for (; printed < page.ClientResponse.Commands.Count; printed++)
+                Console.WriteLine(page.ClientResponse.Commands[printed]);
         }
 
         private static Sitecore.Data.ID FieldId(Item item, string name)

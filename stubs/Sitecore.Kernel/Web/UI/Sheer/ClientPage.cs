@@ -4,8 +4,9 @@
 // that calls WaitForPostBack is called again with the browser's answer as a postback. The browser's
 // answers are taken in turn from Answers (the console host's --answer values); an answer to an Input
 // prompt that fails its validation pattern gets the prompt's message and the next answer is taken, as
-// the browser does. With no answer left the pipeline waits, and the run ends there. A message that
-// the page sends runs the command of its name.
+// the browser does. With no answer left the pipeline waits, and the run ends there. A modal dialog that
+// the page opened is answered by RunDialog, when the browser runs it. A message that the page sends runs
+// the command of its name.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -43,6 +44,10 @@ namespace Sitecore.Web.UI.Sheer
 
         /// <summary>The browser's answers to the prompts and dialogs, in order.</summary>
         public Queue<string> Answers { get; private set; }
+
+        /// <summary>The browser's run of a modal dialog that the page opened (its URL): the value that the
+        /// dialog hands back, or null. When it is set, it answers that dialog.</summary>
+        public Func<string, string> RunDialog { get; set; }
 
         /// <summary>The control (the XML control) that the page shows.</summary>
         public System.Web.UI.Control Root { get; internal set; }
@@ -98,8 +103,11 @@ namespace Sitecore.Web.UI.Sheer
             }
         }
 
-        private string NextAnswer()
+        internal string NextAnswer()
         {
+            ClientCommand opened = ClientResponse.Commands.LastOrDefault();
+            if (RunDialog != null && opened != null && opened.Command == "dialog")
+                return RunDialog(opened.Value);
             while (Answers.Count > 0)
             {
                 string answer = Answers.Dequeue();

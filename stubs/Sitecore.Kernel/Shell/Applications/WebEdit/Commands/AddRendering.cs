@@ -1,9 +1,9 @@
 // Stand-in for the host's page editor command that inserts a rendering (parameters: rendering, its
 // item's ID or path; placeholder; datasource). Without a datasource it asks the getRenderingDatasource
-// pipeline for the datasource dialog and opens it; the dialog's answer comes back as the datasource.
-// With one it runs the executePageEditorAction pipeline on the item's layout (device Default) in the
-// request's session (the console host has no request: then one of its own, with a new session) and
-// stores the layout, as the page editor does when it saves.
+// pipeline for the datasource dialog and opens it; the dialog's answer comes back as the datasource
+// (none, or null: nothing is inserted). With one it runs the executePageEditorAction pipeline on the
+// item's layout (device Default) and stores the layout, as the page editor does when it saves. All in
+// the request's session (the console host has no request: then one of its own, with a new session).
 using System;
 using System.IO;
 using System.Web;
@@ -29,16 +29,6 @@ namespace Sitecore.Shell.Applications.WebEdit.Commands
                 SheerResponse.Alert("No rendering " + context.Parameters["rendering"]);
                 return;
             }
-            if (string.IsNullOrEmpty(context.Parameters["datasource"]))
-            {
-                var datasourceArgs = new GetRenderingDatasourceArgs(rendering) { ContextItemPath = item.Paths.FullPath };
-                CorePipeline.Run("getRenderingDatasource", datasourceArgs);
-                if (!string.IsNullOrEmpty(datasourceArgs.DialogUrl))
-                {
-                    SheerResponse.ShowModalDialog(datasourceArgs.DialogUrl);
-                    return;
-                }
-            }
             HttpContext request = HttpContext.Current;
             if (request == null)
             {
@@ -47,8 +37,20 @@ namespace Sitecore.Shell.Applications.WebEdit.Commands
             }
             try
             {
-                LayoutDefinition layout = LayoutDefinition.Parse(item["__Renderings"]);
                 string datasource = context.Parameters["datasource"];
+                if (string.IsNullOrEmpty(datasource))
+                {
+                    var datasourceArgs = new GetRenderingDatasourceArgs(rendering) { ContextItemPath = item.Paths.FullPath };
+                    CorePipeline.Run("getRenderingDatasource", datasourceArgs);
+                    if (!string.IsNullOrEmpty(datasourceArgs.DialogUrl))
+                    {
+                        SheerResponse.ShowModalDialog(datasourceArgs.DialogUrl);
+                        datasource = Context.ClientPage.NextAnswer();
+                        if (datasource == null || datasource == "null")
+                            return;
+                    }
+                }
+                LayoutDefinition layout = LayoutDefinition.Parse(item["__Renderings"]);
                 var args = new ExecutePageEditorActionArgs
                 {
                     RenderingItem = rendering,
