@@ -72,8 +72,8 @@ namespace Sitecore.MediaFramework.Ooyala.Migration.Migrators
               // properties carry them; any remaining parameters are appended after the new ones.
               NameValueCollection playerParams = HttpUtility.ParseQueryString(rendering.Settings.Parameters);
 
-              ID playerId = new ID(newMediaItem[FieldIDs.MediaElement.Player]);
-              Item player = database.GetItem(playerId);
+              ID playerId;
+              Item player = ID.TryParse(newMediaItem[FieldIDs.MediaElement.Player], out playerId) ? database.GetItem(playerId) : null;
               if (player == null)
               {
                 LogHelper.Error("Player item does not exist:" + playerId, this);
