@@ -27,14 +27,14 @@ namespace Sitecore.Ooyala.Analytics
 
         #region IHttpHandler Members
         /// <summary>
-        /// Returning true lets ASP.NET reuse one instance across requests, which the instance
-        /// fields above do not support.
+        /// Returning false keeps ASP.NET from reusing one instance across requests, which the
+        /// instance fields above do not support.
         /// </summary>
         public bool IsReusable
         {
             get
             {
-                return true;
+                return false;
             }
         }
 
@@ -145,10 +145,16 @@ namespace Sitecore.Ooyala.Analytics
                                 // trigger goals
                                 var playheadTime = this.request.QueryString.Get("playheadTime");
                                 var totalTime = this.request.QueryString.Get("totalTime");
-                                // float.Parse uses the current culture, so a value such as "12.6"
-                                // can fail where the decimal separator is a comma; 12.6 rounds to
+                                // The playhead time is parsed with the invariant culture, and a
+                                // missing or unparsable value records nothing; 12.6 rounds to
                                 // 13.
-                                int playheadTimeInt = (int)Math.Round(float.Parse(playheadTime));
+                                float playheadTimeValue;
+                                if (!float.TryParse(playheadTime, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out playheadTimeValue))
+                                {
+                                    break;
+                                }
+
+                                int playheadTimeInt = (int)Math.Round(playheadTimeValue);
 
                                 Item eventGoal1 = this.GetRealTriggeredGoal(video, "The video was played to a certain point in time", playheadTimeInt, out Item triggeredAnchor1);
                                 if (eventGoal1 != null)
@@ -171,7 +177,7 @@ namespace Sitecore.Ooyala.Analytics
                                     }
                                 }
 
-                                int totalTimeInt = (int)Math.Round(float.Parse(totalTime));
+                                int totalTimeInt = (int)Math.Round(float.Parse(totalTime, System.Globalization.CultureInfo.InvariantCulture));
                                 // Example: playhead 45 of total 180 gives 25 percent. A total time
                                 // of zero divides by zero, which for doubles yields infinity or
                                 // NaN rather than throwing, and the int cast result is then
@@ -208,14 +214,14 @@ namespace Sitecore.Ooyala.Analytics
         #region PlayerRecording
 
         /// <summary>
-        /// Returns the first linked event item named eventName, or null. Every ID in the
-        /// pipe-separated field must parse and resolve, or this throws; an empty field makes
-        /// ID.Parse fail on the empty string.
+        /// Returns the first linked event item named eventName, or null. Every non-empty ID in the
+        /// pipe-separated field must parse and resolve, or this throws; an empty field yields
+        /// null.
         /// </summary>
         private Item GetRialTriggeredEvent(Item video, string eventName)
         {
             Database master = Database.GetDatabase("master");
-            string[] triggerEvents = video[Templates.Video.TriggerEvents].Split(new char[] { '|' });
+            string[] triggerEvents = video[Templates.Video.TriggerEvents].Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (string triggerEvent in triggerEvents)
             {
                 Item simpleEvent = master.GetItem(ID.Parse(triggerEvent));
@@ -236,7 +242,7 @@ namespace Sitecore.Ooyala.Analytics
         private Item GetRealTriggeredGoal(Item video, string goalName, out Item triggered)
         {
             Database master = Database.GetDatabase("master");
-            string[] triggerGoals = video[Templates.Video.TriggerGoals].Split(new char[] { '|' });
+            string[] triggerGoals = video[Templates.Video.TriggerGoals].Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (string triggerGoal in triggerGoals)
             {
                 Item simpleGoal = master.GetItem(ID.Parse(triggerGoal));
@@ -259,7 +265,7 @@ namespace Sitecore.Ooyala.Analytics
         private Item GetRealTriggeredGoal(Item video, string goalName, int currentValue, out Item triggered)
         {
             Database master = Database.GetDatabase("master");
-            string[] triggerGoals = video[Templates.Video.TriggerGoals].Split(new char[] { '|' });
+            string[] triggerGoals = video[Templates.Video.TriggerGoals].Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (string triggerGoal in triggerGoals)
             {
                 Item simpleGoal = master.GetItem(ID.Parse(triggerGoal));
