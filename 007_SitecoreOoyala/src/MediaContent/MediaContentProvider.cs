@@ -224,7 +224,7 @@ namespace Sitecore.Ooyala.MediaContent
                                     if (!parrent.Axes.GetDescendants().Any(child => result.Contains(child.ID.ToString())))
                                     {
                                         parrent.Editing.BeginEdit();
-                                        parrent[Templates.Label.AssetsList] =  item[Templates.Label.AssetsList].Replace("|", string.Empty).Replace(mediaItem.ID.ToString(), string.Empty).Replace("}{", "}|{");
+                                        parrent[Templates.Label.AssetsList] =  parrent[Templates.Label.AssetsList].Replace("|", string.Empty).Replace(mediaItem.ID.ToString(), string.Empty).Replace("}{", "}|{");
                                         parrent.Editing.EndEdit();
                                     }
                                 }
