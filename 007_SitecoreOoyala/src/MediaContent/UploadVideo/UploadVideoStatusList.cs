@@ -15,17 +15,20 @@ namespace Sitecore.Ooyala.MediaContent.UploadVideo
     private readonly Dictionary<Guid, UploadVideoStatus> Statuses = new Dictionary<Guid, UploadVideoStatus>();
 
     /// <summary>
-    /// Reads without the lock, and returns null for an unknown id.
+    /// Reads under the lock, and returns null for an unknown id.
     /// </summary>
     public UploadVideoStatus GetStatus(Guid id)
     {
-      UploadVideoStatus status;
-      if (!this.Statuses.TryGetValue(id, out status))
+      lock (Locker)
       {
-        return null;
-      }
+        UploadVideoStatus status;
+        if (!this.Statuses.TryGetValue(id, out status))
+        {
+          return null;
+        }
 
-      return status;
+        return status;
+      }
     }
 
     /// <summary>
