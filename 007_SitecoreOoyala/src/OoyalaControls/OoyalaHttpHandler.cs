@@ -389,19 +389,19 @@ namespace Sitecore.Ooyala.OoyalaControls
             if (job.Status.Failed)
             {
                 responce.Action = Globalization.Translate.Text("Process is stopped!");
-                responce.Error = responce.Logs.Last();
+                responce.Error = responce.Logs.LastOrDefault() ?? string.Empty;
                 responce.Status = Utils.LoadUtil.GetStatusCode(ProcessStatus.Failed);
                 responce.Logs.Add(Globalization.Translate.Text("Process is stopped!"));
             }
             else if (job.IsDone)
             {
                 responce.Error = string.Empty;
-                responce.Action = responce.Logs.Last();
+                responce.Action = responce.Logs.LastOrDefault() ?? string.Empty;
                 responce.Status = Utils.LoadUtil.GetStatusCode(ProcessStatus.Finished);
             }
             else
             {
-                responce.Action = responce.Logs.Last();
+                responce.Action = responce.Logs.LastOrDefault() ?? string.Empty;
                 responce.Status = Utils.LoadUtil.GetStatusCode(ProcessStatus.InProcess);
             }
             SendResponce(context, responce);
