@@ -139,8 +139,10 @@ namespace Sitecore.Ooyala.OoyalaControls
         /// </remarks>
         protected override void OnOK(object sender, EventArgs args)
         {
-            // This assumes a player is selected. Null SelectedItem would throw here.
+            // Without a selected player, the dialog stays open.
             ListItem li = players.SelectedItem;
+            if (li == null)
+                return;
             string playerId = li.Value;
             Item media = MediaItem;
             if (media == null)
