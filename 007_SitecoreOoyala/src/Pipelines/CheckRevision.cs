@@ -37,11 +37,11 @@ namespace Sitecore.Ooyala.Pipelines
 				            item.TemplateID == Templates.Player.TemplateID ||
 				            item.TemplateID == Templates.Video.TemplateID)
 				        {
-				          break;
+				          continue;
 				        }
 				        if (item.TemplateID == Templates.Channel.TemplateID)
 				        {
-				          return;
+				          continue;
 				        }  
 
 				        var str1 = item[FieldIDs.Revision].Replace("-", string.Empty);
