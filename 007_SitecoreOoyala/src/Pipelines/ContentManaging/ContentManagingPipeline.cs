@@ -70,6 +70,7 @@ namespace Sitecore.Ooyala.Pipelines.ContentManaging
         {
             // Messages are cleared in the background thread, once the job is running, before the
             // processors add theirs.
+            args.Job = Context.Job;
             args.Job.Status.Messages.Clear();
 
             CorePipeline.Run("ooyalaContentManaging", args);
