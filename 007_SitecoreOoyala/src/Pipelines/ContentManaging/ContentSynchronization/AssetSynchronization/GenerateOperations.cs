@@ -26,6 +26,12 @@ namespace Sitecore.Ooyala.Pipelines.ContentManaging.ContentSynchronization.Asset
 
             foreach (var sitecoreContent in args.SitecoreContent)
             {
+                // Items removed together with a deleted ancestor are no longer in the database.
+                if (sitecoreContent.Database.GetItem(sitecoreContent.ID) == null)
+                {
+                    continue;
+                }
+
                 var sitecoreCarcassElement = new CarcassElement(sitecoreContent);
 
                 if (!string.IsNullOrEmpty(sitecoreCarcassElement.EmbedCode))
