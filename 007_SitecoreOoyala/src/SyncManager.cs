@@ -14,12 +14,17 @@ namespace Sitecore.Ooyala
         /// </summary>
         public void RunSync()
         {
-			// The try wraps the whole loop, so one failing account stops the accounts after it.
-			// The error is logged at Info level and not rethrown.
-			try
+			// The try wraps each account, so one failing account does not stop the accounts after it.
+			// The error is logged at Error level with the exception and not rethrown.
+			var accounts = AccountHelper.GetAccountItems(null);
+			if (accounts == null)
 			{
-				var accounts = AccountHelper.GetAccountItems(null);
-				foreach(Item account in accounts)
+				return;
+			}
+
+			foreach(Item account in accounts)
+			{
+				try
 				{
 					var args = new ContentManagingArgs(account.ID, account[Templates.Account.ApiKey], account[Templates.Account.ApiSecret])
 					{
@@ -28,10 +33,10 @@ namespace Sitecore.Ooyala
 					};
 					ContentManagingPipeline.Run(args);
 				}
-			}
-			catch(Exception ex)
-			{
-				Log.Info("OoyalaModule *** Sitecore.Ooyala.Pipelines.ContentManaging.RunSync() method failed. An exception is: " + ex.Message, this);
+				catch(Exception ex)
+				{
+					Log.Error("OoyalaModule *** Sitecore.Ooyala.Pipelines.ContentManaging.RunSync() method failed for account " + account.ID + ". An exception is: " + ex.Message, ex, this);
+				}
 			}
         }
     }
