@@ -114,8 +114,8 @@ namespace Sitecore.Ooyala.Manager.AccountManagers.Labels
                     var labelObjects = new List<Provider.Logic.MediaObjects.Label>();
 
                     // This list is read once and then used for every later lookup by "ID"; items
-                    // added during this run are not in it, so a label whose parent is created in
-                    // the same run will not find that parent.
+                    // added during this run are not in it, so the create branch also searches
+                    // under the Labels root for a parent created in the same run.
                     var labelsListItems = LabelsManagerHelper.LabelsList(labelsRootItem);
 
                     foreach (var labelsListItem in labelsListItems)
@@ -209,6 +209,7 @@ namespace Sitecore.Ooyala.Manager.AccountManagers.Labels
                                 // root.
                                 Item parentItem = operation.Label.ParentId != null
                                                       ? labelsListItems.Where(m => m["ID"] == operation.Label.ParentId).FirstOrDefault()
+                                                        ?? labelsRootItem.Axes.GetDescendants().FirstOrDefault(m => m["ID"] == operation.Label.ParentId)
                                                       : labelsRootItem;
 
                                 // When the parent is not found, only this operation is dropped and
