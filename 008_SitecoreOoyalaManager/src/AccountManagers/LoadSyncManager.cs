@@ -224,10 +224,11 @@ namespace Sitecore.Ooyala.Manager.AccountManagers
             }
             catch (Exception ex)
             {
-                // After a failure the status reports Finished with no error marker; the message
-                // goes only to the log.
+                // After a failure the status reports Finished and the last action carries the
+                // error message; the details also go to the log.
+                LoadSyncStatus.Action = "LoadSyncExecution failed: " + ex.Message;
                 LoadSyncStatus.LoadStatus = LoadStatus.Finished;
-                Log.Info("LoadSyncExecution failed " + ex.Message, this);               
+                Log.Error("LoadSyncExecution failed " + ex.Message, ex, this);               
             }
         }
 
