@@ -52,9 +52,9 @@ namespace Sitecore.Ooyala.Manager.AccountManagers.MediaPalayers
                             //update media player definition item
                             PlayersManagerHelper.EditPlayerItem(playerItem, player);
 
-                            // A result is returned only when the item is outside the players list;
-                            // for an item already under the list the remote player is created and
-                            // the item is filled, yet an empty string comes back.
+                            // The player ID is returned whether or not the item is already under the
+                            // players list; an item outside the list is first moved and the tree
+                            // refreshed.
                             if (playerItem.Parent.Template.FullName != "Ooyala/Players List")
                             {
                                 //move media player definition item to alphabetic root folder
@@ -69,6 +69,8 @@ namespace Sitecore.Ooyala.Manager.AccountManagers.MediaPalayers
 
                                 return player.ID;
                             }
+
+                            return player.ID;
                         }
                     }
 
