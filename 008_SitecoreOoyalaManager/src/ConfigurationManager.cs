@@ -17,8 +17,8 @@ namespace Sitecore.Ooyala.Manager
   {
 
     /// <summary>
-    /// This list is static and is never cleared, so every call adds its values again and the
-    /// minimum covers values from all earlier calls.
+    /// This list is static and is cleared at the start of every call, so the minimum covers only
+    /// the values read on that call.
     /// </summary>
     private static readonly List<int> Settings = new List<int>();
 
@@ -26,11 +26,12 @@ namespace Sitecore.Ooyala.Manager
     /// <summary>
     /// Returns the smallest of the stream buffer size, requestLengthDiskThreshold and
     /// maxAllowedContentLength that are present. A value that fails to parse is added as 0. If none
-    /// of the three is present on any call, Min throws on the empty list.
+    /// of the three is present, Min throws on the empty list.
     /// </summary>
     public static int GetMaxFileSize()
     {
       InitConfigDocuments();
+      Settings.Clear();
       
       //Get sitecore value 
       var streamBufferNode = (XmlElement)webConfig.SelectSingleNode("//sitecore//settings//setting[@name='Media.StreamBufferSize']");
@@ -53,9 +54,9 @@ namespace Sitecore.Ooyala.Manager
       
       if (!string.IsNullOrEmpty(systemWebServerValue))
       {
-        int webServerSize;
-        int.TryParse(systemWebServerValue, out webServerSize);
-        Settings.Add(webServerSize);
+        long webServerSize;
+        long.TryParse(systemWebServerValue, out webServerSize);
+        Settings.Add((int)Math.Min(webServerSize, int.MaxValue));
       }
       
       if (!string.IsNullOrEmpty(httpRuntimeValue))
