@@ -290,7 +290,7 @@ namespace Sitecore.Ooyala.Manager.Helpers
             catch (Exception ex)
             {
                 Log.Info("Sync video List failed : " + ex.Message, new object());
-                return string.Empty;
+                return channel["VideoList"];
             }
         }
 
