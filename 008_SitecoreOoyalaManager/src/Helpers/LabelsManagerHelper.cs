@@ -124,7 +124,7 @@ namespace Sitecore.Ooyala.Manager.Helpers
             // Each label whose Assets List mentions this video is checked against the video's own
             // Labels List, and the video is removed from labels no longer assigned. Contains is a
             // substring test on the whole field.
-            var labelsContainingItemArray = labelRootItem.Axes.GetDescendants().Where(l => l["Assets List"].Contains(item.ID.ToString())).ToList();
+            var labelsContainingItemArray = labelRootItem == null ? new List<Item>() : labelRootItem.Axes.GetDescendants().Where(l => l["Assets List"].Contains(item.ID.ToString())).ToList();
 
             foreach (var assetContainingLabelInAssetList in labelsContainingItemArray)
             {
