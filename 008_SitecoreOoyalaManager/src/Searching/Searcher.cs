@@ -31,15 +31,17 @@ namespace Sitecore.Ooyala.Manager.Searching
                         (string.IsNullOrEmpty(nameText) || ii["Name"].ToLower().Contains(nameText.ToLower())) &&
                         (string.IsNullOrEmpty(descriptionText) || ii["Description"].ToLower().Contains(descriptionText.ToLower())))
                     {
-                        // DateTime.Parse throws on an empty or malformed date field, unlike the
+                        DateTime date;
+
+                        // An empty or malformed date field passes the range check, as in the
                         // TryParse checks in the paged search.
-                        if (!createdFrom.HasValue || DateTime.Parse(ii["CreatedAt"]) >= createdFrom.Value)
+                        if (!createdFrom.HasValue || !DateTime.TryParse(ii["CreatedAt"], out date) || date >= createdFrom.Value)
                         {
-                            if (!createdTo.HasValue || DateTime.Parse(ii["CreatedAt"]) <= createdTo.Value)
+                            if (!createdTo.HasValue || !DateTime.TryParse(ii["CreatedAt"], out date) || date <= createdTo.Value)
                             {
-                                if (!updatedFrom.HasValue || DateTime.Parse(ii["UpdatedAt"]) >= updatedFrom.Value)
+                                if (!updatedFrom.HasValue || !DateTime.TryParse(ii["UpdatedAt"], out date) || date >= updatedFrom.Value)
                                 {
-                                    if (!updatedTo.HasValue || DateTime.Parse(ii["UpdatedAt"]) <= updatedTo.Value)
+                                    if (!updatedTo.HasValue || !DateTime.TryParse(ii["UpdatedAt"], out date) || date <= updatedTo.Value)
                                     {
                                         return true;
                                     }
