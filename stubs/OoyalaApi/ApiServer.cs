@@ -183,7 +183,7 @@ namespace OoyalaApi
             text.Append(body);
             string signature;
             using (var sha = SHA256.Create())
-                signature = Convert.ToBase64String(sha.ComputeHash(Encoding.ASCII.GetBytes(text.ToString()))).TrimEnd('=');
+                signature = Convert.ToBase64String(sha.ComputeHash(Encoding.UTF8.GetBytes(text.ToString()))).TrimEnd('=');
             if (query["signature"] != signature.Substring(0, 43))
                 throw new ApiException(400, "Invalid signature");
         }

@@ -126,9 +126,8 @@ namespace Sitecore.Ooyala.Provider.Managers
       }
 
       var hashString = new SHA256Managed();
-      // ASCII encoding turns non-ASCII characters into '?', so the hash only matches for ASCII
-      // input.
-      var hash = hashString.ComputeHash(Encoding.ASCII.GetBytes(str.ToString()));
+      // UTF-8 encoding matches the encoding the body is sent in.
+      var hash = hashString.ComputeHash(Encoding.UTF8.GetBytes(str.ToString()));
       string base64 = Convert.ToBase64String(hash);
       // Strips trailing '=' padding; a 32-byte hash gives 44 base64 characters with one '=',
       // leaving 43.
