@@ -149,11 +149,13 @@ namespace Sitecore.SharedSource.BrightcoveIntegration.SitecoreUtil.Utilities
                     // An empty tag skips the lookup and falls through to creation below.
                     if (!string.IsNullOrEmpty(tag))
                     {
-                        // Existing tags sit in a child folder named after their first character,
-                        // e.g. "Sports" under "S". The #...# escaping lets names with spaces or
-                        // dashes pass through the query.
+                        // Existing tags may sit in a child folder named after their first character,
+                        // e.g. "Sports" under "S", or directly under the tag folder. Children are
+                        // matched by the valid item name, so no query text is built from the tag.
                         string tagIndex = tag.Substring(0, 1);
-                        Item tagItem = tagFolderItem.Axes.SelectSingleItem(string.Format("{0}/#{1}#", tagIndex, tag));
+                        string validName = ItemUtil.ProposeValidItemName(tag);
+                        Item indexFolder = tagFolderItem.Children[tagIndex];
+                        Item tagItem = (indexFolder != null ? indexFolder.Children[validName] : null) ?? tagFolderItem.Children[validName];
 
                         if (tagItem != null)
                         {
