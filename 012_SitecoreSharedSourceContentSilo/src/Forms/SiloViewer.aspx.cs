@@ -193,8 +193,10 @@ namespace Sitecore.SharedSource.ContentSilo.Forms
                         .FormatWith(
                             new object[]
                                 {
-                                    item.Uri.GetPathOrId(), item.DisplayName,
-                                    item.Statistics.UpdatedBy, item.Statistics.Updated.ToShortDateString()
+                                    System.Web.HttpUtility.JavaScriptStringEncode(item.Uri.GetPathOrId()),
+                                    System.Web.HttpUtility.HtmlEncode(item.DisplayName),
+                                    System.Web.HttpUtility.HtmlEncode(item.Statistics.UpdatedBy),
+                                    item.Statistics.Updated.ToShortDateString()
                                 });
                 }
 
