@@ -17,14 +17,14 @@ namespace Sitecore.Video.Brightcove.Common
     /// </summary>
     public static IEnumerable<IEnumerable<Item>> GetSlicedDescendants(this Item item, int size, List<Item> collection = null)
     {
-      List<Item> list = collection ?? new List<Item>(size);
+      List<Item> list = collection ?? new List<Item>(Math.Max(size, 0));
       foreach (Item child in item.GetDescendants())
       {
         list.Add(child);
         if (list.Count >= size)
         {
           yield return list;
-          list = new List<Item>(size);
+          list = new List<Item>(Math.Max(size, 0));
         }
       }
 
