@@ -27,7 +27,7 @@ namespace Sitecore.Video.Brightcove.Communication.Outbound.Input
 
     // cascade 
     [DefaultValue(false)]
-    [JsonProperty(PropertyName = "cascade ", DefaultValueHandling = DefaultValueHandling.Ignore)]
+    [JsonProperty(PropertyName = "cascade", DefaultValueHandling = DefaultValueHandling.Ignore)]
     public bool Cascade { get; set; }
 
     // delete_shares
