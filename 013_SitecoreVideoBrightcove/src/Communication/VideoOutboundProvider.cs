@@ -396,7 +396,7 @@ namespace Sitecore.Video.Brightcove.Communication
                                 WriteUrl = GetVariableValue(configNode, "writeUrl"),
                                 SyncInactiveVideos =
                                     GetVariableValue(configNode, "syncInactiveVideos")
-                                        .ToLower() == "true"
+                                        ?.ToLower() == "true"
                             };
 
                             settingsHash.Add(settings);
