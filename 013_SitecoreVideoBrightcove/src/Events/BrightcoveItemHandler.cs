@@ -95,17 +95,26 @@ namespace Sitecore.Video.Brightcove.Events
         
         protected virtual bool IsItemInProcess(Item item)
         {
-            return ItemsInProcess.Contains(item.ID);
+            lock (ItemsInProcess)
+            {
+                return ItemsInProcess.Contains(item.ID);
+            }
         }
 
         protected virtual bool SetItemInProcess(Item item)
         {
-            return ItemsInProcess.Add(item.ID);
+            lock (ItemsInProcess)
+            {
+                return ItemsInProcess.Add(item.ID);
+            }
         }
 
         protected virtual bool UnsetItemInProcess(Item item)
         {
-            return ItemsInProcess.Remove(item.ID);
+            lock (ItemsInProcess)
+            {
+                return ItemsInProcess.Remove(item.ID);
+            }
         }
 
         protected virtual HashSet<ID> ItemsInProcess
