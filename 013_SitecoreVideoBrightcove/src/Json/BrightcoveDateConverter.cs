@@ -15,7 +15,7 @@ namespace Sitecore.Video.Brightcove.Json
     protected virtual string ToUnixTime(DateTime value)
     {
       var unixTimeStamp = value - new DateTime(1970, 1, 1, 0, 0, 0, 0).ToLocalTime();
-      return unixTimeStamp.TotalSeconds.ToString();
+      return unixTimeStamp.TotalSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture);
     }
 
     /// <summary>
