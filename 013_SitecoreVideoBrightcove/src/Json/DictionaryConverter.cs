@@ -36,6 +36,7 @@ namespace Sitecore.Video.Brightcove.Json
       // At depth 1 no dictionary is built and null is returned.
       if (reader.Depth == 1)
       {
+        reader.Skip();
         return null;
       }
 
