@@ -21,7 +21,8 @@ namespace Sitecore.Video.Brightcove.Pipelines.Media.UpdateVideo
       if (accountItem == null || accountItem.ApiAccountSettings == null)
       {
         Log.Error(string.Format("(Pipeline) - GetAccountItemFromVideoItem - Unable to locate account item for video item {0}.", args.VideoItem.ID));
-        // Unlike the other steps, this abort leaves WasError false.
+        // Like the other steps, this abort sets WasError.
+        args.WasError = true;
         args.AbortPipeline();
         return;
       }
