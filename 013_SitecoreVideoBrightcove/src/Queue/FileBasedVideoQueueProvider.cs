@@ -121,10 +121,9 @@ namespace Sitecore.Video.Brightcove.Queue
 			Assert.ArgumentNotNull(queueItem, "queueItem");
 			Assert.ArgumentNotNull(directory, "directory");
 
-			// The name is time stamp, action, then publisher id. "hh" is the 12-hour clock, so
-			// 09:00 and 21:00 give the same digits. Two writes in the same 0.1 ms for one action
-			// and publisher get the same name, and FileMode.Create overwrites the first.
-			var fileName = DateTime.Now.ToString("yyyyMMddhhmmssffff") + queueItem.Action + queueItem.PublisherId + this.FileExtension;
+			// The name is time stamp (24-hour clock), a unique part, then action and publisher id, so
+			// that writes in the same tick for one action and publisher do not share a name.
+			var fileName = DateTime.Now.ToString("yyyyMMddHHmmssffff") + Guid.NewGuid().ToString("N") + queueItem.Action + queueItem.PublisherId + this.FileExtension;
 
 			var filePath = FileUtil.MakePath(directory.FullName, fileName);
 			
@@ -171,7 +170,7 @@ namespace Sitecore.Video.Brightcove.Queue
 
 		/// <summary>
 		/// Lazy: each file is opened only when the caller reaches it. Files that fail to
-		/// deserialize throw out of the enumeration, stopping the caller's loop.
+		/// be read are logged and skipped, and stay in the folder for a later run.
 		/// </summary>
 		public override IEnumerable<BrightcoveQueueItem> ReadAllQueueItems()
 		{
@@ -181,7 +180,18 @@ namespace Sitecore.Video.Brightcove.Queue
 
 			foreach (var file in files)
 			{
-				var queueItem = ReadQueueItem(file.FullName);
+				BrightcoveQueueItem queueItem;
+
+				try
+				{
+					queueItem = ReadQueueItem(file.FullName);
+				}
+				catch (Exception ex)
+				{
+					Log.Error(string.Format("(VideoQueueProvider) - Failed to read queue item {0} : Exception {1}", file.FullName, ex.Message));
+
+					continue;
+				}
 
 				yield return queueItem;
 			}
