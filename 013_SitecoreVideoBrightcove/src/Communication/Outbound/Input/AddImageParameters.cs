@@ -16,6 +16,8 @@ namespace Sitecore.Video.Brightcove.Communication.Outbound.Input
       this.MaxSize = -1;
       // A null checksum is left out of the request, which the remoteUrl case needs.
       this.FileChecksum = null;
+      // true matches the DefaultValue attribute, so resize is left out of the JSON unless set to false.
+      this.Resize = true;
     }
 
     #region Properties
@@ -55,8 +57,8 @@ namespace Sitecore.Video.Brightcove.Communication.Outbound.Input
     public string VideoReferenceId { get; set; }
 
     /// <summary>
-    /// DefaultValue(true) with Ignore means true is never sent, only false is; the constructor does
-    /// not set it, so a new instance holds false and sends false.
+    /// DefaultValue(true) with Ignore means true is never sent, only false is; the constructor sets
+    /// it to true, so a new instance sends nothing unless it is set to false.
     /// </summary>
     [JsonProperty(PropertyName = "resize", DefaultValueHandling = DefaultValueHandling.Ignore)]
     [DefaultValue(true)]
