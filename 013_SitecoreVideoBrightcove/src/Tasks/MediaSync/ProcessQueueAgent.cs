@@ -34,7 +34,7 @@ namespace Sitecore.Video.Brightcove.Tasks.MediaSync
 		public virtual void Run()
 		{
 			// Held for the whole run, so scheduled runs never overlap; ProcessQueue called
-			// directly does not take this lock.
+			// directly holds this lock only while checking and marking its id.
 			lock (lockHandle)
 			{
 				var stopWatch = new Stopwatch();
@@ -60,19 +60,22 @@ namespace Sitecore.Video.Brightcove.Tasks.MediaSync
 
 		public virtual void ProcessQueue(long publisherId, Database database)
 		{
-			if (this.IsProcessRunning(publisherId))
+			lock (lockHandle)
 			{
-				Log.Info(string.Format("(ProcessQueueAgent) - The queue is currently being processed for publisher id {0}.", publisherId));
+				if (this.IsProcessRunning(publisherId))
+				{
+					Log.Info(string.Format("(ProcessQueueAgent) - The queue is currently being processed for publisher id {0}.", publisherId));
 
-				return;
+					return;
+				}
+
+				// Added under the same lock as the running check, so no other caller can pass
+				// the check before this id is added.
+				this.AddProcessRunning(publisherId);
 			}
 
 			try
 			{
-				// Added outside the lock that IsProcessRunning held, so two callers can both pass
-				// the check before either adds its id.
-				this.AddProcessRunning(publisherId);
-
 				VideoQueueManager.ProcessQueue(publisherId, database);
 			}
 			finally
@@ -124,16 +127,22 @@ namespace Sitecore.Video.Brightcove.Tasks.MediaSync
 		}
 
 		/// <summary>
-		/// HashSet is not thread-safe and these add and remove calls take no lock.
+		/// HashSet is not thread-safe, so these add and remove calls take the lock.
 		/// </summary>
 		protected virtual void AddProcessRunning(long publisherId)
 		{
-			this.PublisherIdSet.Add(publisherId);
+			lock (lockHandle)
+			{
+				this.PublisherIdSet.Add(publisherId);
+			}
 		}
 
 		protected virtual void RemoveProcessRunning(long publisherId)
 		{
-			this.PublisherIdSet.Remove(publisherId);
+			lock (lockHandle)
+			{
+				this.PublisherIdSet.Remove(publisherId);
+			}
 		}
 	}
 }
