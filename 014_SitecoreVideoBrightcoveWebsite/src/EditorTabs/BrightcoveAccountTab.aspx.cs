@@ -92,7 +92,7 @@ namespace Sitecore.Video.Brightcove.Website.EditorTabs
             catch (Exception ex)
             {
                 this.ltlError.Text = @"There was an error loading this page. You probably need to set the publisher Id<br/><br/>";
-                this.ltlError.Text += ex.ToString();
+                this.ltlError.Text += this.Server.HtmlEncode(ex.ToString());
             }
         }
 
