@@ -3,6 +3,7 @@ namespace Sitecore.Video.Brightcove.Website.Sublayouts
 	using System;
   using System.Collections.Generic;
   using System.Diagnostics;
+  using System.Web;
   using System.Web.UI;
   using System.Web.UI.WebControls;
   using Data;
@@ -134,7 +135,7 @@ namespace Sitecore.Video.Brightcove.Website.Sublayouts
       {
         imgButton.Visible = true;
         imgButton.CommandArgument = item.ID.ToString();
-        imgButton.OnClientClick = string.Format("return confirm('Are you sure you want to delete \"{0}\"?');", item.DisplayName);
+        imgButton.OnClientClick = string.Format("return confirm('Are you sure you want to delete \"{0}\"?');", HttpUtility.JavaScriptStringEncode(item.DisplayName));
       }
     }
 
@@ -142,7 +143,7 @@ namespace Sitecore.Video.Brightcove.Website.Sublayouts
     {
       var link = string.Format("scForm.getParentForm().postRequest('','','','item:load(id={0},version={1},language={2})'); return false;",
         item.ID, item.Version, item.Language);
-      var text = item.DisplayName;
+      var text = HttpUtility.HtmlEncode(item.DisplayName);
       var markup = string.Format("<a href=\"#\" onclick=\"{0}\">{1}</a>", link, text);
       return markup;
     }
