@@ -92,6 +92,12 @@ namespace Sitecore.Video.Brightcove.Website.Sublayouts
       }
 
       var videos = videoField.GetItems();
+      if (videos.Length == 0)
+      {
+        Log.Error(string.Format("(BrightcoveVideoPlayer) - No video was selected on item {0}.", dataSourceItem.ID));
+        return;
+      }
+
       var video = (VideoItem)videos[0];
       player.VideoID = video.BrightcoveId;
 
@@ -111,6 +117,12 @@ namespace Sitecore.Video.Brightcove.Website.Sublayouts
       }
 
       Item[] playlistItems = playlistField.GetItems();
+      if (playlistItems.Length == 0)
+      {
+        Log.Error(string.Format("(BrightcoveVideoPlayer) - No playlist was selected on item {0}.", dataSourceItem.ID));
+        return;
+      }
+
       var playlist = (PlaylistItem)playlistItems[0];
 
       switch (playerItem.PlaylistType)
