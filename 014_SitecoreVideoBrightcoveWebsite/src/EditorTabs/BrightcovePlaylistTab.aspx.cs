@@ -90,7 +90,7 @@ namespace Sitecore.Video.Brightcove.Website.EditorTabs
             }
             catch (Exception ex)
             {
-                this.ltlError.Text = ex.ToString();
+                this.ltlError.Text = this.Server.HtmlEncode(ex.ToString());
             }
             return;
         }
