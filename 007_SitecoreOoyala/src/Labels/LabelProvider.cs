@@ -135,7 +135,7 @@ namespace Sitecore.Ooyala.Labels
 
             // Labels whose asset list already holds this video; a plain substring match on the
             // video's ID text decides membership.
-            var currentlyAssignedLabels = accountRootLabels.Axes.GetDescendants().Where(l =>
+            var currentlyAssignedLabels = accountRootLabels == null ? new List<Item>() : accountRootLabels.Axes.GetDescendants().Where(l =>
                 l[Templates.Label.AssetsList].Contains(item.ID.ToString())).ToList();
 
             foreach (var currentlyAssignedLabel in currentlyAssignedLabels)
