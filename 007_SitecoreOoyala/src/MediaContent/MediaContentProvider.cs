@@ -316,7 +316,7 @@ namespace Sitecore.Ooyala.MediaContent
             catch (Exception e)
             {
                 Log.Info("Sync video List failed : " + e.Message, new object());
-                return string.Empty;
+                return channel[Templates.Channel.VideoList];
             }
         }
         /// <summary>
