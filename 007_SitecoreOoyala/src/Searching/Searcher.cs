@@ -14,22 +14,23 @@ namespace Sitecore.Ooyala.Searching
         /// <summary>
         /// Unpaged search over Video and Channel descendants. The status string is tested with
         /// Contains against the item's own status, so a combined status string admits several
-        /// statuses. Null name or description text means no filter. A date filter throws when a
-        /// stored date can't be parsed. If metadataExp is not null, all three of its lists must be
+        /// statuses. Null name or description text means no filter. A stored date that can't be
+        /// parsed lets the item pass the date filter. If metadataExp is not null, all three of its lists must be
         /// non-null.
         /// </summary>
         public static List<Item> SearchMedia(Item currentItem, OoyalaConstants.MediaType type, string status, string nameText, string descriptionText, DateTime? createdFrom, DateTime? createdTo, DateTime? updatedFrom, DateTime? updatedTo, MetadataExpression metadataExp)
         {
+            DateTime date;
             var allItems = from item in currentItem.Axes.GetDescendants()
                            where (item.TemplateID == Templates.Video.TemplateID || item.TemplateID == Templates.Channel.TemplateID)
                               && (type == OoyalaConstants.MediaType.All || item.Template.Name.ToLower().Contains(type.ToString().ToLower()))
                               && (status.Contains(item[Templates.MediaElement.Status])
                               && (string.IsNullOrEmpty(nameText) || item[Templates.MediaElement.Name].ToLower().Contains(nameText.ToLower()))
                               && (string.IsNullOrEmpty(descriptionText) || item[Templates.MediaElement.Description].ToLower().Contains(descriptionText.ToLower())))
-                              && ((createdFrom == null) || (DateTime.Parse(item[Templates.MediaElement.CreatedAt]) >= createdFrom.Value))
-                              && ((createdTo == null) || (DateTime.Parse(item[Templates.MediaElement.CreatedAt]) <= createdTo.Value))
-                              && ((updatedFrom == null) || (DateTime.Parse(item[Templates.MediaElement.UpdatedAt]) >= updatedFrom.Value))
-                              && ((updatedTo == null) || (DateTime.Parse(item[Templates.MediaElement.UpdatedAt]) <= updatedTo.Value))
+                              && ((createdFrom == null) || (!DateTime.TryParse(item[Templates.MediaElement.CreatedAt], out date)) || (date >= createdFrom.Value))
+                              && ((createdTo == null) || (!DateTime.TryParse(item[Templates.MediaElement.CreatedAt], out date)) || (date <= createdTo.Value))
+                              && ((updatedFrom == null) || (!DateTime.TryParse(item[Templates.MediaElement.UpdatedAt], out date)) || (date >= updatedFrom.Value))
+                              && ((updatedTo == null) || (!DateTime.TryParse(item[Templates.MediaElement.UpdatedAt], out date)) || (date <= updatedTo.Value))
                            select item;
 
             var returnAllItems = new List<Item>();
