@@ -42,6 +42,12 @@ namespace Sitecore.Ooyala.Pipelines.ContentManaging.ContentSynchronization.Label
 
             foreach (Item item in args.SitecoreContent)
             {
+                // Labels removed together with a deleted ancestor label are no longer in the database.
+                if (item.Database.GetItem(item.ID) == null)
+                {
+                    continue;
+                }
+
                 // Items are passed in from GetSitecoreLabelItems through SitecoreContent.
                 label = new Label(item);
                 // delete new label item (embed code is null) in the sitecore. 
