@@ -84,6 +84,12 @@ namespace Sitecore.Ooyala.Manager.AccountManagers.MediaContent
           // except videos whose upload is still running.
           foreach (Item mediaItem in itemsList)
           {
+            // Items removed together with a deleted ancestor are no longer in the database.
+            if (mediaItem.Database.GetItem(mediaItem.ID) == null)
+            {
+              continue;
+            }
+
             DateTime updatedAt;
             // When the field is empty or cannot be parsed, updatedAt stays DateTime.MinValue, so
             // the element still counts with the oldest possible time.
