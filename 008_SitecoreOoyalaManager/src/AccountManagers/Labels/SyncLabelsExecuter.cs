@@ -120,6 +120,12 @@ namespace Sitecore.Ooyala.Manager.AccountManagers.Labels
 
                     foreach (var labelsListItem in labelsListItems)
                     {
+                        // Labels removed together with a deleted ancestor label are no longer in the database.
+                        if (labelsListItem.Database.GetItem(labelsListItem.ID) == null)
+                        {
+                            continue;
+                        }
+
                         // get an embded code
                         var id = labelsListItem["ID"];
                         // An item with an empty "ID" cannot be matched to a label on the service,
