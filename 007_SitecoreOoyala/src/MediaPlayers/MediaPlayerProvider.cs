@@ -137,9 +137,8 @@ namespace Sitecore.Ooyala.MediaPlayers
 					if (player != null)
 					{
 						MediaPlayerManager.EditPlayerItem(playerItem, player);
-						// An ID is returned only after the player has been moved out of a
-						// non-PlayerList parent. A player already in a PlayerList folder gets an
-						// empty string back.
+						// The ID is returned whether or not the player is already in a PlayerList
+						// folder; a player outside one is first moved and the tree refreshed.
 						if (playerItem.Parent.TemplateID != Templates.PlayerList.TemplateID)
 						{
 							MediaPlayerManager.MovePlayerToAlphabetFolder(accountItem, playerItem);
@@ -149,6 +148,8 @@ namespace Sitecore.Ooyala.MediaPlayers
 							Context.ClientPage.SendMessage(this, serverEvent);
 							return player.ID;
 						}
+
+						return player.ID;
 					}
 				}
 				return string.Empty;
