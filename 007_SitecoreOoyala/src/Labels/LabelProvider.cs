@@ -452,8 +452,8 @@ namespace Sitecore.Ooyala.Labels
                     {
                         this.EditLabelItem(labelItem, result);
 
-                        // Labels under a player list are edited, but they are not moved and no ID
-                        // is returned, so the caller gets an empty string.
+                        // Labels under a player list are edited but not moved; the ID is
+                        // returned either way.
                         if (labelItem.Parent.TemplateID != Templates.PlayerList.TemplateID)
                         {
                             this.MoveLabelItemToLabelsList(accountItem, labelItem);
@@ -466,6 +466,8 @@ namespace Sitecore.Ooyala.Labels
 
                             return result.ID;
                         }
+
+                        return result.ID;
                     }
                 }
 
