@@ -49,8 +49,7 @@ namespace Sitecore.Ooyala.Manager.AccountManagers.Labels
             if (label != null)
             {
               LabelsManagerHelper.EditLabelItem(labelItem, label);
-              // Items under a players list are not moved, and for them an empty string is returned
-              // even though the label was created.
+              // Items under a players list are not moved; the label ID is returned either way.
               if (labelItem.Parent.Template.FullName != "Ooyala/Players List")
               {
                 LabelsManagerHelper.MoveLabelItemToLabelsList(AccountItem, labelItem);
@@ -61,6 +60,8 @@ namespace Sitecore.Ooyala.Manager.AccountManagers.Labels
                 Context.ClientPage.SendMessage(this, command);
                 return label.ID;
               }
+
+              return label.ID;
             }
           }
         }
