@@ -16,11 +16,12 @@ namespace Sitecore.Video.Brightcove.Pipelines.Media.UpdatePlaylist
       Assert.ArgumentNotNull(args.PlaylistItem, "args.PlaylistItem");
 
       AccountItem accountItem = VideoEntityManager.GetAccountItem(args.PlaylistItem.InnerItem);
-      // Without account settings there is no token or URL, so the pipeline stops here; WasError is
-      // not set in this case.
+      // Without account settings there is no token or URL, so the pipeline stops here with WasError
+      // set.
       if (accountItem == null || accountItem.ApiAccountSettings == null)
       {
         Log.Error(string.Format("(Pipeline) - GetAccountItemFromPlaylistItem - Unable to locate account item for playlist item {0}.", args.PlaylistItem.ID));
+        args.WasError = true;
         args.AbortPipeline();
         return;
       }
