@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -95,6 +96,10 @@ namespace Backend.Tests
                 ? FindVideo(2003).ShortDescription
                 : VideoOutboundManager.FindPlaylistById(new FindPlaylistCallArgs { PlaylistLibraryItem = Master.GetItem(Library + "/Playlists"), Parameters = new FindPlaylistParameters { PlaylistId = 3002 } }).PlaylistName;
             Assert.Equal(value, remote);
+            Item outside = Master.GetItem(path.StartsWith("Videos") ? "{0D1D0000-0000-4000-8000-000000000101}" : "{0D1D0000-0000-4000-8000-000000000102}");
+            Assert.False(path.StartsWith("Videos")
+                ? VideoOutboundManager.UpdateVideo(new UpdateVideoCallArgs { UseAllVideoItemFields = true, VideoItem = outside })
+                : VideoOutboundManager.UpdatePlaylist(new UpdatePlaylistCallArgs { UseAllPlaylistItemFields = true, PlaylistItem = outside }));
         }
 
         [Theory]
@@ -154,19 +159,28 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public void QueuedUpdateAndDeleteOfItemsArePushedToTheService()
+        public void QueuedUpdateAndDeleteOfItemsArePushedToTheServicePastAnUnreadableQueueFile()
         {
             Import();
-            Item update = Master.GetItem(Library + "/Videos/2002"), delete = Master.GetItem(Library + "/Videos/2103");
-            Post("update_video", new UpdateVideoParameters { VideoData = new VideoData { VideoId = 2002, VideoName = "Changed in the service" } });
+            string broken = ConfigReader.MapPath("App_Data/brightcove/broken.xml");
+            File.WriteAllText(broken, "<BrightcoveQueueItem");
+            try
+            {
+                Item update = Master.GetItem(Library + "/Videos/2002"), delete = Master.GetItem(Library + "/Videos/2103");
+                Post("update_video", new UpdateVideoParameters { VideoData = new VideoData { VideoId = 2002, VideoName = "Changed in the service" } });
 
-            foreach (var queued in new[] { Tuple.Create(update, VideoQueueActions.UpdateBrightcove), Tuple.Create(delete, VideoQueueActions.DeleteBrightcove) })
-                VideoQueueManager.WriteQueueItemForItem(new VideoQueueItemParameters { Action = queued.Item2, PublisherId = 1001, Item = queued.Item1, QueueFields = VideoQueueManager.GetQueueFieldList(queued.Item1) });
-            Agent<ProcessQueueAgent>().Run();
+                foreach (var queued in new[] { Tuple.Create(update, VideoQueueActions.UpdateBrightcove), Tuple.Create(delete, VideoQueueActions.DeleteBrightcove) })
+                    VideoQueueManager.WriteQueueItemForItem(new VideoQueueItemParameters { Action = queued.Item2, PublisherId = 1001, Item = queued.Item1, QueueFields = VideoQueueManager.GetQueueFieldList(queued.Item1) });
+                Agent<ProcessQueueAgent>().Run();
 
-            Assert.Equal(update["Name"], FindVideo(2002).VideoName);
-            Assert.Null(FindVideo(2103));
-            Assert.Equal(0, VideoQueueManager.GetQueueItemCount());
+                Assert.Equal(update["Name"], FindVideo(2002).VideoName);
+                Assert.Null(FindVideo(2103));
+                Assert.Equal(new[] { "broken.xml" }, Directory.GetFiles(Path.GetDirectoryName(broken)).Select(Path.GetFileName));
+            }
+            finally
+            {
+                File.Delete(broken);
+            }
         }
 
         [Fact]
@@ -214,8 +228,18 @@ namespace Backend.Tests
             VideoData read = JsonConvert.DeserializeObject<VideoData>("{\"creationDate\": " + json + "}");
             Assert.Equal(new DateTime(2023, 11, 14, 22, 13, 20), read.CreationDate);
 
-            string written = JsonConvert.SerializeObject(new VideoData { CreationDate = new DateTime(1970, 1, 1, 0, 0, 0).ToLocalTime().AddSeconds(90) });
-            Assert.Equal("{\"creationDate\":\"90\"}", written);
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            string written;
+            try
+            {
+                written = JsonConvert.SerializeObject(new VideoData { CreationDate = new DateTime(1970, 1, 1, 0, 0, 0).ToLocalTime().AddSeconds(90.5) });
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+            Assert.Equal("{\"creationDate\":\"90.5\"}", written);
         }
 
         private static T Agent<T>()

@@ -71,6 +71,8 @@ namespace Backend.Tests
         [Theory]
         [InlineData("Video%20Page", false, "<param name=\"@videoPlayer\" value=\"5001\" />")]
         [InlineData("Playlist%20Page", false, "<param name=\"@playlistTabs\" value=\"6001\" />")]
+        [InlineData("No%20Video%20Page", false, "<param name=\"playerID\" value=\"4001\" />")]
+        [InlineData("No%20Playlist%20Page", false, "<param name=\"playerID\" value=\"4002\" />")]
         [InlineData("Select%20Page?sc_mode=edit", false, null)]
         [InlineData("Select%20Page?sc_mode=edit", true, "<span id=\"ctl01_lblSelect\">")]
         public void SublayoutOnAPageShowsThePlayerOfItsDatasourceOrAsksTheEditorToSelectOne(string page, bool signedIn, string expected)
@@ -132,7 +134,7 @@ namespace Backend.Tests
             string found = null;
             for (var wait = Stopwatch.StartNew(); wait.ElapsedMilliseconds < 20000 && (found == null || found.Contains("<p>0 results")); Thread.Sleep(200))
                 found = host.Submit(utility, new Dictionary<string, string>(pages), cookies).Value;
-            Assert.Equal(new[] { "Player Pages", "Playlist Page", "Select Page", "Video Page" }, Regex.Matches(found, "<li>(.*?) \\{").Cast<Match>().Select(m => m.Groups[1].Value).OrderBy(n => n));
+            Assert.Equal(new[] { "No Playlist Page", "No Video Page", "Player Pages", "Playlist Page", "Select Page", "Video Page" }, Regex.Matches(found, "<li>(.*?) \\{").Cast<Match>().Select(m => m.Groups[1].Value).OrderBy(n => n));
             Assert.Equal(brightcove, Directory.GetFiles(Path.Combine(host.Root, "App_Data", "indexes", "brightcove")));
 
             string videos = host.Submit(utility, new Dictionary<string, string> { { "ddlIndexes", "brightcove" }, { "ddlLanguages", "en" }, { "txtRoot", "{5EA00000-0000-4000-8000-000000000001}" }, { "txtTemplates", "{5A2C6142-4BCE-4546-9392-64E25F0CE5CE}" }, { "txtFieldName1", "Economics" }, { "txtFieldValue1", "free" }, { "txtFieldName2", "Short Description" }, { "txtFieldValue2", "by night" }, { "txtQuery", "river" }, { "btnSearch", "Search" } }, cookies).Value;
