@@ -75,6 +75,32 @@ namespace Backend.Tests
             Assert.Equal(Id("3FE10011", 5), Master.GetItem(Id("0D1D0000", 312))["Related"]);
         }
 
+        [Fact]
+        public void OoyalaRenderingWhoseNewMediaHasNoPlayerIsLeftAndTheNextOneMigrates()
+        {
+            Item page = NewPage(string.Empty, string.Empty), channel = Master.GetItem(Id("3FE10011", 5));
+            string old = "\" s:id=\"{3566D48A-EC0C-491C-A36F-A210A5C48D75}\" s:ph=\"main\" s:par=\"Width=";
+            using (new EditContext(page))
+                page["__Renderings"] = "<r xmlns:p=\"p\" xmlns:s=\"s\"><d id=\"{5C1A0001-0000-4000-8000-00000000A002}\" l=\"" + Id("0D1D0000", 200) + "\"><r uid=\"" + Id("0D1D0000", 221) + "\" s:ds=\"" + Id("0D1D0000", 112) +
+                    old + "320&amp;Height=180\" /><r uid=\"" + Id("0D1D0000", 222) + "\" s:ds=\"" + Id("0D1D0000", 111) + old + "400&amp;Height=300\" /></d></r>";
+            string player = channel["Player"];
+            using (new EditContext(channel))
+                channel["Player"] = string.Empty;
+            try
+            {
+                OoyalaMigration.Instance.Migrate(page, false);
+            }
+            finally
+            {
+                using (new EditContext(channel))
+                    channel["Player"] = player;
+            }
+
+            string renderings = Master.GetItem(page.ID)["__Renderings"];
+            Assert.Contains("s:id=\"{3566D48A-EC0C-491C-A36F-A210A5C48D75}\" s:ph=\"main\" s:par=\"Width=320&amp;Height=180\"", renderings);
+            Assert.Contains("s:ds=\"" + Id("3FE10011", 3) + "\" s:id=\"{E393D906-954F-4442-A302-8029ED7A8EB0}\" s:ph=\"main\" s:par=\"PlayerId=" + Encode(Id("3FE10011", 7)) + "&amp;Width=400&amp;Height=300\"", renderings);
+        }
+
         [Theory]
         [InlineData("<iframe src='" + OldBrightcove + "VideoId%3d1001%26PlayerId%3d3001'></iframe>", "<iframe src=\"" + NewPlayer + "%7b3FE10010-0000-4000-8000-000000000003%7d&amp;PlayerId=%7b3FE10010-0000-4000-8000-000000000007%7d&amp;Width=640&amp;Height=360\"")]
         [InlineData("<a href='/SITECORE MODULES/Web/Brightcove/Player/Default.aspx?embedCode=VideoId%3d0%26PlaylistIdsAsString%3d2001%26PlayerId%3d3001'>x</a>", "<a href=\"" + NewPlayer + "%7b3FE10010-0000-4000-8000-000000000005%7d")]

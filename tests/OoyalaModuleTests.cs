@@ -72,6 +72,9 @@ namespace Backend.Tests
             service.Modify("video-concert", "Renamed concert", "Now renamed", "live");
             service.Delete(deleted.EmbedCode);
             service.MoveLabel(moved.ID, "lbl-sport");
+            // The seeded video leaves lbl-sport; its ancestor lbl-news keeps its own channel.
+            cleanUp.Add(() => service.ReAssignMultipleLabels("video-goal", new List<string> { "lbl-sport" }));
+            service.ReAssignMultipleLabels("video-goal", new List<string>());
 
             Job sync = RunAgent(account);
 
@@ -86,6 +89,7 @@ namespace Backend.Tests
             Item movedItem = LabelItem(account, moved.ID);
             Assert.Equal("/News/Sport/Moved", movedItem[Templates.Label.FullName]);
             Assert.Equal("lbl-sport", movedItem.Parent[Templates.Label.ID]);
+            Assert.Contains(Asset(account, "channel-highlights").ID.ToString(), LabelItem(account, "lbl-news")[Templates.Label.AssetsList]);
             // The moved label's assets reach its new parent and that parent's label ancestors (on threads of their own).
             string asset = Asset(account, labelled.EmbedCode).ID.ToString();
             Assert.True(Eventually(() => LabelItem(account, "lbl-sport")[Templates.Label.AssetsList].Contains(asset) && LabelItem(account, "lbl-news")[Templates.Label.AssetsList].Contains(asset)));
@@ -115,15 +119,33 @@ namespace Backend.Tests
             Assert.Equal(new[] { "#123456", "http://127.0.0.1/logo.png" }, new[] { saved.Branding.AccentColor, saved.Watermark.ImageUrl });
         }
 
+        [Fact]
+        public void SaveOfAVideoPushesItsEditsWhenItsAccountHasNoLabelsList()
+        {
+            Video video = Temporary(Upload("Video without labels list"));
+            Item account = NewAccount(OoyalaServer.Key, OoyalaServer.Secret);
+            RunAgent(account);
+            account.Children["Labels List"].Delete();
+
+            Save(Asset(account, video.EmbedCode), Templates.MediaElement.Name, "Edited unlisted video");
+
+            Assert.Equal("Edited unlisted video", service.GetAllMedia().Single(m => m.EmbedCode == video.EmbedCode).Name);
+            Assert.Equal("Edited unlisted video", Asset(account, video.EmbedCode).Name);
+        }
+
         [Theory]
         [InlineData("no", "")]
         [InlineData("yes", "changed")]
         public void CheckRevisionAsksBeforeOverwritingAChangedRevision(string answer, string saved)
         {
             Item account = NewAccount(OoyalaServer.Key, OoyalaServer.Secret);
+            // A video comes first in the save; the account after it is still checked.
+            Item video = account.Add("Video", new TemplateID(Templates.Video.TemplateID));
             ClientPage page = Client(answer);
 
-            page.Start("saveUI", Posted(account, "{00000000-0000-0000-0000-000000000001}", Master.GetItem(account.ID).Fields["__Ribbon"].ID, "changed"));
+            SaveArgs.SaveItem changed = Posted(account, "{00000000-0000-0000-0000-000000000001}", Master.GetItem(account.ID).Fields["__Ribbon"].ID, "changed").Items[0];
+
+            page.Start("saveUI", new SaveArgs(new[] { Posted(video, video[FieldIDs.Revision]).Items[0], changed }));
 
             Assert.Equal("One or more items have been changed.\n\nDo you want to overwrite these changes?", page.ClientResponse.Commands.Single(c => c.Command == "confirm").Value);
             Assert.Equal(saved, Master.GetItem(account.ID)["__Ribbon"]);
@@ -184,6 +206,24 @@ namespace Backend.Tests
             Assert.Null(service.GetAllLabels().FindLabelByID(child.ID));
             Assert.Equal(string.Empty, Master.GetItem(secondItem.ID)[Templates.MediaElement.LabelsList]);
             Assert.DoesNotContain(secondItem.ID.ToString(), LabelItem(account, parent.ID)[Templates.Label.AssetsList]);
+        }
+
+        [Fact]
+        public void UploadLimitFollowsTheWebConfig()
+        {
+            string file = Path.Combine(Environment.GetEnvironmentVariable("SITECORE_WEBROOT"), "web.config");
+            string original = File.ReadAllText(file);
+            try
+            {
+                File.WriteAllText(file, original.Replace("maxAllowedContentLength=\"104857600\"", "maxAllowedContentLength=\"2000000\""));
+                Assert.Equal(2000000, Sitecore.Ooyala.Manager.ConfigurationManager.GetMaxFileSize());
+                File.WriteAllText(file, original.Replace("maxAllowedContentLength=\"104857600\"", "maxAllowedContentLength=\"4294967295\""));
+                Assert.Equal(int.MaxValue, Sitecore.Ooyala.Manager.ConfigurationManager.GetMaxFileSize());
+            }
+            finally
+            {
+                File.WriteAllText(file, original);
+            }
         }
 
         [Theory]

@@ -119,6 +119,9 @@ namespace Backend.Tests
         [InlineData("Video%20Page", "PlaybackAborted&video=video-goal&playheadTime=12", 200, null)]
         [InlineData("Video%20Page?sc_mode=edit", "PlayComplete&video=video-goal", 200, null)]
         [InlineData("Video%20Page", "PlayComplete&video=unknown", 500, null)]
+        [InlineData("Channel%20Page", "PlayComplete&video=channel-highlights", 200, null)]
+        [InlineData("Channel%20Page", "TheWholeVideoWasPlayed&video=channel-highlights", 200, null)]
+        [InlineData("Video%20Page", "ProccessPlayheadTimeChanged&video=video-goal", 200, null)]
         public void PlayerRecordingRegistersTheVideosTriggeredEventsOnThePageOfThePlayer(string page, string query, int status, string expected)
         {
             var cookies = new CookieContainer();

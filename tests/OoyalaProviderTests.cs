@@ -117,6 +117,22 @@ namespace Backend.Tests
             }
         }
 
+        [Fact]
+        public void NamesBeyondAsciiAreSignedAsSent()
+        {
+            MediaManager manager = Manager();
+            Channel channel = manager.CreateChannel("Caf\u00e9 Z\u00fcrich", string.Empty);
+            try
+            {
+                Assert.Equal("Caf\u00e9 Z\u00fcrich", channel.Name);
+                Assert.Equal("R\u00e9sum\u00e9", manager.Modify(channel.EmbedCode, "R\u00e9sum\u00e9", string.Empty, "live").Name);
+            }
+            finally
+            {
+                manager.Delete(channel.EmbedCode);
+            }
+        }
+
         private MediaManager Manager()
         {
             return new MediaManager { Account = server.Account };

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -33,6 +34,7 @@ namespace Backend.Tests
             string account = "accountId=" + hidden("dAccountItemId");
 
             JObject started = JObject.Parse(site.Get(Handler + "type=6&" + account + "&apiKey=" + hidden("tbApiKeyHiden") + "&apiSecret=" + hidden("tbApiSecretHiden")));
+            KeyValuePair<int, string> polled = site.Request(Handler + "type=7&" + account);
             JObject status = started;
             for (int i = 0; i < 200 && (int)status["Status"] == 1; i++)
             {
@@ -41,6 +43,8 @@ namespace Backend.Tests
             }
 
             Assert.Equal("Initializing", (string)started["Action"]);
+            Assert.Equal(200, polled.Key);
+            Assert.Equal(1, (int)JObject.Parse(polled.Value)["Status"]);
             Assert.Equal(2, (int)status["Status"]);
             Assert.Equal("Process is finished with success!", (string)status["Action"]);
             Assert.Contains("Item 'Labels List' is created!", status["Logs"].Select(l => (string)l));
