@@ -135,7 +135,7 @@ namespace Sitecore.Ooyala.Labels
 
             // Labels whose asset list already holds this video; a plain substring match on the
             // video's ID text decides membership.
-            var currentlyAssignedLabels = accountRootLabels.Axes.GetDescendants().Where(l =>
+            var currentlyAssignedLabels = accountRootLabels == null ? new List<Item>() : accountRootLabels.Axes.GetDescendants().Where(l =>
                 l[Templates.Label.AssetsList].Contains(item.ID.ToString())).ToList();
 
             foreach (var currentlyAssignedLabel in currentlyAssignedLabels)
@@ -452,8 +452,8 @@ namespace Sitecore.Ooyala.Labels
                     {
                         this.EditLabelItem(labelItem, result);
 
-                        // Labels under a player list are edited, but they are not moved and no ID
-                        // is returned, so the caller gets an empty string.
+                        // Labels under a player list are edited but not moved; the ID is
+                        // returned either way.
                         if (labelItem.Parent.TemplateID != Templates.PlayerList.TemplateID)
                         {
                             this.MoveLabelItemToLabelsList(accountItem, labelItem);
@@ -466,6 +466,8 @@ namespace Sitecore.Ooyala.Labels
 
                             return result.ID;
                         }
+
+                        return result.ID;
                     }
                 }
 
