@@ -32,20 +32,20 @@ namespace Sitecore.Ooyala.Provider.Managers
 		public OperationsQueue GetMediaOperations(MediaListCarcass carcass)
 		{
 			OperationsQueue retVal = new OperationsQueue();
-			JObject JObject = null;
+			JObject page = null;
 			string nextPageToken = null;
 			JArray items = new JArray();
 			do
 			{
-				RequestManager tempManager = new RequestManager();
-				tempManager.Account = this.Account;
-				tempManager.BaseUrl = Settings.APIBaseUrl;
-				tempManager.Function = "/v2/assets";
-				tempManager.Method = RequestManager.MethodType.GET;
-				tempManager.Parameters = new SortedDictionary<string, string>();
-				tempManager.Parameters.Add("include", "labels");
+				RequestManager request = new RequestManager();
+				request.Account = this.Account;
+				request.BaseUrl = Settings.APIBaseUrl;
+				request.Function = "/v2/assets";
+				request.Method = RequestManager.MethodType.GET;
+				request.Parameters = new SortedDictionary<string, string>();
+				request.Parameters.Add("include", "labels");
 				// Default limit is 20, setting to 500 (maximum, to reduce number of calls);
-				tempManager.Parameters.Add("limit", PageSize);
+				request.Parameters.Add("limit", PageSize);
 
 				if (!string.IsNullOrEmpty(nextPageToken))
 				{
@@ -53,34 +53,34 @@ namespace Sitecore.Ooyala.Provider.Managers
 					// value is sent back, and the other parameters are rebuilt each pass. A
 					// next_page with no '?' would throw here.
 					var queryDictionary = HttpUtility.ParseQueryString(nextPageToken.Split('?')[1]);
-					tempManager.Parameters.Add("page_token", queryDictionary["page_token"]);
+					request.Parameters.Add("page_token", queryDictionary["page_token"]);
 				}
 
-				string response = tempManager.GetResponse();
-				JObject = JObject.Parse(response);
+				string response = request.GetResponse();
+				page = JObject.Parse(response);
 				// Every page is gathered before any comparison, so an entry is never reported as
 				// deleted just because it sits on a later page.
-				foreach (JObject item in (JArray)JObject["items"])
+				foreach (JObject item in (JArray)page["items"])
 				{
 					items.Add(item);
 				}
-				nextPageToken = (string)JObject["next_page"];
+				nextPageToken = (string)page["next_page"];
 			}
 			while (!string.IsNullOrEmpty(nextPageToken));
-			JToken curentCloud;
+			JToken cloudItem;
 
 			foreach (var element in carcass)
 			{
 				// If the same embed code appears more than once, the last one returned wins.
-				curentCloud = items.Where(e => (string)e["embed_code"] == element.EmbedCode).LastOrDefault();
-				if (curentCloud == null)
+				cloudItem = items.Where(e => (string)e["embed_code"] == element.EmbedCode).LastOrDefault();
+				if (cloudItem == null)
 				{
 					retVal.Enqueue(new MediaOperation(element.EmbedCode, Operation.OperationType.Delete));
 				}
-				else if (element.UpdatedAt < DateTime.Parse((string)curentCloud["updated_at"]))
+				else if (element.UpdatedAt < DateTime.Parse((string)cloudItem["updated_at"]))
 				{
 					mediaManager.Account = this.Account;
-					retVal.Enqueue(new MediaOperation(element.EmbedCode, Operation.OperationType.Update, mediaManager.ParseToMediaObject(curentCloud)));
+					retVal.Enqueue(new MediaOperation(element.EmbedCode, Operation.OperationType.Update, mediaManager.ParseToMediaObject(cloudItem)));
 				}
 			}
 
@@ -96,32 +96,32 @@ namespace Sitecore.Ooyala.Provider.Managers
 		public OperationsQueue GetLabelsOperations(List<Label> curent)
 		{
 			var retVal = new OperationsQueue();
-			JObject JObject = null;
+			JObject page = null;
 			string nextPageToken = null;
 			Dictionary<string, JObject> items = new Dictionary<string, JObject>();
 			do
 			{
-				RequestManager tempManager = new RequestManager();
-				tempManager.Account = this.Account;
-				tempManager.BaseUrl = Settings.APIBaseUrl;
-				tempManager.Function = "/v2/labels";
-				tempManager.Method = RequestManager.MethodType.GET;
-				tempManager.Parameters = new SortedDictionary<string, string>();
+				RequestManager request = new RequestManager();
+				request.Account = this.Account;
+				request.BaseUrl = Settings.APIBaseUrl;
+				request.Function = "/v2/labels";
+				request.Method = RequestManager.MethodType.GET;
+				request.Parameters = new SortedDictionary<string, string>();
 				// Default limit is 20, setting to 500 (maximum, to reduce number of calls);
-				tempManager.Parameters.Add("limit", PageSize);
+				request.Parameters.Add("limit", PageSize);
 
 				if (!string.IsNullOrEmpty(nextPageToken))
 				{
 					var queryDictionary = HttpUtility.ParseQueryString(nextPageToken.Split('?')[1]);
-					tempManager.Parameters.Add("page_token", queryDictionary["page_token"]);
+					request.Parameters.Add("page_token", queryDictionary["page_token"]);
 				}
 
-				string response = tempManager.GetResponse();
-				JObject = JObject.Parse(response);
-				JArray tempItems = (JArray)JObject["items"];
+				string response = request.GetResponse();
+				page = JObject.Parse(response);
+				JArray tempItems = (JArray)page["items"];
 				// Read before the items are added, so the loop condition uses this page's
 				// next_page.
-				nextPageToken = (string)JObject["next_page"];
+				nextPageToken = (string)page["next_page"];
 				foreach (JObject item in tempItems)
 				{
 					// Dictionary.Add throws if the platform returns the same label id twice across
@@ -131,30 +131,30 @@ namespace Sitecore.Ooyala.Provider.Managers
 			}
 			while (!string.IsNullOrEmpty(nextPageToken));
 
-			JObject curentCloud;
-			foreach (var l in curent)
+			JObject cloudLabel;
+			foreach (var label in curent)
 			{
-				curentCloud = null;
-				if (items.ContainsKey(l.ID))
+				cloudLabel = null;
+				if (items.ContainsKey(label.ID))
 				{
-					curentCloud = items[l.ID];
+					cloudLabel = items[label.ID];
 				}
 
-				if (curentCloud == null)
+				if (cloudLabel == null)
 				{
-					retVal.Enqueue(new LabelOperation(l.ID, Operation.OperationType.Delete));
+					retVal.Enqueue(new LabelOperation(label.ID, Operation.OperationType.Delete));
 				}
 				else
 				{
 					// A label whose name and parent both changed gets two steps: an Update
 					// followed by a Move.
-					if (l.Name != (string)curentCloud["name"])
+					if (label.Name != (string)cloudLabel["name"])
 					{
-						retVal.Enqueue(new LabelOperation(l.ID, Operation.OperationType.Update, Label.Parse(curentCloud)));
+						retVal.Enqueue(new LabelOperation(label.ID, Operation.OperationType.Update, Label.Parse(cloudLabel)));
 					}
-					if (l.ParentId != (string)curentCloud["parent_id"])
+					if (label.ParentId != (string)cloudLabel["parent_id"])
 					{
-						retVal.Enqueue(new LabelOperation(l.ID, Operation.OperationType.Move, Label.Parse(curentCloud)));
+						retVal.Enqueue(new LabelOperation(label.ID, Operation.OperationType.Move, Label.Parse(cloudLabel)));
 					}
 				}
 			}
@@ -181,25 +181,25 @@ namespace Sitecore.Ooyala.Provider.Managers
 
 			List<Player> cloudPlayers = pManager.GetPlayers();
 
-			Player curendCloud;
+			Player cloudPlayer;
 			foreach (var pl in curent)
 			{
-				curendCloud = cloudPlayers.Where(p => p.ID == pl.ID).LastOrDefault();
+				cloudPlayer = cloudPlayers.Where(p => p.ID == pl.ID).LastOrDefault();
 
-				if (curendCloud == null)
+				if (cloudPlayer == null)
 				{
 					retVal.Enqueue(new PublishOperation(pl.ID, Operation.OperationType.Delete));
 				}
-				else if (curendCloud != pl)
+				else if (cloudPlayer != pl)
 				{
-					retVal.Enqueue(new PublishOperation(curendCloud.ID, Operation.OperationType.Update, curendCloud));
+					retVal.Enqueue(new PublishOperation(cloudPlayer.ID, Operation.OperationType.Update, cloudPlayer));
 				}
 			}
 
 			foreach (var player in cloudPlayers)
 			{
-				var singleton = curent.Where(p => p.ID == player.ID).FirstOrDefault();
-				if (singleton == null)
+				var localPlayer = curent.Where(p => p.ID == player.ID).FirstOrDefault();
+				if (localPlayer == null)
 				{
 					retVal.Enqueue(new PublishOperation(player.ID, Operation.OperationType.Add, player));
 				}
@@ -218,22 +218,22 @@ namespace Sitecore.Ooyala.Provider.Managers
 			var media = GetMediaOperations(carcass);
 			var labels = GetLabelsOperations(curentLabels);
 			var publish = GetPublishOperations(curentPlayers);
-			var loulours = media.ToList();
-			loulours.AddRange(labels);
-			loulours.AddRange(publish);
-			return new OperationsQueue(loulours);
+			var operations = media.ToList();
+			operations.AddRange(labels);
+			operations.AddRange(publish);
+			return new OperationsQueue(operations);
 		}
 
 		private void EnqueueAddOperations(string type, JArray items, MediaListCarcass carcass, OperationsQueue queue)
 		{
-			CarcassElement multipleted;
+			CarcassElement existing;
 
 			foreach (JToken item in items)
 			{
 				if ((string)item["asset_type"] == type)
 				{
-					multipleted = carcass.Where(e => e.EmbedCode == (string)item["embed_code"]).LastOrDefault();
-					if (multipleted == null)
+					existing = carcass.Where(e => e.EmbedCode == (string)item["embed_code"]).LastOrDefault();
+					if (existing == null)
 					{
 						mediaManager.Account = this.Account;
 						queue.Enqueue(new MediaOperation((string)item["embed_code"], Operation.OperationType.Add, mediaManager.ParseToMediaObject(item)));

@@ -94,9 +94,9 @@ namespace Sitecore.Ooyala.Provider.Logic.MediaObjects
               restrictions.EndDate = DateTime.Parse((string)timeRestrictions["end_date"]);
             }
             var daysArray = (JArray)timeRestrictions["recurring_days"];
-            foreach (var item1 in daysArray)
+            foreach (var dayToken in daysArray)
             {
-              string day = (string)item1;
+              string day = (string)dayToken;
               DayOfWeek dayOfWeek;
               // Names that do not parse give Sunday, whose value is 0, so they add nothing to the
               // OR.
@@ -121,9 +121,9 @@ namespace Sitecore.Ooyala.Provider.Logic.MediaObjects
       mediaObj.Labels = new List<string>();
       if (item["labels"] != null)
       {
-        foreach (JObject item1 in item["labels"])
+        foreach (JObject label in item["labels"])
         {
-          mediaObj.Labels.Add((string)item1["id"]);
+          mediaObj.Labels.Add((string)label["id"]);
         }
       }
       return mediaObj;
