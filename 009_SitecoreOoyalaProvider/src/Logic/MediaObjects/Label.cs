@@ -44,7 +44,7 @@ namespace Sitecore.Ooyala.Provider.Logic.MediaObjects
         /// </summary>
         public static Label Parse(JObject labObj)
         {
-            Label label = new Label
+            return new Label
             {
                 ID = (string) labObj["id"],
                 Name = (string) labObj["name"],
@@ -52,8 +52,6 @@ namespace Sitecore.Ooyala.Provider.Logic.MediaObjects
                 ParentId = (string) labObj["parent_id"],
                 Children = new LabelsTree()
             };
-                
-            return label;
         }
 
         public static Label Parse(string text)
@@ -61,7 +59,7 @@ namespace Sitecore.Ooyala.Provider.Logic.MediaObjects
             // Throws if the text is not a JSON object.
             JObject jLabel = JObject.Parse(text);
 
-            Label label = new Label
+            return new Label
             {
                 ID = (string)jLabel["id"],
                 Name = (string)jLabel["name"],
@@ -69,7 +67,6 @@ namespace Sitecore.Ooyala.Provider.Logic.MediaObjects
                 ParentId = (string)jLabel["parent_id"],
                 Children = new LabelsTree()
             };
-            return label;
         }
     }
 

@@ -72,14 +72,12 @@ namespace Sitecore.Ooyala.Provider.Logic.MediaObjects
         /// </summary>
         public static UploadedPreviewImage Parse(JObject jImage)
         {
-            var image = new UploadedPreviewImage
+            return new UploadedPreviewImage
             {
                 ID = (string)jImage["id"],
                 Size = new Size((int)jImage["width"], (int)jImage["height"]),
                 Url = (string)jImage["url"]
             };
-
-            return image;
         }
     }
 
