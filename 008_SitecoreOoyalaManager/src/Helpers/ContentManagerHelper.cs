@@ -102,9 +102,9 @@ namespace Sitecore.Ooyala.Manager.Helpers
                 // Separators are removed so IDs can be matched and deleted by substring. The
                 // string left over holds the labels this item no longer carries.
                 var currentLabels = mediaItem["Labels List"].Replace("|", string.Empty);
-                foreach (string emb in labels)
+                foreach (string labelEmbed in labels)
                 {
-                    Item label = GetItemByEmbedCode(accountItem, emb, ContentType.Label);
+                    Item label = GetItemByEmbedCode(accountItem, labelEmbed, ContentType.Label);
                     if (label != null)
                     {
                         if (currentLabels.Contains(label.ID.ToString()))
@@ -112,29 +112,29 @@ namespace Sitecore.Ooyala.Manager.Helpers
                             currentLabels = currentLabels.Replace(label.ID.ToString(), string.Empty);
                         }
 
-                        var liay = label["Assets List"];
-                        if (!liay.Contains(mediaItem.ID.ToString()))
+                        var labelAssets = label["Assets List"];
+                        if (!labelAssets.Contains(mediaItem.ID.ToString()))
                         {
                             label.Editing.BeginEdit();
                             // Appends the item ID to the label's "{a}|{b}" list. Bars are
                             // collapsed first, then put back between every pair, so "{a}|{b}"
                             // becomes "{a}|{b}|{id}".
-                            label["Assets List"] = (liay.Replace("}|{", "}{") + mediaItem.ID).Replace("}{", "}|{");
+                            label["Assets List"] = (labelAssets.Replace("}|{", "}{") + mediaItem.ID).Replace("}{", "}|{");
                             label.Editing.EndEdit();
 
                             // Ancestor labels also list the asset, unless that ancestor is itself
                             // one of the media's own labels, in which case it is handled in its
                             // own loop pass.
-                            var parrents = label.Axes.GetAncestors().Where(l => l.Template.FullName == "Ooyala/Ooyala Label");
-                            foreach (var parrent in parrents)
+                            var ancestors = label.Axes.GetAncestors().Where(l => l.Template.FullName == "Ooyala/Ooyala Label");
+                            foreach (var ancestor in ancestors)
                             {
-                                var asstesList = parrent["Assets List"];
-                                var containItemId = asstesList.Contains(mediaItem.ID.ToString());
-                                if (!containItemId && !labels.Any(lab => lab == parrent["ID"]))
+                                var ancestorAssets = ancestor["Assets List"];
+                                var containItemId = ancestorAssets.Contains(mediaItem.ID.ToString());
+                                if (!containItemId && !labels.Any(lab => lab == ancestor["ID"]))
                                 {
-                                    parrent.Editing.BeginEdit();
-                                    parrent["Assets List"] = (asstesList.Replace("}|{", "}{") + mediaItem.ID).Replace("}{", "}|{");
-                                    parrent.Editing.EndEdit();
+                                    ancestor.Editing.BeginEdit();
+                                    ancestor["Assets List"] = (ancestorAssets.Replace("}|{", "}{") + mediaItem.ID).Replace("}{", "}|{");
+                                    ancestor.Editing.EndEdit();
                                 }
                             }
                         }
@@ -153,31 +153,31 @@ namespace Sitecore.Ooyala.Manager.Helpers
 
                 if (currentLabelCollection.Count() > 0)
                 {
-                    Database dat = OoyalaManager.Instance.MasterDatabase;
+                    Database database = OoyalaManager.Instance.MasterDatabase;
                     foreach (string label in currentLabelCollection)
                     {
-                        Item curentLabel = dat.GetItem(label);
-                        if (curentLabel != null)
+                        Item droppedLabel = database.GetItem(label);
+                        if (droppedLabel != null)
                         {
-                            curentLabel.Editing.BeginEdit();
+                            droppedLabel.Editing.BeginEdit();
                             // Removes this item's ID from the dropped label, then restores the
                             // separators between the remaining IDs.
-                            curentLabel["Assets List"] = curentLabel["Assets List"].Replace("|", string.Empty).Replace(mediaItem.ID.ToString(), string.Empty).Replace("}{", "}|{");
-                            curentLabel.Editing.EndEdit();
+                            droppedLabel["Assets List"] = droppedLabel["Assets List"].Replace("|", string.Empty).Replace(mediaItem.ID.ToString(), string.Empty).Replace("}{", "}|{");
+                            droppedLabel.Editing.EndEdit();
 
-                            var parrents = curentLabel.Axes.GetAncestors().Where(l => l.Template.FullName == "Ooyala/Ooyala Label");
-                            foreach (Item parrent in parrents)
+                            var ancestors = droppedLabel.Axes.GetAncestors().Where(l => l.Template.FullName == "Ooyala/Ooyala Label");
+                            foreach (Item ancestor in ancestors)
                             {
                                 // An ancestor keeps the asset when it, or any of its descendants,
                                 // is still among the item's current labels.
-                                if (!labelResult.Contains(parrent.ID.ToString()))
+                                if (!labelResult.Contains(ancestor.ID.ToString()))
                                 {
-                                    var childs = parrent.Axes.GetDescendants();
-                                    if (!childs.Any(child => labelResult.Contains(child.ID.ToString())))
+                                    var descendants = ancestor.Axes.GetDescendants();
+                                    if (!descendants.Any(child => labelResult.Contains(child.ID.ToString())))
                                     {
-                                        parrent.Editing.BeginEdit();
-                                        parrent["Assets List"] = parrent["Assets List"].Replace("|", string.Empty).Replace(mediaItem.ID.ToString(), string.Empty).Replace("}{", "}|{");
-                                        parrent.Editing.EndEdit();
+                                        ancestor.Editing.BeginEdit();
+                                        ancestor["Assets List"] = ancestor["Assets List"].Replace("|", string.Empty).Replace(mediaItem.ID.ToString(), string.Empty).Replace("}{", "}|{");
+                                        ancestor.Editing.EndEdit();
                                     }
                                 }
                             }
@@ -264,8 +264,8 @@ namespace Sitecore.Ooyala.Manager.Helpers
                     string embed = videoList[i];
                     // Existing entries are matched by substring on the embed code, which keeps
                     // their stored "id,{embed}" text unchanged.
-                    var lim = currentList.Where((str) => str.Contains(embed)).FirstOrDefault();
-                    if (lim == null)
+                    var existingEntry = currentList.Where((entry) => entry.Contains(embed)).FirstOrDefault();
+                    if (existingEntry == null)
                     {
                         // Uses the field name "embed" in lower case; the lookup is not expected to
                         // match field names case-sensitively.
@@ -279,7 +279,7 @@ namespace Sitecore.Ooyala.Manager.Helpers
                     }
                     else
                     {
-                        sb.Append(lim);
+                        sb.Append(existingEntry);
                     }
                 }
 
@@ -306,21 +306,21 @@ namespace Sitecore.Ooyala.Manager.Helpers
             // Splits on each of the characters '}', '|' and '{', not on the substring.
             // "{k},{v}|{k2},{v2}" gives tokens: "", k, ",", v, "", "", k2, ... so each pair spans
             // five tokens, with the key at +1 and the value at +3.
-            string[] stringPool = value.Split("}|{".ToCharArray());
-            int totalStrings = stringPool.Count();
+            string[] tokens = value.Split("}|{".ToCharArray());
+            int totalStrings = tokens.Count();
             // The five-token stride assumes no key or value contains a brace or a bar; such a
             // character shifts every later pair.
             for (int i = 0; i < totalStrings; i += 5)
             {
                 if (totalStrings > i + 3)
                 {
-                    var meta = stringPool[i + 1];
-                    var metaData = stringPool[i + 3];
+                    var meta = tokens[i + 1];
+                    var metaData = tokens[i + 3];
 
                     // The first occurrence of a key wins. Blank keys and empty values are skipped.
                     if (!string.IsNullOrEmpty(meta) && !string.IsNullOrWhiteSpace(meta) && !convertedMetadata.Keys.Contains(meta) && !string.IsNullOrEmpty(metaData))
                     {
-                        convertedMetadata.Add(stringPool[i + 1], metaData);
+                        convertedMetadata.Add(tokens[i + 1], metaData);
                     }
                 }
             }

@@ -22,14 +22,14 @@ namespace Sitecore.Ooyala.Manager.Helpers
     public static string GetEnumDescription(Enum currentEnum)
     {
       string retval;
-      FieldInfo fi = currentEnum.GetType().GetField(currentEnum.ToString());
+      FieldInfo field = currentEnum.GetType().GetField(currentEnum.ToString());
 
-      DescriptionAttribute dna =
-          (DescriptionAttribute)Attribute.GetCustomAttribute(fi, typeof(DescriptionAttribute));
+      DescriptionAttribute descriptionAttribute =
+          (DescriptionAttribute)Attribute.GetCustomAttribute(field, typeof(DescriptionAttribute));
 
-      if (dna != null)
+      if (descriptionAttribute != null)
       {
-        retval = dna.Description;
+        retval = descriptionAttribute.Description;
       }
       else
       {

@@ -241,15 +241,15 @@ namespace Sitecore.Ooyala.Manager.Helpers
         public static List<Guid> GetGuidList(Item channel)
         {
             var list = new List<Guid>();
-            var t = channel["VideoList"];
+            var videoList = channel["VideoList"];
             // The multilist is stored as "{guid}|{guid}"; braces are stripped before splitting,
             // and segments that are not GUIDs are dropped. For example, "{A}|bad|{B}" yields two
             // GUIDs when A and B parse. An empty field gives an empty list.
-            List<string> videoGuidList = t.Replace("{", string.Empty).Replace("}", string.Empty).Split('|').ToList();
+            List<string> videoGuidList = videoList.Replace("{", string.Empty).Replace("}", string.Empty).Split('|').ToList();
             Guid guid;
-            foreach (string st in videoGuidList)
+            foreach (string segment in videoGuidList)
             {
-                bool isGuid = Guid.TryParse(st, out guid);
+                bool isGuid = Guid.TryParse(segment, out guid);
                 if (isGuid)
                 {
                     list.Add(guid);

@@ -114,7 +114,7 @@ namespace Sitecore.Ooyala.Manager.Helpers
             //Converte labels Id to string of Titles
             string assignedLabelsString = item["Labels List"];
             // An empty Labels List splits into a single empty entry, which the second loop skips.
-            string[] assignedLabesStr = assignedLabelsString.Split("|".ToCharArray());
+            string[] assignedLabelIds = assignedLabelsString.Split("|".ToCharArray());
             string idTitle = "ID";
             string labelFullName = "Ooyala/Ooyala Label";
 
@@ -128,7 +128,7 @@ namespace Sitecore.Ooyala.Manager.Helpers
 
             foreach (var assetContainingLabelInAssetList in labelsContainingItemArray)
             {
-                if (!assignedLabesStr.Contains(assetContainingLabelInAssetList.ID.ToString()))
+                if (!assignedLabelIds.Contains(assetContainingLabelInAssetList.ID.ToString()))
                 {
                     if (assetContainingLabelInAssetList.HasChildren)
                     {
@@ -137,7 +137,7 @@ namespace Sitecore.Ooyala.Manager.Helpers
                         // carries the videos of its sub-labels.
                         var children = assetContainingLabelInAssetList.Axes.GetDescendants().Where(l => l["Assets List"].Contains(item.ID.ToString())).ToList();
 
-                        if (children.Any(unasignedChildren => assignedLabesStr.Contains(unasignedChildren.ID.ToString())))
+                        if (children.Any(child => assignedLabelIds.Contains(child.ID.ToString())))
                         {
                             continue;
                         }
@@ -153,7 +153,7 @@ namespace Sitecore.Ooyala.Manager.Helpers
                 }
             }
 
-            foreach (string labelIdStr in assignedLabesStr)
+            foreach (string labelIdStr in assignedLabelIds)
             {
                 if (string.IsNullOrEmpty(labelIdStr))
                 {
@@ -191,13 +191,13 @@ namespace Sitecore.Ooyala.Manager.Helpers
 
                     foreach (Item parentLabel in parentLabels)
                     {
-                        string parentLabelAsservList = parentLabel["Assets List"];
-                        if (!parentLabelAsservList.Contains(item.ID.ToString()))
+                        string parentLabelAssets = parentLabel["Assets List"];
+                        if (!parentLabelAssets.Contains(item.ID.ToString()))
                         {
-                            parentLabelAsservList = (parentLabelAsservList.Replace("}|{", "}{") + item.ID).Replace("}{", "}|{");
+                            parentLabelAssets = (parentLabelAssets.Replace("}|{", "}{") + item.ID).Replace("}{", "}|{");
 
                             parentLabel.Editing.BeginEdit();
-                            parentLabel["Assets List"] = parentLabelAsservList;
+                            parentLabel["Assets List"] = parentLabelAssets;
                             parentLabel.Editing.EndEdit();
                         }
                     }
@@ -324,8 +324,8 @@ namespace Sitecore.Ooyala.Manager.Helpers
         {
             try
             {
-                // locker2 lets only one addition run at a time across threads.
-                lock (locker2)
+                // addLock lets only one addition run at a time across threads.
+                lock (addLock)
                 {
                     // Runs with security checks turned off, since it edits parent labels on a
                     // background thread.
@@ -385,11 +385,11 @@ namespace Sitecore.Ooyala.Manager.Helpers
                             return;
                         }
 
-                        Item[] labels1 = { currentLabelItem, targetParent.Parent };
+                        Item[] nextLabels = { currentLabelItem, targetParent.Parent };
 
-                        // This recursive call takes locker2 again on the same thread; C# lock is
+                        // This recursive call takes addLock again on the same thread; C# lock is
                         // reentrant, so it does not block.
-                        AddAdditionalAssetsInAssetArrey(labels1);
+                        AddAdditionalAssetsInAssetArrey(nextLabels);
                     }
                 }
             }
@@ -407,8 +407,8 @@ namespace Sitecore.Ooyala.Manager.Helpers
         {
             try
             {
-                // locker1 lets only one removal run at a time across threads.
-                lock (locker1)
+                // removeLock lets only one removal run at a time across threads.
+                lock (removeLock)
                 {
                     using (new SecurityDisabler())
                     {
@@ -456,8 +456,8 @@ namespace Sitecore.Ooyala.Manager.Helpers
                             return;
                         }
 
-                        Item[] labels1 = { currentLabelItem, previousParent.Parent };
-                        RemoveExtraAssetsInAssetArrey(labels1);
+                        Item[] nextLabels = { currentLabelItem, previousParent.Parent };
+                        RemoveExtraAssetsInAssetArrey(nextLabels);
                     }
                 }
             }
@@ -472,7 +472,7 @@ namespace Sitecore.Ooyala.Manager.Helpers
             return t["Assets List"];
         }
 
-        private static object locker1 = new object();
-        private static object locker2 = new object();
+        private static object removeLock = new object();
+        private static object addLock = new object();
     }
 }

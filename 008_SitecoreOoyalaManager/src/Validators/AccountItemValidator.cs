@@ -32,10 +32,10 @@ namespace Sitecore.Ooyala.Manager.Validators
 
                 if (rootItem == null) throw new Exception("VerifyAccountItemExisting failed cause ooyala Media Item is null");
                 // Every descendant is loaded, so the cost grows with the size of the whole tree.
-                var accountItemsDef = rootItem.Axes.GetDescendants();
+                var descendants = rootItem.Axes.GetDescendants();
                 // A match needs the same key and secret on another item; the item itself is
                 // excluded by ID, and empty credentials never match.
-                return accountItemsDef.Any(
+                return descendants.Any(
                     item =>
                     item.Template.FullName == "Ooyala/Ooyala Account" && accountItem["API Key"] != string.Empty &&
                     accountItem["API Secret"] != string.Empty && item["API Key"] == accountItem["API Key"] &&
@@ -60,8 +60,8 @@ namespace Sitecore.Ooyala.Manager.Validators
             {
                 var rootItem = Sitecore.Data.Database.GetDatabase("master").GetItem("/sitecore/media library");
                 if (rootItem == null) throw new Exception("VerifyAccountItemExisting failed cause ooyala Media Item is null");
-                var accountItemsDef = rootItem.Axes.GetDescendants();
-                return accountItemsDef.Any(
+                var descendants = rootItem.Axes.GetDescendants();
+                return descendants.Any(
                     item =>
                     item.Template.FullName == "Ooyala/Ooyala Account" && apiKey != string.Empty &&
                     apiSecret != string.Empty && item["API Key"] == apiKey &&
@@ -175,7 +175,7 @@ namespace Sitecore.Ooyala.Manager.Validators
         /// <summary>
         /// True only for a non-null item that has children.
         /// </summary>
-        public static bool VerifyItemIsNolNullOrEmpty(Item item)
+        public static bool VerifyItemIsNotNullOrEmpty(Item item)
         {
             if (item == null) return false;
             if (!item.HasChildren) return false;

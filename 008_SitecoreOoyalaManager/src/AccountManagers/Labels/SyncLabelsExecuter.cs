@@ -65,7 +65,7 @@ namespace Sitecore.Ooyala.Manager.AccountManagers.Labels
 
                     // Without a usable account definition item there is nothing to resolve the
                     // Labels root from, so the run stops before any item is created or deleted.
-                    if (!AccountItemValidator.VerifyItemIsNolNullOrEmpty(this.AccountItem))
+                    if (!AccountItemValidator.VerifyItemIsNotNullOrEmpty(this.AccountItem))
                     {
                         this.ExetuteStatus =
                             "Ooyala - Sytecore Synchronization of Labels has been stopped! The Account Definition Item has no children item!";

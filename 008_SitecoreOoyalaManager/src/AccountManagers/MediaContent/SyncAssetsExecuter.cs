@@ -49,7 +49,7 @@ namespace Sitecore.Ooyala.Manager.AccountManagers.MediaContent
         {
           Log.Info(ExetuteStatus = "Ooyala - Sytecore Synchronization of Assets has been started for the account definition item '{0}'".FormatWith(AccountItem.Name), this);
 
-          if (!AccountItemValidator.VerifyItemIsNolNullOrEmpty(AccountItem))
+          if (!AccountItemValidator.VerifyItemIsNotNullOrEmpty(AccountItem))
           {
             ExetuteStatus = "Ooyala - Sytecore Synchronization of Assets has been stopped! The Account Definition Item has no children item!";
             Log.Info("Ooyala - Sytecore Synchronization of Assets has been stopped for the account definition item '{0}'! The Account Definition Item has no children item! ".FormatWith(AccountItem.Name), this);

@@ -45,7 +45,7 @@ namespace Sitecore.Ooyala.Manager.AccountManagers.MediaPalayers
                     Sitecore.Diagnostics.Log.Info(this.ExetuteStatus = synchronizeStatusMessage, this);
 
                     // If current account item doesn't contain children item (account item or player folder) then method should return errror and write to logger
-                    if (!AccountItemValidator.VerifyItemIsNolNullOrEmpty(this.AccountItem))
+                    if (!AccountItemValidator.VerifyItemIsNotNullOrEmpty(this.AccountItem))
                     {
                         this.ExetuteStatus = "Ooyala - Sytecore Synchronization of Players has been stopped! The Account Definition Item has no children item!";
                         Sitecore.Diagnostics.Log.Info(string.Format("Ooyala - Sytecore Synchronization of Players has been stopped for the account definition item '{0}'! The Account Definition Item has no children item! ", this.AccountItem.Name), this);
