@@ -73,9 +73,7 @@ namespace Sitecore.Ooyala.Manager.Helpers
         {
           if (rootItem == null)
             rootItem = OoyalaManager.Instance.MasterDatabase.GetItem(Constants.OoyalaConstants.MediaItemPath);
-          var items = rootItem.Axes.GetDescendants().Where(item => (item.Template.FullName == Constants.OoyalaConstants.AccountTemplateFullName)).ToList();
-
-          return items;
+          return rootItem.Axes.GetDescendants().Where(item => (item.Template.FullName == Constants.OoyalaConstants.AccountTemplateFullName)).ToList();
         }
         catch (System.Exception ex)
         {
