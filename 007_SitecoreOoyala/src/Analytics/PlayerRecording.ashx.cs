@@ -91,7 +91,7 @@ namespace Sitecore.Ooyala.Analytics
                             {
                                 // The event is recorded only when the video's TriggerEvents field
                                 // links a simple event whose target item has exactly this name.
-                                Item eventTriggered = this.GetRialTriggeredEvent(video, "Play completed");
+                                Item eventTriggered = this.GetRealTriggeredEvent(video, "Play completed");
                                 if (eventTriggered == null)
                                 {
                                     break;
@@ -102,7 +102,7 @@ namespace Sitecore.Ooyala.Analytics
                             break;
                         case "PlayheadTimeChanged":
                             {
-                                Item eventTriggered = this.GetRialTriggeredEvent(video, "Playhead time changed");
+                                Item eventTriggered = this.GetRealTriggeredEvent(video, "Playhead time changed");
                                 if (eventTriggered == null)
                                 {
                                     break;
@@ -115,7 +115,7 @@ namespace Sitecore.Ooyala.Analytics
                             break;
                         case "PlaybackAborted":
                             {
-                                Item eventTriggered = this.GetRialTriggeredEvent(video, "Playback aborted");
+                                Item eventTriggered = this.GetRealTriggeredEvent(video, "Playback aborted");
                                 if (eventTriggered == null)
                                 {
                                     break;
@@ -218,7 +218,7 @@ namespace Sitecore.Ooyala.Analytics
         /// pipe-separated field must parse and resolve, or this throws; an empty field yields
         /// null.
         /// </summary>
-        private Item GetRialTriggeredEvent(Item video, string eventName)
+        private Item GetRealTriggeredEvent(Item video, string eventName)
         {
             Database master = Database.GetDatabase("master");
             string[] triggerEvents = video[Templates.Video.TriggerEvents].Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);

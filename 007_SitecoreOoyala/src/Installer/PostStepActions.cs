@@ -35,14 +35,14 @@ namespace Sitecore.Ooyala.Installer
         protected void MakeTemplatesBucketable()
         {
             var masterDb = Factory.GetDatabase("master");
-            foreach (var templateIDstr in new[]
+            foreach (var templateIdText in new[]
             {
                 "{4C2B446E-43F9-4449-85A7-ABC84FD9A2F1}",
                 "{C65C1931-8EA9-413A-A613-5FF7F4E669EB}"
             })
             {
-                var ID = new ID(templateIDstr);
-                var template = masterDb.GetTemplate(ID);
+                var templateId = new ID(templateIdText);
+                var template = masterDb.GetTemplate(templateId);
                 if (template != null)
                 {
                     this.SetFieldValue(template.InnerItem, "Bucketable", "1");
@@ -50,8 +50,8 @@ namespace Sitecore.Ooyala.Installer
             }
             // Standard values are null when the template is missing; SetFieldValue then does
             // nothing.
-            var CategoryTemplateStandardValues = GetStandardValues(new ID("{258771BF-DA1B-4901-BC37-E5FB1974DAC7}"), masterDb);
-            this.SetFieldValue(CategoryTemplateStandardValues, "Is Bucket", "1");
+            var categoryStandardValues = GetStandardValues(new ID("{258771BF-DA1B-4901-BC37-E5FB1974DAC7}"), masterDb);
+            this.SetFieldValue(categoryStandardValues, "Is Bucket", "1");
         }
 
         private Item GetStandardValues(ID templateId, Database db)

@@ -129,7 +129,7 @@ namespace Sitecore.Ooyala.Labels
             // list. It returns the service label IDs for the labels the video carries.
             var result = new List<string>();
             var assignedLabels = item[Templates.MediaElement.LabelsList];
-            var assignedLabesStr = assignedLabels.Split("|".ToCharArray());
+            var assignedLabelIds = assignedLabels.Split("|".ToCharArray());
             var accountItem = AccountHelper.GetAccountItem(item);
             var accountRootLabels = AccountHelper.GetAccountRootItem(accountItem, Templates.LabelList.TemplateID);
 
@@ -140,7 +140,7 @@ namespace Sitecore.Ooyala.Labels
 
             foreach (var currentlyAssignedLabel in currentlyAssignedLabels)
             {
-                if (!assignedLabesStr.Contains(currentlyAssignedLabel.ID.ToString()))
+                if (!assignedLabelIds.Contains(currentlyAssignedLabel.ID.ToString()))
                 {
                     //Check if any children is assigned to the current item; if so, this label should'nt be unassigned from the current asset
                     if (currentlyAssignedLabel.HasChildren)
@@ -148,7 +148,7 @@ namespace Sitecore.Ooyala.Labels
                         var children = currentlyAssignedLabel.Axes.GetDescendants().Where(l =>
                             l[Templates.Label.AssetsList].Contains(item.ID.ToString())).ToList();
 
-                        if (children.Any(unasignedChildren => assignedLabesStr.Contains(unasignedChildren.ID.ToString())))
+                        if (children.Any(child => assignedLabelIds.Contains(child.ID.ToString())))
                         {
                             continue;
                         }
@@ -167,7 +167,7 @@ namespace Sitecore.Ooyala.Labels
             }
 
             // Empty entries come from an empty field or a trailing separator and are skipped.
-            foreach (var id in assignedLabesStr)
+            foreach (var id in assignedLabelIds)
             {
                 if (!string.IsNullOrEmpty(id))
                 {
@@ -230,10 +230,10 @@ namespace Sitecore.Ooyala.Labels
             // with no join, so this returns before either finishes and the two may overlap.
             var removeAssetsArrayThreat = new Thread(RemoveExtraAssetsInAssetArrey);
             var addAssetToArrayThread = new Thread(AddAdditionalAssetsInAssetArrey);
-            var params1 = new[] { currentLabel, previousParent };
-            var params2 = new[] { currentLabel, targetParent };
-            removeAssetsArrayThreat.Start(params1);
-            addAssetToArrayThread.Start(params2);
+            var removeArgs = new[] { currentLabel, previousParent };
+            var addArgs = new[] { currentLabel, targetParent };
+            removeAssetsArrayThreat.Start(removeArgs);
+            addAssetToArrayThread.Start(addArgs);
         }
 
         /// <summary>
@@ -246,14 +246,14 @@ namespace Sitecore.Ooyala.Labels
             {
                 // The label's asset list is read here; each entry names a video whose label list
                 // must drop this label.
-                string labelId = labelItem[Templates.Label.AssetsList];
+                string assetList = labelItem[Templates.Label.AssetsList];
 
-                if (string.IsNullOrEmpty(labelId))
+                if (string.IsNullOrEmpty(assetList))
                 {
                     return;
                 }
 
-                var assets = labelId.Split(new[] { '|' });
+                var assets = assetList.Split(new[] { '|' });
 
                 foreach (var assetStr in assets)
                 {
@@ -297,20 +297,20 @@ namespace Sitecore.Ooyala.Labels
             {
                 // The reverse of the method above: this label list names the labels whose asset
                 // lists must drop this video.
-                string labelId = assetItem[Templates.MediaElement.LabelsList];
+                string labelsList = assetItem[Templates.MediaElement.LabelsList];
 
-                if (string.IsNullOrEmpty(labelId))
+                if (string.IsNullOrEmpty(labelsList))
                 {
                     return;
                 }
 
-                var labels = labelId.Split(new[] { '|' });
+                var labels = labelsList.Split(new[] { '|' });
 
                 foreach (var labelStr in labels)
                 {
-                    if (Guid.TryParse(labelStr, out Guid labelstrId))
+                    if (Guid.TryParse(labelStr, out Guid labelGuid))
                     {
-                        var labelItem = Database.Master.GetItem(new ID(labelstrId));
+                        var labelItem = Database.Master.GetItem(new ID(labelGuid));
                         if (labelItem != null)
                         {
                             var assetList = labelItem[Templates.Label.AssetsList];
@@ -553,9 +553,9 @@ namespace Sitecore.Ooyala.Labels
         {
             try
             {
-                string playerId = labelItem[Templates.Label.ID];
+                string labelId = labelItem[Templates.Label.ID];
                 // The return value only reports the remote delete; the item is not touched here.
-                this.GetMediaManager(labelItem).DeleteLabel(playerId);
+                this.GetMediaManager(labelItem).DeleteLabel(labelId);
                 return true;
             }
             catch (Exception ex)

@@ -181,16 +181,16 @@ namespace Sitecore.Ooyala.MediaContent
                             item[Templates.Label.AssetsList] = (labelsList.Replace("}|{", "}{") + mediaItem.ID).Replace("}{", "}|{");
                             item.Editing.EndEdit();
                             var ancestors = item.Axes.GetAncestors().Where(l => l.TemplateID == Templates.Label.TemplateID);
-                            foreach (var parrent in ancestors)
+                            foreach (var ancestor in ancestors)
                             {
-                                string curlabelsList = parrent[Templates.Label.AssetsList];
+                                string ancestorAssets = ancestor[Templates.Label.AssetsList];
                                 // Ancestor labels also receive the asset unless they are
                                 // themselves in the incoming list, which holds embed codes.
-                                if (!curlabelsList.Contains(mediaItem.ID.ToString()) && !embeds.Any(lab => lab == parrent["ID"]))
+                                if (!ancestorAssets.Contains(mediaItem.ID.ToString()) && !embeds.Any(lab => lab == ancestor["ID"]))
                                 {
-                                    parrent.Editing.BeginEdit();
-                                    parrent[Templates.Label.AssetsList] = (curlabelsList.Replace("}|{", "}{") + mediaItem.ID).Replace("}{", "}|{");
-                                    parrent.Editing.EndEdit();
+                                    ancestor.Editing.BeginEdit();
+                                    ancestor[Templates.Label.AssetsList] = (ancestorAssets.Replace("}|{", "}{") + mediaItem.ID).Replace("}{", "}|{");
+                                    ancestor.Editing.EndEdit();
                                 }
                             }
                         }
@@ -215,17 +215,17 @@ namespace Sitecore.Ooyala.MediaContent
                             item.Editing.EndEdit();
 
                             var ancestors = item.Axes.GetAncestors().Where(l => l.TemplateID == Templates.Label.TemplateID);
-                            foreach (var parrent in ancestors)
+                            foreach (var ancestor in ancestors)
                             {
-                                if (!result.Contains(parrent.ID.ToString()))
+                                if (!result.Contains(ancestor.ID.ToString()))
                                 {
                                     // An ancestor is cleared only if neither it nor any descendant
                                     // is still assigned to the media item.
-                                    if (!parrent.Axes.GetDescendants().Any(child => result.Contains(child.ID.ToString())))
+                                    if (!ancestor.Axes.GetDescendants().Any(child => result.Contains(child.ID.ToString())))
                                     {
-                                        parrent.Editing.BeginEdit();
-                                        parrent[Templates.Label.AssetsList] =  parrent[Templates.Label.AssetsList].Replace("|", string.Empty).Replace(mediaItem.ID.ToString(), string.Empty).Replace("}{", "}|{");
-                                        parrent.Editing.EndEdit();
+                                        ancestor.Editing.BeginEdit();
+                                        ancestor[Templates.Label.AssetsList] =  ancestor[Templates.Label.AssetsList].Replace("|", string.Empty).Replace(mediaItem.ID.ToString(), string.Empty).Replace("}{", "}|{");
+                                        ancestor.Editing.EndEdit();
                                     }
                                 }
                             }
@@ -285,29 +285,29 @@ namespace Sitecore.Ooyala.MediaContent
                 {
                     itemVideosList = existsVideoList.Split('|').ToList();
                 }
-                StringBuilder str = new StringBuilder();
+                StringBuilder builder = new StringBuilder();
                 int c = videoList.Count;
                 for (int i = c-1; i >=0; i--)
                 {
                     string embed = videoList[i];
                     // Matching is by substring, so an embed that is contained in another entry's
                     // text can match the wrong entry.
-                    string id = itemVideosList.FirstOrDefault(str1 => str1.Contains(embed));
-                    if (id == null)
+                    string existingEntry = itemVideosList.FirstOrDefault(entry => entry.Contains(embed));
+                    if (existingEntry == null)
                     {
                         Item video = ItemHelper.GetItemByEmbedCodeInMediaContent(accountItem,embed,Templates.MediaElement.Embed);
                         if (video != null)
                         {
                             // Videos with no item under the asset root are left out of the stored
                             // list.
-                            str.Append(video.ID).Append(",{").Append(embed).Append("}");
+                            builder.Append(video.ID).Append(",{").Append(embed).Append("}");
                         }
                     }
                     else
                     {
-                        str.Append(id); }
+                        builder.Append(existingEntry); }
                 }
-                existsVideoList = str.ToString();
+                existsVideoList = builder.ToString();
                 // Each entry ends with "}" and the next begins with "{", so this inserts the pipe
                 // separators, e.g. "x,{e1}y,{e2}" becomes "x,{e1}|y,{e2}".
                 existsVideoList = existsVideoList.Replace("}{", "}|{");
@@ -368,13 +368,13 @@ namespace Sitecore.Ooyala.MediaContent
                             string[] videos = itemVideosList.Split('|');
                             foreach (string video in videos)
                             {
-                                string[] v = video.Split(',');
-                                if (v.Length > 1)
+                                string[] parts = video.Split(',');
+                                if (parts.Length > 1)
                                 {
-                                    string vembed = video.Split(',')[1];
-                                    if (!string.IsNullOrEmpty(vembed))
+                                    string videoEmbed = video.Split(',')[1];
+                                    if (!string.IsNullOrEmpty(videoEmbed))
                                     {
-                                        videolist.Add(vembed);
+                                        videolist.Add(videoEmbed);
                                     }
                                 }
                             }

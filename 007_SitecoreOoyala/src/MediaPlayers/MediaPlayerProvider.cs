@@ -176,8 +176,8 @@ namespace Sitecore.Ooyala.MediaPlayers
 				// modify.
 				if (!string.IsNullOrEmpty(id))
 				{
-					var videoItem = new Player(playerItem);
-					publishMgr.Modify(id, videoItem);
+					var player = new Player(playerItem);
+					publishMgr.Modify(id, player);
 				}
 
 				return true;

@@ -44,10 +44,10 @@ namespace Sitecore.Ooyala.Pipelines
 				          continue;
 				        }  
 
-				        var str1 = item[FieldIDs.Revision].Replace("-", string.Empty);
-				        var str2 = saveItem.Revision.Replace("-", string.Empty);
-				        if (string.Compare(str1, str2, StringComparison.InvariantCultureIgnoreCase) != 0 &&
-				            string.Compare("#!#Ignore revision#!#", str2, StringComparison.InvariantCultureIgnoreCase) != 0)
+				        var itemRevision = item[FieldIDs.Revision].Replace("-", string.Empty);
+				        var postedRevision = saveItem.Revision.Replace("-", string.Empty);
+				        if (string.Compare(itemRevision, postedRevision, StringComparison.InvariantCultureIgnoreCase) != 0 &&
+				            string.Compare("#!#Ignore revision#!#", postedRevision, StringComparison.InvariantCultureIgnoreCase) != 0)
 				        {
 				          SheerResponse.Confirm("One or more items have been changed.\n\nDo you want to overwrite these changes?");
 				          args.WaitForPostBack();

@@ -88,11 +88,11 @@ namespace Sitecore.Ooyala.Pipelines
 
       Database database = GetDatabase(args);
       var list = new ListString(args.Parameters["items"]);
-      string text = string.Empty;
-      string text2 = string.Empty;
+      string shadowsMessage = string.Empty;
+      string subitemsMessage = string.Empty;
       if (HasShadows(list, database))
       {
-        text = list.Count == 1
+        shadowsMessage = list.Count == 1
                  ? "\n\nThis item also occurs in other locations. If you delete it,\nit will also be deleted in the other locations."
                  : "\n\nOne or more items also occur in other locations.\nIf you delete these items,\nthey will also be deleted in the other locations.";
       }
@@ -122,16 +122,16 @@ namespace Sitecore.Ooyala.Pipelines
 
         if (item.HasChildren)
         {
-          text2 = "\n\nThis item has sub-items which will also be deleted if you delete this item.";
+          subitemsMessage = "\n\nThis item has sub-items which will also be deleted if you delete this item.";
         }
 
         // {2} (sub-items) comes before {1} (shadows), so the sub-item note is shown first.
         Context.ClientPage.ClientResponse.Confirm(Translate.Text("Are you sure you want to delete \"{0}\"?{2}{1}\n\n{3}", item.DisplayName,
-                                                                 Translate.Text(text), Translate.Text(text2), typeSpecificMessage));
+                                                                 Translate.Text(shadowsMessage), Translate.Text(subitemsMessage), typeSpecificMessage));
       }
       else
       {
-        Context.ClientPage.ClientResponse.Confirm(Translate.Text("Are you sure you want to delete these {0} items?{1}", list.Count, Translate.Text(text)));
+        Context.ClientPage.ClientResponse.Confirm(Translate.Text("Are you sure you want to delete these {0} items?{1}", list.Count, Translate.Text(shadowsMessage)));
       }
 
       args.WaitForPostBack();
@@ -149,7 +149,7 @@ namespace Sitecore.Ooyala.Pipelines
       var list = new ListString(args.Parameters["items"]);
       // Unresolvable ids are dropped, and proxies are replaced by their real items before
       // deletion.
-      var value = list.Select(str2 => database.GetItem(str2)).Where(item => !(item == null)).Select(item => MapToRealItem(item)).ToList();
+      var value = list.Select(id => database.GetItem(id)).Where(item => !(item == null)).Select(item => MapToRealItem(item)).ToList();
 
       return Assert.ResultNotNull(value);
     }

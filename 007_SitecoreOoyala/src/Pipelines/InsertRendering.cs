@@ -81,11 +81,11 @@ namespace Sitecore.Ooyala.Pipelines
           }
 
           StringBuilder sb = new StringBuilder();
-          foreach (string str in nameValueCollection.AllKeys)
+          foreach (string key in nameValueCollection.AllKeys)
           {
-            sb.Append(str);
+            sb.Append(key);
             sb.Append("=");
-            sb.Append(nameValueCollection[str]);
+            sb.Append(nameValueCollection[key]);
             sb.Append("&");
           }
 

@@ -185,10 +185,10 @@ namespace Sitecore.Ooyala.Validators
         }
 
 
-        /// <summary>The is nol null or childless.</summary>
+        /// <summary>The is not null or childless.</summary>
         /// <param name="item">The item.</param>
         /// <returns>The System.Boolean.</returns>
-        public static bool IsNolNullOrСhildless(Item item)
+        public static bool IsNotNullOrChildless(Item item)
         {
             // Returns true only for a non-null item that has children; a null item and a childless
             // item both give false.
