@@ -575,13 +575,11 @@ namespace Sitecore.Ooyala.Labels
             // The API key and secret come from the account item above the given item.
             var accountItem = AccountHelper.GetAccountItem(labelItem);
 
-            var mediaManager = new MediaManager
+            return new MediaManager
             {
                 Account =
                     new Account(accountItem[Templates.Account.ApiKey], accountItem[Templates.Account.ApiSecret])
             };
-
-            return mediaManager;
         }
     }
 }

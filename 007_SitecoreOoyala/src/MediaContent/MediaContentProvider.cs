@@ -462,8 +462,7 @@ namespace Sitecore.Ooyala.MediaContent
         protected virtual MediaManager GetMediaManager(Item assetItem)
         {
             Item item = AccountHelper.GetAccountItem(assetItem);
-            MediaManager mm = new MediaManager {Account = new Provider.Logic.Account(item[Templates.Account.ApiKey], item[Templates.Account.ApiSecret])};
-            return mm;
+            return new MediaManager {Account = new Provider.Logic.Account(item[Templates.Account.ApiKey], item[Templates.Account.ApiSecret])};
         }
     }
 }

@@ -135,8 +135,7 @@ namespace Sitecore.Ooyala.Searching
             }
 
             // The Search with Metadata get All items and going through all of them
-            var allItems2 = SearchWithMetadata(currentItem, type, status, nameText, descriptionText, createdFrom, createdTo, updatedFrom, updatedTo, metadataExp, pageNumber, out allPages, itemNumberPerPages);
-            return allItems2;
+            return SearchWithMetadata(currentItem, type, status, nameText, descriptionText, createdFrom, createdTo, updatedFrom, updatedTo, metadataExp, pageNumber, out allPages, itemNumberPerPages);
         }
 
         public static List<Item> SearchMedia(Item currentItem, OoyalaConstants.MediaType type)

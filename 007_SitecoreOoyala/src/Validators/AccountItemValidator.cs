@@ -51,13 +51,11 @@ namespace Sitecore.Ooyala.Validators
                 // True only when another account item (different ID) under the media library holds
                 // the same non-empty key and secret; the item being checked never counts against
                 // itself.
-                var isAccountDefinitionAlreadyExist = descendants.Any(
+                return descendants.Any(
                     item =>
                     item.TemplateID == Templates.Account.TemplateID && apiKey != string.Empty
                     && apiSecret != string.Empty && item[Templates.Account.ApiKey] == apiKey 
                     && item[Templates.Account.ApiSecret] == apiSecret && accountItemID != item.ID);
-
-                return isAccountDefinitionAlreadyExist;
             }
             catch (Exception ex)
             {

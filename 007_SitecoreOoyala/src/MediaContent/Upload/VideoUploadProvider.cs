@@ -262,8 +262,7 @@ namespace Sitecore.Ooyala.MediaContent.Upload
 			// attached only once for each account.
 			return providers.FirstOrDefault(pr =>
 				{
-					Account account = pr.Account;
-					return account.APIKey.Equals(apiKey) && pr.Account.APISecret.Equals(apiSecret);
+					return pr.Account.APIKey.Equals(apiKey) && pr.Account.APISecret.Equals(apiSecret);
 				}) ?? AddMediaManager(apiKey, apiSecret);
 		}
 

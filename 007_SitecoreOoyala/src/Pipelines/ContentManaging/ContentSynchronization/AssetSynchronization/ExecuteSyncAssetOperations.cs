@@ -202,9 +202,7 @@ namespace Sitecore.Ooyala.Pipelines.ContentManaging.ContentSynchronization.Asset
         {
             // Only childless buckets are collected, so a bucket emptied only by this pass's
             // deletions of its children is picked up, but its own parent bucket is not.
-            var bucketItems = rootItem.Axes.GetDescendants().Where(item => !item.HasChildren && item.TemplateID == Templates.ItemBuckets.Bucket.TemplateID).ToList();
-
-            return bucketItems;
+            return rootItem.Axes.GetDescendants().Where(item => !item.HasChildren && item.TemplateID == Templates.ItemBuckets.Bucket.TemplateID).ToList();
         }
     }
 }
