@@ -310,7 +310,7 @@ namespace Sitecore.Ooyala.OoyalaControls
             {
                 Error = string.Empty,
                 Action = Globalization.Translate.Text("Process is sarted."),
-                Status = 1
+                Status = LoadSyncResponseProperties.Processing
             };
             responce.Logs.Add(Globalization.Translate.Text("Process is stopped!"));
             Guid guidId;
