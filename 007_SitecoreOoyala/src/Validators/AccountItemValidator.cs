@@ -51,13 +51,11 @@ namespace Sitecore.Ooyala.Validators
                 // True only when another account item (different ID) under the media library holds
                 // the same non-empty key and secret; the item being checked never counts against
                 // itself.
-                var isAccountDefinitionAlreadyExist = descendants.Any(
+                return descendants.Any(
                     item =>
                     item.TemplateID == Templates.Account.TemplateID && apiKey != string.Empty
                     && apiSecret != string.Empty && item[Templates.Account.ApiKey] == apiKey 
                     && item[Templates.Account.ApiSecret] == apiSecret && accountItemID != item.ID);
-
-                return isAccountDefinitionAlreadyExist;
             }
             catch (Exception ex)
             {
@@ -185,10 +183,10 @@ namespace Sitecore.Ooyala.Validators
         }
 
 
-        /// <summary>The is nol null or childless.</summary>
+        /// <summary>The is not null or childless.</summary>
         /// <param name="item">The item.</param>
         /// <returns>The System.Boolean.</returns>
-        public static bool IsNolNullOrСhildless(Item item)
+        public static bool IsNotNullOrChildless(Item item)
         {
             // Returns true only for a non-null item that has children; a null item and a childless
             // item both give false.
