@@ -24,8 +24,8 @@ namespace Sitecore.Video.Brightcove.Json
     /// </summary>
     protected virtual DateTime DateFromUnix(string value)
     {
-      var longUnix = double.Parse(value);
-      var seconds = longUnix / 1000;
+      var milliseconds = double.Parse(value);
+      var seconds = milliseconds / 1000;
       return new DateTime(1970, 1, 1, 0, 0, 0).AddSeconds(seconds);
     }
 

@@ -377,10 +377,10 @@ namespace Sitecore.Video.Brightcove.XmlControls
         {
             get
             {
-                string str = StringUtil.GetString(base.ServerProperties["Mode"]);
-                if (!string.IsNullOrEmpty(str))
+                string mode = StringUtil.GetString(base.ServerProperties["Mode"]);
+                if (!string.IsNullOrEmpty(mode))
                 {
-                    return str;
+                    return mode;
                 }
                 // Defaults to "shell" when no mode was stored.
                 return "shell";

@@ -80,10 +80,10 @@ namespace Sitecore.Video.Brightcove.Entities.Items
                 var ids = ConvertTagNamesToItemIds(value);
 
                 //convert id into strings
-                var ar = ids.Select(id => id.ToString()).ToArray(); 
+                var tagIds = ids.Select(id => id.ToString()).ToArray(); 
 
-                //Concatenate ar using a delimiter of |
-                string filterTags = string.Join("|", ar); 
+                //Concatenate tagIds using a delimiter of |
+                string filterTags = string.Join("|", tagIds); 
 
                 //Set to field
                 field.Value = filterTags; 
@@ -121,12 +121,12 @@ namespace Sitecore.Video.Brightcove.Entities.Items
             get
             {
                 var retVal = PlaylistTypeOptions.PLAYS_TRAILING_WEEK;
-                string str = base["Playlist Type"];
+                string playlistType = base["Playlist Type"];
                 try
                 {
                     // Parse is case-sensitive here, unlike the player enums; an empty or unknown
                     // value defaults to PLAYS_TRAILING_WEEK.
-                    retVal = (PlaylistTypeOptions)System.Enum.Parse(typeof(PlaylistTypeOptions), str);
+                    retVal = (PlaylistTypeOptions)System.Enum.Parse(typeof(PlaylistTypeOptions), playlistType);
                 }
                 catch { } // no way to know if parse will succeed silently
                 return retVal;

@@ -52,12 +52,12 @@ namespace Sitecore.Video.Brightcove.Pipelines.Items.ImportPlaylist
 				ChangeItemName(innerItem, brightcovePlaylistIdAsItemName);
 			}
 
-			var brightcoveVideoName = args.PlaylistData.PlaylistName;
+			var brightcovePlaylistName = args.PlaylistData.PlaylistName;
 			// Each change is a separate edit, so nothing is written when both values already
 			// match.
-			if (!String.Equals(innerItem.Appearance.DisplayName, brightcoveVideoName))
+			if (!String.Equals(innerItem.Appearance.DisplayName, brightcovePlaylistName))
 			{
-				ChangeDisplayName(innerItem, brightcoveVideoName);
+				ChangeDisplayName(innerItem, brightcovePlaylistName);
 			}
 		}
 

@@ -44,9 +44,9 @@ namespace Sitecore.Video.Brightcove.Pipelines.Media.CreatePlaylist
       }
 
       // check if any new tags are needed
-      var videoData = args.Parameters.PlaylistData;
+      var playlistData = args.Parameters.PlaylistData;
       // The tags are read from the playlist data being sent, not from a video.
-      List<Sitecore.Data.Items.Item> newTagItems = VideoInboundManager.ImportTagsToSitecore(videoData, args.PlaylistLibraryItem);
+      List<Sitecore.Data.Items.Item> newTagItems = VideoInboundManager.ImportTagsToSitecore(playlistData, args.PlaylistLibraryItem);
       int newTagItemCount = newTagItems != null ? newTagItems.Count : 0;
 
       // log the results
