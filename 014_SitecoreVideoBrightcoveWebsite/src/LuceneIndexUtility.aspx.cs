@@ -53,7 +53,7 @@ namespace Sitecore.Video.Brightcove.Website
       }
     }
 
-    private IDictionary<string, Index> _GetSearchIndexes;
+    private IDictionary<string, Index> _searchIndexes;
 
     protected HtmlHead Head1;
     protected HtmlForm form1;
@@ -96,9 +96,9 @@ namespace Sitecore.Video.Brightcove.Website
       {
         if (li.Selected)
         {
-          var builder = new JobOptions("RebuildSearchIndex", "index", Sitecore.Client.Site.Name, new Builder(li.Value), "Rebuild");
-          builder.AfterLife = TimeSpan.FromMinutes(1);
-          var job = JobManager.Start(builder);
+          var jobOptions = new JobOptions("RebuildSearchIndex", "index", Sitecore.Client.Site.Name, new Builder(li.Value), "Rebuild");
+          jobOptions.AfterLife = TimeSpan.FromMinutes(1);
+          var job = JobManager.Start(jobOptions);
         }
       }
     }
@@ -107,12 +107,12 @@ namespace Sitecore.Video.Brightcove.Website
     {
       get
       {
-        if (_GetSearchIndexes == null)
+        if (_searchIndexes == null)
         {
-          var sc = Factory.CreateObject("search/configuration", true) as SearchConfiguration;
-          _GetSearchIndexes = sc.Indexes;
+          var searchConfiguration = Factory.CreateObject("search/configuration", true) as SearchConfiguration;
+          _searchIndexes = searchConfiguration.Indexes;
         }
-        return _GetSearchIndexes;
+        return _searchIndexes;
       }
     }
 
@@ -153,16 +153,16 @@ namespace Sitecore.Video.Brightcove.Website
 
     protected List<scSearchContrib.Searcher.Parameters.MultiFieldSearchParam.Refinement> GetRefinements()
     {
-      var refinlist = new List<scSearchContrib.Searcher.Parameters.MultiFieldSearchParam.Refinement>();
+      var refinements = new List<scSearchContrib.Searcher.Parameters.MultiFieldSearchParam.Refinement>();
       if (!string.IsNullOrEmpty(txtFieldName1.Text) && !string.IsNullOrEmpty(txtFieldValue1.Text))
       {
-        refinlist.Add(new MultiFieldSearchParam.Refinement(txtFieldName1.Text, txtFieldValue1.Text));
+        refinements.Add(new MultiFieldSearchParam.Refinement(txtFieldName1.Text, txtFieldValue1.Text));
       }
       if (!string.IsNullOrEmpty(txtFieldName2.Text) && !string.IsNullOrEmpty(txtFieldValue2.Text))
       {
-        refinlist.Add(new MultiFieldSearchParam.Refinement(txtFieldName2.Text, txtFieldValue2.Text));
+        refinements.Add(new MultiFieldSearchParam.Refinement(txtFieldName2.Text, txtFieldValue2.Text));
       }
-      return refinlist;
+      return refinements;
     }
 
     protected void btnSearch_Click(object sender, EventArgs e)
@@ -197,8 +197,8 @@ namespace Sitecore.Video.Brightcove.Website
           }, Sitecore.Search.QueryOccurance.Must, false, "", true, 0, 0);
         }
         var end = DateTime.Now;
-        TimeSpan dif = end.Subtract(start);
-        this.ltlResultCount.Text = results.Count + " results in " + dif.ToString();
+        TimeSpan elapsed = end.Subtract(start);
+        this.ltlResultCount.Text = results.Count + " results in " + elapsed.ToString();
         rptResult.DataSource = results;
         rptResult.DataBind();
       }
