@@ -28,7 +28,7 @@ namespace Sitecore.Video.Brightcove.Commands
 
     public override CommandState QueryState(CommandContext context)
     {
-      Assert.ArgumentNotNull((object) context, "context");
+      Assert.ArgumentNotNull(context, "context");
       // Hidden rather than disabled when migration is switched off, so editors never see the
       // command.
       if (!MigrationManager.EnableMigration)

@@ -28,7 +28,7 @@ namespace Sitecore.Video.Brightcove.Commands
 
     public override CommandState QueryState(CommandContext context)
     {
-      Assert.ArgumentNotNull((object) context, "context");
+      Assert.ArgumentNotNull(context, "context");
       if (!MigrationManager.EnableMigration)
         return CommandState.Hidden;
 

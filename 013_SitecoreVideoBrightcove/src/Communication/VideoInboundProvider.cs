@@ -42,9 +42,9 @@ namespace Sitecore.Video.Brightcove.Communication
             AccountItem item = null;
             if (result != null)
             {
-                // The cast goes through AccountItem's conversion from Item, whose result is not
+                // The assignment goes through AccountItem's conversion from Item, whose result is not
                 // checked again here.
-                item = (AccountItem)result;
+                item = result;
             }
 
             return item;
@@ -73,7 +73,7 @@ namespace Sitecore.Video.Brightcove.Communication
 
             if (item != null)
             {
-                account = (AccountItem)item;
+                account = item;
             }
 
             return account;

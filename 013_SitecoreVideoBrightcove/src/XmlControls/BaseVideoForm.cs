@@ -97,7 +97,7 @@ namespace Sitecore.Video.Brightcove.XmlControls
             long brightcoveId = -1;
             if (long.TryParse(WebUtil.GetQueryString("video"), out brightcoveId))
             {
-                VideoItem videoItem = (VideoItem)VideoEntityManager.GetVideoItem(brightcoveId, Database);
+                VideoItem videoItem = VideoEntityManager.GetVideoItem(brightcoveId, Database);
                 if (videoItem != null)
                 {
                     VideoDataContext.Folder = videoItem.InnerItem.ID.ToString();
@@ -107,7 +107,7 @@ namespace Sitecore.Video.Brightcove.XmlControls
             long playerId = -1;
             if (long.TryParse(WebUtil.GetQueryString("player"), out playerId))
             {
-                PlayerItem playerItem = (PlayerItem)VideoEntityManager.GetPlayerItem(playerId, Database);
+                PlayerItem playerItem = VideoEntityManager.GetPlayerItem(playerId, Database);
                 if (playerItem != null)
                 {
                     PlayerDataContext.Folder = playerItem.InnerItem.ID.ToString();
@@ -310,7 +310,7 @@ namespace Sitecore.Video.Brightcove.XmlControls
             // Only items of the player template count; folders chosen in the tree are rejected.
             if (selectedItem != null && selectedItem.TemplateID == BrightcoveTemplates.Player.ID)
             {
-                PlayerItem playerItem = (PlayerItem)selectedItem;
+                PlayerItem playerItem = selectedItem;
                 return playerItem;
             }
 
@@ -333,7 +333,7 @@ namespace Sitecore.Video.Brightcove.XmlControls
             {
                 // Selected items that cast to null are left out, so the list may be shorter than
                 // the selection.
-                playlistItem = (PlaylistItem)selectedItem;
+                playlistItem = selectedItem;
                 if (playlistItem != null)
                 {
                     results.Add(playlistItem);
@@ -365,7 +365,7 @@ namespace Sitecore.Video.Brightcove.XmlControls
                 return null;
             }
 
-            VideoItem videoItem = (VideoItem)selectedItem;
+            VideoItem videoItem = selectedItem;
             return videoItem;
         }
 

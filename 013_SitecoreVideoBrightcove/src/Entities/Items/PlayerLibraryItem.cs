@@ -57,7 +57,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
             var item = lookupField.TargetItem;
             if (item != null)
             {
-                return (PlayerItem) item;
+                return item;
             }
         }
             return null;

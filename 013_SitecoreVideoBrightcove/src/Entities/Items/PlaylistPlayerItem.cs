@@ -41,7 +41,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
 
                 // Yields null if the referenced item was deleted or does not convert to a
                 // playlist.
-                return (PlaylistItem) this.Database.GetItem(sitecoreId);
+                return this.Database.GetItem(sitecoreId);
             }
 
             set

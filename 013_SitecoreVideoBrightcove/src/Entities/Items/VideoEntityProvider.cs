@@ -23,11 +23,11 @@ namespace Sitecore.Video.Brightcove.Entities.Items
             var queryString = string.Format(".//*[@@templateid='{0}' and @Publisher ID='{1}']", BrightcoveTemplates.AccountFolder.ID, publisherId);
             var item = mediaLibraryRoot.Axes.SelectSingleItem(queryString);
 
-            // The cast runs before the null check, so the null check does not guard it.
-            AccountItem account = (AccountItem) item;
+            // The conversion runs before the null check, so the null check does not guard it.
+            AccountItem account = item;
             if (item != null)
             {
-                account = (AccountItem) item;
+                account = item;
             }
 
             return account;
@@ -42,7 +42,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
 
             if (item != null)
             {
-               videoLibrary = (VideoLibraryItem) item;
+               videoLibrary = item;
             }
 
             return videoLibrary;
@@ -67,7 +67,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
 
             if (item != null)
             {
-                playlistLibrary = (PlaylistLibraryItem)item;
+                playlistLibrary = item;
             }
 
             return playlistLibrary;
@@ -89,7 +89,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
 
             if (item != null)
             {
-                playerLibrary = (PlayerLibraryItem)item;
+                playerLibrary = item;
             }
 
             return playerLibrary;
@@ -155,7 +155,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
 
             if (item != null)
             {
-                tag = (TagFolderItem) item;
+                tag = item;
             }
 
             return tag;
@@ -271,7 +271,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
 
                 if (playerItem != null)
                 {
-                    output = (PlayerItem) playerItem;
+                    output = playerItem;
                 }
             }
 

@@ -39,7 +39,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
                 Sitecore.Data.ID sitecoreId = new Sitecore.Data.ID(id);
 
                 // Yields null if the referenced item was deleted or does not convert to a video.
-                return (VideoItem) this.Database.GetItem(sitecoreId);
+                return this.Database.GetItem(sitecoreId);
             }
 
             set

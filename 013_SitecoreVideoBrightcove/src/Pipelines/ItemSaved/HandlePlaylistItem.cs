@@ -50,7 +50,7 @@ namespace Sitecore.Video.Brightcove.Pipelines.ItemSaved
 
             VideoOutboundManager.UpdatePlaylist(new UpdatePlaylistCallArgs
                                                     {
-                                                        PlaylistItem = (PlaylistItem)args.ItemChanges.Item,
+                                                        PlaylistItem = args.ItemChanges.Item,
                                                         ItemChanges = args.ItemChanges,
                                                         Parameters = updatePlaylistParameters
                                                     });

@@ -47,7 +47,7 @@ namespace Sitecore.Video.Brightcove.Pipelines.ItemSaved
 
             VideoOutboundManager.UpdateVideo(new UpdateVideoCallArgs
             {
-                VideoItem = (VideoItem)args.ItemChanges.Item,
+                VideoItem = args.ItemChanges.Item,
                 ItemChanges = args.ItemChanges,
                 Parameters = updateVideoParameters
             });

@@ -55,7 +55,7 @@ namespace Sitecore.Video.Brightcove.Pipelines.Items.ImportVideo
 
       // The new item is added before security is disabled, so the current user needs create rights
       // on the library item.
-      VideoItem newVideoItem = (VideoItem)mediaLibraryItemInnerItem.Add(proposedItemName, templateItem);
+      VideoItem newVideoItem = mediaLibraryItemInnerItem.Add(proposedItemName, templateItem);
 
       using (new SecurityDisabler())
       {
@@ -82,7 +82,7 @@ namespace Sitecore.Video.Brightcove.Pipelines.Items.ImportVideo
       // Use this method if needing to do something special when the item exists
 
       // put the sitecore item onto the pipeline args
-      VideoItem videoItem = (VideoItem)item;
+      VideoItem videoItem = item;
       // When the item is not a valid video item, the pipeline is aborted without setting WasError.
       if (videoItem != null)
       {

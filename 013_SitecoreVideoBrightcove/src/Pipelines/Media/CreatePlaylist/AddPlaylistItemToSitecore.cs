@@ -59,7 +59,7 @@ namespace Sitecore.Video.Brightcove.Pipelines.Media.CreatePlaylist
       // must run first.
       string proposedItemName = ItemUtil.ProposeValidItemName(args.NewPlaylistId.ToString());
 
-      PlaylistItem newPlaylistItem = (PlaylistItem)playlistLibraryItemInnerItem.Add(proposedItemName, templateItem);
+      PlaylistItem newPlaylistItem = playlistLibraryItemInnerItem.Add(proposedItemName, templateItem);
 
       using (new SecurityDisabler())
       {

@@ -32,9 +32,9 @@ namespace Sitecore.Video.Brightcove.Pipelines.Media.UpdatePlaylist
         return;
       }
 
-      // The cast relies on a conversion from Item that can yield null; that null result is treated
+      // The assignment relies on a conversion from Item that can yield null; that null result is treated
       // as an error.
-      PlaylistItem playlistItem = (PlaylistItem)args.ItemChanges.Item;
+      PlaylistItem playlistItem = args.ItemChanges.Item;
       if (playlistItem == null)
       {
         Log.Error(string.Format("(Pipeline) - GetPlaylistItemFromItemChanges - Item {0} could not be converted into a PlaylistItem object", args.ItemChanges.Item.ID));
