@@ -55,7 +55,7 @@ namespace Sitecore.Video.Brightcove.Website.EditorTabs
         }
 
         /// <summary>
-        /// The cast runs only when the current item exists. Otherwise this stays null, and anything
+        /// The conversion runs only when the current item exists. Otherwise this stays null, and anything
         /// that reads PublisherId from it throws.
         /// </summary>
         protected virtual AccountItem AccountItem
@@ -64,7 +64,7 @@ namespace Sitecore.Video.Brightcove.Website.EditorTabs
             {
                 if (this._accountItem == null && this.CurrentItem != null)
                 {
-                    this._accountItem = (AccountItem)this.CurrentItem;
+                    this._accountItem = this.CurrentItem;
                 }
                 return this._accountItem;
             }

@@ -40,11 +40,11 @@ namespace Sitecore.Video.Brightcove.Website.EditorTabs
         {
             get
             {
-                // The cast runs only when the current item exists. A missing item leaves this
+                // The conversion runs only when the current item exists. A missing item leaves this
                 // null.
                 if (this._currentPlaylistLibraryItem == null && this.CurrentItem != null)
                 {
-                    this._currentPlaylistLibraryItem = (PlaylistLibraryItem)this.CurrentItem;
+                    this._currentPlaylistLibraryItem = this.CurrentItem;
                 }
                 return this._currentPlaylistLibraryItem;
             }

@@ -29,11 +29,11 @@ namespace Sitecore.Video.Brightcove.Website.EditorTabs
         {
             get
             {
-                // The cast runs only when the current item exists, so a missing item leaves this
+                // The conversion runs only when the current item exists, so a missing item leaves this
                 // null, and SetPlaylistInformationControls then shows the exception text.
                 if (this._currentPlaylistItem == null && this.CurrentItem != null)
                 {
-                    this._currentPlaylistItem = (PlaylistItem)this.CurrentItem;
+                    this._currentPlaylistItem = this.CurrentItem;
                 }
                 return this._currentPlaylistItem;
             }

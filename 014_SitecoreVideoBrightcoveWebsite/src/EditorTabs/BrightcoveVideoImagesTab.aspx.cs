@@ -53,7 +53,7 @@ namespace Sitecore.Video.Brightcove.Website.EditorTabs
             {
                 if (this._currentVideoItem == null && this.CurrentItem != null)
                 {
-                    this._currentVideoItem = (VideoItem)this.CurrentItem;
+                    this._currentVideoItem = this.CurrentItem;
                 }
 
                 return this._currentVideoItem;

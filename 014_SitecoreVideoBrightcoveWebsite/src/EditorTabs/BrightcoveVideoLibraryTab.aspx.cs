@@ -58,7 +58,7 @@ namespace Sitecore.Video.Brightcove.Website.EditorTabs
             {
                 if (this._currentVideoLibraryItem == null && this.CurrentItem != null)
                 {
-                    this._currentVideoLibraryItem = (VideoLibraryItem)this.CurrentItem;
+                    this._currentVideoLibraryItem = this.CurrentItem;
                 }
 
                 return this._currentVideoLibraryItem;
@@ -134,7 +134,7 @@ namespace Sitecore.Video.Brightcove.Website.EditorTabs
         {
             Database database = Sitecore.Data.Database.GetDatabase(Request.QueryString["database"]);
             ID id = new ID(Request.QueryString["id"]);
-            VideoLibraryItem folder = (VideoLibraryItem)database.GetItem(id);
+            VideoLibraryItem folder = database.GetItem(id);
 
             return folder;
         }

@@ -108,22 +108,22 @@ namespace Sitecore.Video.Brightcove.Website.EditorTabs
 
             if (dataSourceItem.TemplateID == BrightcoveTemplates.Video.ID)
             {
-                this.HandleVideoItem((VideoItem)dataSourceItem, player, playerItem);
+                this.HandleVideoItem(dataSourceItem, player, playerItem);
                 return;
             }
             else if (dataSourceItem.TemplateID == BrightcoveTemplates.VideoPlayer.ID)
             {
-                this.HandleVideoPlayerItem((VideoPlayerItem)dataSourceItem, player, playerItem);
+                this.HandleVideoPlayerItem(dataSourceItem, player, playerItem);
                 return;
             }
             else if (dataSourceItem.TemplateID == BrightcoveTemplates.Playlist.ID)
             {
-                this.HandlePlaylistItem((PlaylistItem)dataSourceItem, player, playerItem);
+                this.HandlePlaylistItem(dataSourceItem, player, playerItem);
                 return;
             }
             else if (dataSourceItem.TemplateID== BrightcoveTemplates.PlaylistPlayer.ID)
             {
-                this.HandlePlaylistPlayerItem((PlaylistPlayerItem)dataSourceItem, player, playerItem);
+                this.HandlePlaylistPlayerItem(dataSourceItem, player, playerItem);
                 return;
             }
 

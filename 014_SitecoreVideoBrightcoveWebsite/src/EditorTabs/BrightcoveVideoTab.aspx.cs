@@ -36,7 +36,7 @@ namespace Sitecore.Video.Brightcove.Website.EditorTabs
         #region Properties
 
         /// <summary>
-        /// The cast runs only when the current item exists, so a missing item leaves this null, and
+        /// The conversion runs only when the current item exists, so a missing item leaves this null, and
         /// the try in SetVideoInformationControls then shows the exception text.
         /// </summary>
         protected virtual VideoItem CurrentVideoItem
@@ -45,7 +45,7 @@ namespace Sitecore.Video.Brightcove.Website.EditorTabs
             {
                 if (this._currentVideoItem == null && this.CurrentItem != null)
                 {
-                    this._currentVideoItem = (VideoItem)this.CurrentItem;
+                    this._currentVideoItem = this.CurrentItem;
                 }
                 return this._currentVideoItem;
             }
