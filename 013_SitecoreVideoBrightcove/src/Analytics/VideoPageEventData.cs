@@ -24,15 +24,13 @@ namespace Sitecore.Video.Brightcove.Analytics
     {
       // The description is used both as constructor argument and as Name, which is what the
       // provider looks up.
-      var result = new PageEventData(VideoEventDescription)
+      return new PageEventData(VideoEventDescription)
       {
         Name = VideoEventDescription,
         DataKey = Key,
         Text = Text,
         Data = Data
       };
-
-      return result;
     }
     #endregion
   }

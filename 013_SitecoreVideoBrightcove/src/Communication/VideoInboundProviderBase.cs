@@ -50,8 +50,7 @@ namespace Sitecore.Video.Brightcove.Communication
           // Ancestor order is as the API returns it, so with several matches the one chosen
           // depends on that order. A null item throws.
           var ancestors = new List<Item>(item.Axes.GetAncestors());
-          var match = ancestors.FirstOrDefault(ancestorItem => ancestorItem.TemplateID.Equals(ancestorTemplateId));
-          return match;
+          return ancestors.FirstOrDefault(ancestorItem => ancestorItem.TemplateID.Equals(ancestorTemplateId));
       }
 
       #region Import to Sitecore

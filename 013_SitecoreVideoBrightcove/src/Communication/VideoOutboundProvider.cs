@@ -252,9 +252,7 @@ namespace Sitecore.Video.Brightcove.Communication
             RpcGetData rpcData = new RpcGetData {Parameters = parameters};
             RequestHelper helper = new RequestHelper();
 
-            VideoData videoData = helper.DoGet<VideoData>(readUrl, rpcData);
-
-            return videoData;
+            return helper.DoGet<VideoData>(readUrl, rpcData);
         }
 
         public override List<PlaylistData> FindAllPlaylists(FindAllPlaylistsCallArgs callArgs)
@@ -308,9 +306,7 @@ namespace Sitecore.Video.Brightcove.Communication
             RpcGetData rpcData = new RpcGetData {Parameters = parameters};
             RequestHelper helper = new RequestHelper();
 
-            PlaylistData playlistData = helper.DoGet<PlaylistData>(readUrl, rpcData);
-
-            return playlistData;
+            return helper.DoGet<PlaylistData>(readUrl, rpcData);
         }
 
         public override bool UpdatePlaylist(UpdatePlaylistCallArgs callArgs)
@@ -342,9 +338,7 @@ namespace Sitecore.Video.Brightcove.Communication
 
             // The implicit conversion from Item decides whether a null or unmatched item yields an
             // AccountItem.
-            AccountItem accountItem = item;
-
-            return accountItem;
+            return item;
         }
 
         public override ApiAccountSettings GetApiAccountSettings(long publisherId)

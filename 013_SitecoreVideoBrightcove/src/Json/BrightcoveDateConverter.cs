@@ -64,8 +64,7 @@ namespace Sitecore.Video.Brightcove.Json
 
     public override bool CanConvert(Type objectType)
     {
-			var result = typeof(DateTime?).IsAssignableFrom(objectType);
-      return result;
+			return typeof(DateTime?).IsAssignableFrom(objectType);
     }
   }
 }

@@ -52,8 +52,7 @@ namespace Sitecore.Video.Brightcove.Json
 
     public override bool CanConvert(Type objectType)
     {
-      var result = typeof(Dictionary<string, string>).IsAssignableFrom(objectType);
-      return result;
+      return typeof(Dictionary<string, string>).IsAssignableFrom(objectType);
     }
   }
 }

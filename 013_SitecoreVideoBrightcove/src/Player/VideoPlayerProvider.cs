@@ -63,8 +63,7 @@ namespace Sitecore.Video.Brightcove.Player
         protected virtual string GetRenderUrlOnly(VideoPlayerOptions options)
         {
             // The player page path is relative, so the URL resolves against the current site.
-            var url = options.ToUrl(@"/sitecore modules/Web/Brightcove/Player/Default.aspx");
-            return url;
+            return options.ToUrl(@"/sitecore modules/Web/Brightcove/Player/Default.aspx");
         }
 
         /// <summary>
@@ -83,9 +82,7 @@ namespace Sitecore.Video.Brightcove.Player
             var attributes = string.Join(" ", attributeDict.Select(a => string.Format("{0}=\"{1}\"", a.Key, a.Value)).ToArray());
 
             // LinkText is used both as the title attribute and as the visible text of the anchor.
-            var markup = string.Format("<a href=\"{0}\" {1} title=\"{2}\">{3}</a>", url, attributes, options.LinkText, options.LinkText);
-
-            return markup;
+            return string.Format("<a href=\"{0}\" {1} title=\"{2}\">{3}</a>", url, attributes, options.LinkText, options.LinkText);
         }
 
         /// <summary>
@@ -99,12 +96,10 @@ namespace Sitecore.Video.Brightcove.Player
             var url = this.GetRenderUrlOnly(options);
             // The frame is 5 pixels larger than the player in each direction; for a 480 by 270
             // player it is 485px by 275px.
-            var iFrameMarkup = string.Format(@"<iframe scrolling='no' width='{0}px' height='{1}px' style='padding:0; border:none' src='{2}'></iframe>",
+            return string.Format(@"<iframe scrolling='no' width='{0}px' height='{1}px' style='padding:0; border:none' src='{2}'></iframe>",
                 options.Width + 5,
                 options.Height + 5,
                 url);
-
-            return iFrameMarkup;
         }
 
 		/// <summary>

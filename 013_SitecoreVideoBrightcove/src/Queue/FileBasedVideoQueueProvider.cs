@@ -125,9 +125,7 @@ namespace Sitecore.Video.Brightcove.Queue
 			// that writes in the same tick for one action and publisher do not share a name.
 			var fileName = DateTime.Now.ToString("yyyyMMddHHmmssffff") + Guid.NewGuid().ToString("N") + queueItem.Action + queueItem.PublisherId + this.FileExtension;
 
-			var filePath = FileUtil.MakePath(directory.FullName, fileName);
-			
-			return filePath;
+			return FileUtil.MakePath(directory.FullName, fileName);
 		}
 
 		protected virtual void WriteQueueItemToFile(BrightcoveQueueItem queueItem)

@@ -118,8 +118,7 @@ namespace Sitecore.Video.Brightcove.Queue
         /// </summary>
         protected virtual Communication.Outbound.Input.FindAllPlaylistsParameters GetParametersForFindAllPlaylists()
         {
-            var parameters = new Communication.Outbound.Input.FindAllPlaylistsParameters();
-            return parameters;
+            return new Communication.Outbound.Input.FindAllPlaylistsParameters();
         }
 
         /// <summary>

@@ -21,18 +21,12 @@ namespace Sitecore.Video.Brightcove.Search
     /// </summary>
     public override int GetVideoCount(AccountItem accountItem)
     {
-      var videoItems = this.GetItems(BrightcoveTemplates.Video.ID.ToString(), accountItem.VideoLib.ID.ToString(), string.Empty);
-      var videoCount = videoItems.Count;
-
-      return (videoCount);
+      return this.GetItems(BrightcoveTemplates.Video.ID.ToString(), accountItem.VideoLib.ID.ToString(), string.Empty).Count;
     }
 
     public override int GetPlaylistCount(AccountItem accountItem)
     {
-      var playlistItems = this.GetItems(BrightcoveTemplates.Playlist.ID.ToString(), accountItem.PlaylistLib.ID.ToString(), string.Empty);
-      var playlistItemsCount = playlistItems.Count;
-
-      return (playlistItemsCount);
+      return this.GetItems(BrightcoveTemplates.Playlist.ID.ToString(), accountItem.PlaylistLib.ID.ToString(), string.Empty).Count;
     }
 
     /// <summary>
@@ -54,8 +48,7 @@ namespace Sitecore.Video.Brightcove.Search
       // QueryRunner is disposed after the query returns its list of SkinnyItems.
       using (var queryRunner = new QueryRunner(this.IndexName))
       {
-        var skinnyItems = queryRunner.GetItems(param);
-        return (skinnyItems);
+        return queryRunner.GetItems(param);
       }
     }
 
@@ -75,8 +68,7 @@ namespace Sitecore.Video.Brightcove.Search
 
       using (var queryRunner = new QueryRunner(this.IndexName))
       {
-        var skinnyItems = queryRunner.GetItems(param);
-        return (skinnyItems);
+        return queryRunner.GetItems(param);
       }
     }
 
@@ -93,8 +85,7 @@ namespace Sitecore.Video.Brightcove.Search
 
       using (var queryRunner = new QueryRunner(this.IndexName))
       {
-        var skinnyItems = queryRunner.GetItems(param);
-        return (skinnyItems);
+        return queryRunner.GetItems(param);
       }
     }
 
@@ -107,17 +98,13 @@ namespace Sitecore.Video.Brightcove.Search
     {
       get
       {
-        var setting = Settings.GetSetting("Brightcove.Search.Index.Name");
-
-        return (setting);
+        return Settings.GetSetting("Brightcove.Search.Index.Name");
       }
     }
 
     public override List<Item> GetItemListFromInformationCollection(List<SkinnyItem> skinnyItems)
     {
-      var items = SearchHelper.GetItemListFromInformationCollection(skinnyItems);
-
-      return (items);
+      return SearchHelper.GetItemListFromInformationCollection(skinnyItems);
     }
   }
 }

@@ -293,9 +293,7 @@ namespace Sitecore.Video.Brightcove.XmlControls
             var markup = VideoPlayerManager.GetRenderedPlayer(options);
 
             // Escaped so the markup can be passed as a literal into the client script call.
-            var markupEscaped = StringUtil.EscapeJavascriptString(markup);
-
-            return markupEscaped;
+            return StringUtil.EscapeJavascriptString(markup);
         }
 
         /// <summary>
@@ -310,8 +308,7 @@ namespace Sitecore.Video.Brightcove.XmlControls
             // Only items of the player template count; folders chosen in the tree are rejected.
             if (selectedItem != null && selectedItem.TemplateID == BrightcoveTemplates.Player.ID)
             {
-                PlayerItem playerItem = selectedItem;
-                return playerItem;
+                return selectedItem;
             }
 
             SheerResponse.Alert("Select a player.");
@@ -365,8 +362,7 @@ namespace Sitecore.Video.Brightcove.XmlControls
                 return null;
             }
 
-            VideoItem videoItem = selectedItem;
-            return videoItem;
+            return selectedItem;
         }
 
         /// <summary>

@@ -49,9 +49,7 @@ namespace Sitecore.Video.Brightcove.Communication.Outbound
       // The part delimiter is "--" followed by the boundary declared in the Content-Type header.
       // That header's boundary already begins with 29 dashes, so this uses 31 dashes to match.
       string head = "-------------------------------" + boundary + "\r\n" + "Content-Disposition: form-data; name=\"json\"" + "\r\n\r\n" + json + "\r\n";
-      var headBytes = Encoding.GetBytes(head);
-
-      return headBytes;
+      return Encoding.GetBytes(head);
     }
 
     protected virtual byte[] GetFilePart(string fileName, byte[] fileBytes, string boundary)
@@ -60,8 +58,7 @@ namespace Sitecore.Video.Brightcove.Communication.Outbound
       var headBytes = Encoding.GetBytes(head);
 
       // The file bytes are appended raw, with no encoding, after the part headers.
-      var result = headBytes.Concat(fileBytes).ToArray();
-      return result;
+      return headBytes.Concat(fileBytes).ToArray();
     }
 
     protected virtual byte[] GetFooter(string boundary, Encoding encoding)
@@ -87,9 +84,7 @@ namespace Sitecore.Video.Brightcove.Communication.Outbound
 
       byte[] footer = GetFooter(boundary, this.Encoding);
 
-      var formData = jsonPart.Concat(filePart).Concat(footer).ToArray();
-      
-      return formData;
+      return jsonPart.Concat(filePart).Concat(footer).ToArray();
     }
 
     protected virtual byte[] GetFormData(string json, string boundary)
@@ -148,9 +143,7 @@ namespace Sitecore.Video.Brightcove.Communication.Outbound
       // Now send the post
       var jsonResult = DoPostForJsonString(url, rpcData, fileName, fileBytes);
 
-      RpcPostResponse<T> rpcResult = JsonConvert.DeserializeObject<RpcPostResponse<T>>(jsonResult);
-
-      return rpcResult;
+      return JsonConvert.DeserializeObject<RpcPostResponse<T>>(jsonResult);
     }
 
     public virtual RpcPostResponse<T> DoPost<T>(string url, RpcPostData rpcData)
@@ -158,9 +151,7 @@ namespace Sitecore.Video.Brightcove.Communication.Outbound
       // Now send the post
       var jsonResult = DoPostForJsonString(url, rpcData, null, null);
 
-      RpcPostResponse<T> rpcResult = JsonConvert.DeserializeObject<RpcPostResponse<T>>(jsonResult);
-
-      return rpcResult;
+      return JsonConvert.DeserializeObject<RpcPostResponse<T>>(jsonResult);
     }
 
     public virtual RpcPostResponse DoPost(string url, RpcPostData rpcData)
@@ -168,9 +159,7 @@ namespace Sitecore.Video.Brightcove.Communication.Outbound
       // Now send the post
       var jsonResult = DoPostForJsonString(url, rpcData, null, null);
 
-      RpcPostResponse rpcResult = JsonConvert.DeserializeObject<RpcPostResponse>(jsonResult);
-
-      return rpcResult;
+      return JsonConvert.DeserializeObject<RpcPostResponse>(jsonResult);
     }
 
     /// <summary>
@@ -202,9 +191,7 @@ namespace Sitecore.Video.Brightcove.Communication.Outbound
       string result = reader.ReadToEnd();
       response.Close();
 
-      RpcGetListResponse<T> rpcResult = JsonConvert.DeserializeObject<RpcGetListResponse<T>>(result);
-
-      return rpcResult;
+      return JsonConvert.DeserializeObject<RpcGetListResponse<T>>(result);
     }
 
     public virtual T DoGet<T>(string url, RpcGetData rpcData)
@@ -232,9 +219,7 @@ namespace Sitecore.Video.Brightcove.Communication.Outbound
       string result = reader.ReadToEnd();
       response.Close();
 
-      T rpcResult = JsonConvert.DeserializeObject<T>(result);
-
-      return rpcResult;
+      return JsonConvert.DeserializeObject<T>(result);
     }
 
     #endregion

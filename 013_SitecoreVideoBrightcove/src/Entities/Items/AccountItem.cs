@@ -107,8 +107,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
       {
           // The cast goes through TagFolderItem's conversion from Item, which may get null when no
           // child has this template name.
-          var tagItem = (TagFolderItem)GetChildByTemplate(this.BrightcoveLibraryManagementFolder, "Brightcove Tag Folder");
-          return tagItem;
+          return (TagFolderItem)GetChildByTemplate(this.BrightcoveLibraryManagementFolder, "Brightcove Tag Folder");
       }
     }
 
@@ -150,9 +149,8 @@ namespace Sitecore.Video.Brightcove.Entities.Items
         // Any failure, such as a null parent, returns null instead of throwing.
         try
         {
-            var child = parent.GetChildren()
+            return parent.GetChildren()
                 .FirstOrDefault(c => string.Equals(c.TemplateName, templateName));
-            return child;
         }
         catch
         {

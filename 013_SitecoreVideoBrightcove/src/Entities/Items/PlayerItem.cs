@@ -18,8 +18,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
         {
             // Never returns null, with no template check, so any item (even null) becomes a
             // PlayerItem.
-            var playerItem = new PlayerItem(item);
-            return playerItem;
+            return new PlayerItem(item);
         }
 
         /// <summary>

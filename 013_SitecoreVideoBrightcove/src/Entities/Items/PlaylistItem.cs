@@ -156,8 +156,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
                 // Comma-separated longs, e.g. "12,,34" gives [12, 34]; a non-numeric entry makes
                 // the getter throw.
                 var data = base["Video Ids"].Split(new string[] { "," }, System.StringSplitOptions.RemoveEmptyEntries);
-                var ids = data.Select(s => System.Convert.ToInt64(s)).ToList();
-                return ids;
+                return data.Select(s => System.Convert.ToInt64(s)).ToList();
             }
             set
             {

@@ -31,8 +31,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
       get
       {
           // Stored as an ISO date string; an empty field gives the parser's default date.
-          var retVal = DateUtil.IsoDateToDateTime(InnerItem["Last Updated"]);
-        return retVal;
+          return DateUtil.IsoDateToDateTime(InnerItem["Last Updated"]);
       }
       // Written as an ISO date string.
       set { this.InnerItem["Last Updated"] = DateUtil.ToIsoDate(value, true); }

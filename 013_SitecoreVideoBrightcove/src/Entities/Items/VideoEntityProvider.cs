@@ -118,9 +118,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
             // throws.
             var brightcoveLibrary = db.GetItem(BrightcoveLibraryItem);
             // Videos are found by item name, which must equal the numeric id as decimal text.
-            var videoItem = GetDescendantByItemName(brightcoveLibrary, videoId.ToString());
-
-            return videoItem;
+            return GetDescendantByItemName(brightcoveLibrary, videoId.ToString());
         }
 
         public override Item GetPlaylistItem(long playlistId, Database db)
@@ -130,9 +128,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
             var brightcoveLibrary = db.GetItem(BrightcoveLibraryItem);
             // Playlists share the video lookup, so a video and a playlist with the same numeric
             // name can collide, and the first match wins.
-            var playlistItem = GetDescendantByItemName(brightcoveLibrary, playlistId.ToString());
-
-            return playlistItem;
+            return GetDescendantByItemName(brightcoveLibrary, playlistId.ToString());
         }
 
         public override Item GetPlayerItem(long playerId, Database db)
@@ -141,9 +137,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
 
             var brightcoveLibrary = db.GetItem(BrightcoveLibraryItem);
             // Players are matched on the "Player ID" field, not on the item name.
-            var playerItem = GetDescendantByFieldValue(brightcoveLibrary, "Player ID", playerId.ToString());
-
-            return playerItem;
+            return GetDescendantByFieldValue(brightcoveLibrary, "Player ID", playerId.ToString());
         }
 
         public override TagFolderItem GetTagFolderItem(AccountItem accountItem)
@@ -174,9 +168,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
         /// </summary>
         public override Item GetTagItem(string tagName, TagFolderItem tagFolderItem)
         {
-            var tag = GetDescendantByItemName(tagFolderItem.InnerItem, tagName);
-
-            return tag;
+            return GetDescendantByItemName(tagFolderItem.InnerItem, tagName);
         }
 
         public override List<Item> CreateTagItems(List<string> tagNames, TagFolderItem tagFolderItem)
@@ -205,9 +197,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
             Assert.ArgumentNotNull(item, "item");
 
             // Uses the nearest ancestor account folder, so the item must sit inside an account.
-            var account = GetFirstAncestor(item, BrightcoveTemplates.AccountFolder.ID);
-
-            return account;
+            return GetFirstAncestor(item, BrightcoveTemplates.AccountFolder.ID);
         }
 
         public override bool IsVideoItem(Item item)

@@ -56,9 +56,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
             // Only the field name is checked. A null value formats as an empty string and matches
             // empty fields.
             var queryString = string.Format(".//*[@#{0}# = '{1}']", fieldName, value);
-            var item = rootItem.Axes.SelectSingleItem(queryString);
-
-            return item;
+            return rootItem.Axes.SelectSingleItem(queryString);
         }
 
         /// <summary>
@@ -70,9 +68,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
             Assert.ArgumentNotNullOrEmpty(itemName, "itemName");
 
             var queryString = string.Format(".//*[@@name = '{0}']", itemName);
-            var item = rootItem.Axes.SelectSingleItem(queryString);
-
-            return item;
+            return rootItem.Axes.SelectSingleItem(queryString);
         }
 
         /// <summary>
@@ -93,9 +89,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
             Assert.ArgumentCondition(!templateId.IsNull, "templateId", "templateId cannot be null");
             
             var queryString = string.Format(".//*[@@templateid='{0}']", templateId);
-            var item = rootItem.Axes.SelectSingleItem(queryString);
-            
-            return item;
+            return rootItem.Axes.SelectSingleItem(queryString);
         }
 
         public virtual Item GetChildByTemplateId(Item parentItem, ID templateId)
@@ -103,9 +97,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
             Assert.ArgumentNotNull(parentItem, "parentItem");
 
             var queryString = string.Format("./*[@@templateid='{0}']", templateId);
-            var item = parentItem.Axes.SelectSingleItem(queryString);
-
-            return item;
+            return parentItem.Axes.SelectSingleItem(queryString);
         }
 
         /// <summary>
@@ -116,9 +108,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
             Assert.ArgumentNotNull(parentItem, "parentItem");
 
             var queryString = string.Format("./*[@@templateid='{0}']", templateId);
-            var items = parentItem.Axes.SelectItems(queryString);
-
-            return items;
+            return parentItem.Axes.SelectItems(queryString);
         }
 
         public virtual Item[] GetDescendantsByTemplateId(Item parentItem, ID templateId)
@@ -126,9 +116,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
             Assert.ArgumentNotNull(parentItem, "parentItem");
 
             var queryString = string.Format(".//*[@@templateid='{0}']", templateId);
-            var items = parentItem.Axes.SelectItems(queryString);
-
-            return items;
+            return parentItem.Axes.SelectItems(queryString);
         }
 
         public virtual Item[] GetChildrenByTemplateName(Item parentItem, string templateName)
@@ -137,9 +125,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
             Assert.ArgumentNotNullOrEmpty(templateName, "templateName");
 
             var queryString = string.Format("./*[@@templatename='{0}']", templateName);
-            var items = parentItem.Axes.SelectItems(queryString);
-
-            return items;
+            return parentItem.Axes.SelectItems(queryString);
         }
 
         public virtual Item GetChildByTemplateName(Item parentItem, string templateName)
@@ -148,9 +134,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
             Assert.ArgumentNotNullOrEmpty(templateName, "templateName");
 
             var queryString = string.Format("./*[@@templatename='{0}']", templateName);
-            var item = parentItem.Axes.SelectSingleItem(queryString);
-
-            return item;
+            return parentItem.Axes.SelectSingleItem(queryString);
         }
 
         /// <summary>
@@ -165,9 +149,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
             var op = requireBoth ? "and" : "or";
             string queryString = string.Format("./*[@@templatename ='{0}' {1} @@name = '{2}']", templateName, op, itemName);
 
-            var item = parentItem.Axes.SelectSingleItem(queryString);
-
-            return item;
+            return parentItem.Axes.SelectSingleItem(queryString);
         }
 
         public virtual Item[] GetChildrenByTemplateNames(Item parentItem, System.Collections.Generic.List<string> templateNames)
@@ -184,9 +166,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
 
             var templateNameComparison = string.Join(" or ", templateNameTerms.ToArray());
             var queryString = string.Format("./*[{0}]", templateNameComparison);
-            var items = parentItem.Axes.SelectItems(queryString);
-
-            return items;
+            return parentItem.Axes.SelectItems(queryString);
         }
 
         /// <summary>
@@ -216,9 +196,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
 
             var templateNameComparison = string.Join(" or ", templateNameTerms.ToArray());
             var queryString = string.Format(".//*[{0}]", templateNameComparison);
-            var items = parentItem.Axes.SelectItems(queryString);
-
-            return items;
+            return parentItem.Axes.SelectItems(queryString);
         }
     }
 }

@@ -24,9 +24,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
         {
             get
             {
-                var lastUpdateValue = DateUtil.IsoDateToDateTime(this["Last Updated"]);
-
-                return lastUpdateValue;
+                return DateUtil.IsoDateToDateTime(this["Last Updated"]);
             }
             set
             {

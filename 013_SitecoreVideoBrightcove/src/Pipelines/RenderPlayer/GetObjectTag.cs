@@ -30,14 +30,12 @@ namespace Sitecore.Video.Brightcove.Pipelines.RenderPlayer
 
       var videoPlayerOptions = args.VideoPlayerOptions;
 
-      var objectElement = new XElement(
+      return new XElement(
         "object",
         new XAttribute("id", videoPlayerOptions.ObjectTagId),
         new XAttribute("class", "BrightcoveExperience"),
         new XAttribute("codebase", "http://download.macromedia.com/pub/shockwave/cabs/flash/swflash.cab#version=9,0,47,0"),
         this.GetChildrenForObjectTag(args));
-
-      return (objectElement);
     }
 
     protected virtual List<XElement> GetChildrenForObjectTag(RenderPlayerArgs args)
@@ -56,12 +54,10 @@ namespace Sitecore.Video.Brightcove.Pipelines.RenderPlayer
         value = ((bool)value).ToString().ToLower();
       }
 
-      var paramTag = new XElement(
+      return new XElement(
         "param",
         new XAttribute("name", name),
         new XAttribute("value", value ?? string.Empty));
-
-      return (paramTag);
     }
 
     protected virtual List<XElement> GetParamTags(RenderPlayerArgs args)
@@ -136,7 +132,7 @@ namespace Sitecore.Video.Brightcove.Pipelines.RenderPlayer
         playerIdName = "&playerKey=" + videoPlayerOptions.PlayerId;
       }
 
-      var embedElement = new XElement(
+      return new XElement(
         "embed",
         new XAttribute("src", "http://c.brightcove.com/services/viewer/federated_f9?isVid=1"),
         new XAttribute("bgcolor", videoPlayerOptions.BackgroundColor ?? string.Empty),
@@ -151,8 +147,6 @@ namespace Sitecore.Video.Brightcove.Pipelines.RenderPlayer
         new XAttribute("swLiveConnect", true),
         new XAttribute("allowScriptAccess", "always"),
         new XAttribute("pluginspage", "http://www.macromedia.com/shockwave/download/index.cgi?P1_Prod_Version=ShockwaveFlash"));
-
-      return (embedElement);
     }
   }
 }

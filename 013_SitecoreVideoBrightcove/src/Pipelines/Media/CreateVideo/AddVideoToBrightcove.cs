@@ -51,8 +51,7 @@ namespace Sitecore.Video.Brightcove.Pipelines.Media.CreateVideo
     /// </summary>
     protected virtual RpcPostData GetRpcData(CreateVideoArgs args)
     {
-      var postData = new RpcPostData { Method = "create_video", Parameters = args.Parameters };
-      return postData;
+      return new RpcPostData { Method = "create_video", Parameters = args.Parameters };
     }
   }
 }

@@ -16,13 +16,11 @@ namespace Sitecore.Video.Brightcove.Pipelines.Media.GetUploadStatus
     /// </summary>
     protected virtual RpcPostData GetRpcData(GetUploadStatusArgs args)
     {
-      var rpcData = new RpcPostData
+      return new RpcPostData
                     {
                       Method = "get_upload_status",
                       Parameters = args.Parameters
                     };
-
-      return rpcData;
     }
 
     /// <summary>

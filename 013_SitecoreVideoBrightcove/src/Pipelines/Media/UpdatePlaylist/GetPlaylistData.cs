@@ -82,7 +82,7 @@ namespace Sitecore.Video.Brightcove.Pipelines.Media.UpdatePlaylist
     /// </summary>
     protected virtual PlaylistData ConvertPlaylistItemToPlaylistData(PlaylistItem playlistItem)
     {
-      PlaylistData data = new PlaylistData
+      return new PlaylistData
       {
         AccountId = playlistItem.AccountId,
         FilterTags = ((MultilistField)playlistItem.InnerItem.Fields["Filter Tags"]).GetItems().Select(i => i.Name).ToList(),
@@ -92,7 +92,6 @@ namespace Sitecore.Video.Brightcove.Pipelines.Media.UpdatePlaylist
         ReferenceId = playlistItem.ReferenceId,
         ShortDescription = playlistItem.ShortDescription
       };
-      return data;
     }
 
     /// <summary>

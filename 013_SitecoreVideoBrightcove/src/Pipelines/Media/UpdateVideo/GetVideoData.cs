@@ -87,7 +87,7 @@ namespace Sitecore.Video.Brightcove.Pipelines.Media.UpdateVideo
 
     protected virtual VideoData ConvertVideoItemToVideoData(VideoItem videoItem)
     {
-      var videoData = new VideoData
+      return new VideoData
       {
         VideoId = videoItem.BrightcoveId,
         VideoName = videoItem.BrightcoveName,
@@ -99,8 +99,6 @@ namespace Sitecore.Video.Brightcove.Pipelines.Media.UpdateVideo
         ShortDescription = videoItem.ShortDescription,
         Tags = ((MultilistField)videoItem.InnerItem.Fields["Tags"]).GetItems().Select(i => i.Name).ToList(),
       };
-
-      return videoData;
     }
 
     /// <summary>
