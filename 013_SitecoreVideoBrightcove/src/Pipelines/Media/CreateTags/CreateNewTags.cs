@@ -84,8 +84,7 @@ namespace Sitecore.Video.Brightcove.Pipelines.Media.CreateTags
             // The letter folder is found by searching all descendants and is created when missing.
             if (possibleTagItemParent == null)
             {
-                var folderTemplateId = TemplateIDs.Folder;
-                possibleTagItemParent = tagFolderItem.InnerItem.Add(tagItemParentName, new TemplateID(folderTemplateId));
+                possibleTagItemParent = tagFolderItem.InnerItem.Add(tagItemParentName, new TemplateID(TemplateIDs.Folder));
                 Diagnostics.Log.Info(string.Format("(Pipeline) - CreateNewTags - Created new parent item {0} for tags that start with '{1}'.", possibleTagItemParent.ID, tagItemParentName));
 
             }

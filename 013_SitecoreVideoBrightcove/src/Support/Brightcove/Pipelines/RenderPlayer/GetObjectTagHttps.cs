@@ -14,9 +14,7 @@ namespace Support.Brightcove.Pipelines.RenderPlayer
     {
       var paramTags = base.GetParamTags(args);
 
-      var secureConnectionsTag = this.GetParamTag(
-        "secureConnections", true);
-      paramTags.Add(secureConnectionsTag);
+      paramTags.Add(this.GetParamTag("secureConnections", true));
 
       return (paramTags);
     }
