@@ -43,8 +43,7 @@ namespace Sitecore.Video.Brightcove.Website.EditorTabs
             var queueFileName = Path.GetFileNameWithoutExtension(queueItem.QueueId);
             queueFileName = queueFileName.Substring(0, Math.Min(14, queueFileName.Length));
             var format = "<tr><td>{0}</td><td>{1}</td><td>{2}</td><td>{3}</td></tr>";
-            var markup = String.Format(format, queueFileName, queueItem.Action, queueItem.PublisherId, itemName);
-            return markup;
+            return String.Format(format, queueFileName, queueItem.Action, queueItem.PublisherId, itemName);
 
         }
 

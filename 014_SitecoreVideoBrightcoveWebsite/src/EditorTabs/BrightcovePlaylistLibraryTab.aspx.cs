@@ -113,8 +113,7 @@ namespace Sitecore.Video.Brightcove.Website.EditorTabs
             // CurrentItem. An id value that is not a valid ID throws here.
             var database = Database.GetDatabase(this.Request.QueryString["database"]);
             var itemId = new ID(this.Request.QueryString["id"]);
-            var playlistLibraryItem = (PlaylistLibraryItem)database.GetItem(itemId);
-            return playlistLibraryItem;
+            return (PlaylistLibraryItem)database.GetItem(itemId);
         }
 
         protected virtual void btnAddPlaylist_Click(object sender, EventArgs e)

@@ -134,9 +134,7 @@ namespace Sitecore.Video.Brightcove.Website.EditorTabs
         {
             Database database = Sitecore.Data.Database.GetDatabase(Request.QueryString["database"]);
             ID id = new ID(Request.QueryString["id"]);
-            VideoLibraryItem folder = database.GetItem(id);
-
-            return folder;
+            return database.GetItem(id);
         }
 
         protected virtual void btnAddVideo_Click(object sender, EventArgs e)

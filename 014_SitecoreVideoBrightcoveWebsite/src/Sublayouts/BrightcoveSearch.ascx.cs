@@ -144,8 +144,7 @@ namespace Sitecore.Video.Brightcove.Website.Sublayouts
       var link = string.Format("scForm.getParentForm().postRequest('','','','item:load(id={0},version={1},language={2})'); return false;",
         item.ID, item.Version, item.Language);
       var text = HttpUtility.HtmlEncode(item.DisplayName);
-      var markup = string.Format("<a href=\"#\" onclick=\"{0}\">{1}</a>", link, text);
-      return markup;
+      return string.Format("<a href=\"#\" onclick=\"{0}\">{1}</a>", link, text);
     }
 
     protected virtual string GetBrightcoveId(Item item)

@@ -36,8 +36,7 @@ namespace Sitecore.Video.Brightcove.Website.Sublayouts
     {
       var sublayout = (Sublayout)this.Parent;
       var path = sublayout.DataSource;
-      var dataSourceItem = Sitecore.Context.Database.GetItem(path);
-      return dataSourceItem;
+      return Sitecore.Context.Database.GetItem(path);
     }
 
     protected virtual void SetVideoPlayerFromDataSourceItem(VideoPlayer player, Item dataSourceItem)
@@ -77,8 +76,7 @@ namespace Sitecore.Video.Brightcove.Website.Sublayouts
         return null;
       }
 
-      var playerItem = new PlayerItem(dataSourceItem.Parent);
-      return playerItem;
+      return new PlayerItem(dataSourceItem.Parent);
     }
 
     protected virtual void HandleSingleVideo(VideoPlayer player, Item dataSourceItem, PlayerItem playerItem)
