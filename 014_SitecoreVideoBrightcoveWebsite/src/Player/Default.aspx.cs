@@ -30,8 +30,7 @@ namespace Sitecore.Video.Brightcove.Website.Player
 
       var options = new VideoPlayerOptions();
       var values = request.QueryString;
-      string database = values["database"];
-      options.DatabaseName = database;
+      options.DatabaseName = values["database"];
       string embedCode = values["embedCode"];
       Assert.ArgumentNotNullOrEmpty(embedCode, "values[\"embedCode\"]");
       this.SetOptionsFromEmbedCodeValue(embedCode, options);

@@ -153,8 +153,7 @@ namespace Sitecore.Video.Brightcove.Website.Sublayouts
       if (item.TemplateID == BrightcoveTemplates.Playlist.ID)
       {
         var playlist = new PlaylistItem(item);
-        var id = playlist.BrightcoveId;
-        result = id.ToString();
+        result = playlist.BrightcoveId.ToString();
       
       }
       else if (item.TemplateID == BrightcoveTemplates.Video.ID)
