@@ -97,7 +97,7 @@ namespace Sitecore.Video.Brightcove.XmlControls
             long brightcoveId = -1;
             if (long.TryParse(WebUtil.GetQueryString("video"), out brightcoveId))
             {
-                VideoItem videoItem = (VideoItem)VideoEntityManager.GetVideoItem(brightcoveId, Database);
+                VideoItem videoItem = VideoEntityManager.GetVideoItem(brightcoveId, Database);
                 if (videoItem != null)
                 {
                     VideoDataContext.Folder = videoItem.InnerItem.ID.ToString();
@@ -107,7 +107,7 @@ namespace Sitecore.Video.Brightcove.XmlControls
             long playerId = -1;
             if (long.TryParse(WebUtil.GetQueryString("player"), out playerId))
             {
-                PlayerItem playerItem = (PlayerItem)VideoEntityManager.GetPlayerItem(playerId, Database);
+                PlayerItem playerItem = VideoEntityManager.GetPlayerItem(playerId, Database);
                 if (playerItem != null)
                 {
                     PlayerDataContext.Folder = playerItem.InnerItem.ID.ToString();
@@ -293,9 +293,7 @@ namespace Sitecore.Video.Brightcove.XmlControls
             var markup = VideoPlayerManager.GetRenderedPlayer(options);
 
             // Escaped so the markup can be passed as a literal into the client script call.
-            var markupEscaped = StringUtil.EscapeJavascriptString(markup);
-
-            return markupEscaped;
+            return StringUtil.EscapeJavascriptString(markup);
         }
 
         /// <summary>
@@ -310,8 +308,7 @@ namespace Sitecore.Video.Brightcove.XmlControls
             // Only items of the player template count; folders chosen in the tree are rejected.
             if (selectedItem != null && selectedItem.TemplateID == BrightcoveTemplates.Player.ID)
             {
-                PlayerItem playerItem = (PlayerItem)selectedItem;
-                return playerItem;
+                return selectedItem;
             }
 
             SheerResponse.Alert("Select a player.");
@@ -333,7 +330,7 @@ namespace Sitecore.Video.Brightcove.XmlControls
             {
                 // Selected items that cast to null are left out, so the list may be shorter than
                 // the selection.
-                playlistItem = (PlaylistItem)selectedItem;
+                playlistItem = selectedItem;
                 if (playlistItem != null)
                 {
                     results.Add(playlistItem);
@@ -365,8 +362,7 @@ namespace Sitecore.Video.Brightcove.XmlControls
                 return null;
             }
 
-            VideoItem videoItem = (VideoItem)selectedItem;
-            return videoItem;
+            return selectedItem;
         }
 
         /// <summary>
@@ -377,10 +373,10 @@ namespace Sitecore.Video.Brightcove.XmlControls
         {
             get
             {
-                string str = StringUtil.GetString(base.ServerProperties["Mode"]);
-                if (!string.IsNullOrEmpty(str))
+                string mode = StringUtil.GetString(base.ServerProperties["Mode"]);
+                if (!string.IsNullOrEmpty(mode))
                 {
-                    return str;
+                    return mode;
                 }
                 // Defaults to "shell" when no mode was stored.
                 return "shell";

@@ -40,11 +40,11 @@ namespace Sitecore.Video.Brightcove.Website.EditorTabs
         {
             get
             {
-                // The cast runs only when the current item exists. A missing item leaves this
+                // The conversion runs only when the current item exists. A missing item leaves this
                 // null.
                 if (this._currentPlaylistLibraryItem == null && this.CurrentItem != null)
                 {
-                    this._currentPlaylistLibraryItem = (PlaylistLibraryItem)this.CurrentItem;
+                    this._currentPlaylistLibraryItem = this.CurrentItem;
                 }
                 return this._currentPlaylistLibraryItem;
             }
@@ -113,8 +113,7 @@ namespace Sitecore.Video.Brightcove.Website.EditorTabs
             // CurrentItem. An id value that is not a valid ID throws here.
             var database = Database.GetDatabase(this.Request.QueryString["database"]);
             var itemId = new ID(this.Request.QueryString["id"]);
-            var playlistLibraryItem = (PlaylistLibraryItem)database.GetItem(itemId);
-            return playlistLibraryItem;
+            return (PlaylistLibraryItem)database.GetItem(itemId);
         }
 
         protected virtual void btnAddPlaylist_Click(object sender, EventArgs e)

@@ -144,8 +144,7 @@ namespace Sitecore.Video.Brightcove.Website.Sublayouts
       var link = string.Format("scForm.getParentForm().postRequest('','','','item:load(id={0},version={1},language={2})'); return false;",
         item.ID, item.Version, item.Language);
       var text = HttpUtility.HtmlEncode(item.DisplayName);
-      var markup = string.Format("<a href=\"#\" onclick=\"{0}\">{1}</a>", link, text);
-      return markup;
+      return string.Format("<a href=\"#\" onclick=\"{0}\">{1}</a>", link, text);
     }
 
     protected virtual string GetBrightcoveId(Item item)
@@ -154,8 +153,7 @@ namespace Sitecore.Video.Brightcove.Website.Sublayouts
       if (item.TemplateID == BrightcoveTemplates.Playlist.ID)
       {
         var playlist = new PlaylistItem(item);
-        var id = playlist.BrightcoveId;
-        result = id.ToString();
+        result = playlist.BrightcoveId.ToString();
       
       }
       else if (item.TemplateID == BrightcoveTemplates.Video.ID)

@@ -23,11 +23,11 @@ namespace Sitecore.Video.Brightcove.Entities.Items
             var queryString = string.Format(".//*[@@templateid='{0}' and @Publisher ID='{1}']", BrightcoveTemplates.AccountFolder.ID, publisherId);
             var item = mediaLibraryRoot.Axes.SelectSingleItem(queryString);
 
-            // The cast runs before the null check, so the null check does not guard it.
-            AccountItem account = (AccountItem) item;
+            // The conversion runs before the null check, so the null check does not guard it.
+            AccountItem account = item;
             if (item != null)
             {
-                account = (AccountItem) item;
+                account = item;
             }
 
             return account;
@@ -42,7 +42,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
 
             if (item != null)
             {
-               videoLibrary = (VideoLibraryItem) item;
+               videoLibrary = item;
             }
 
             return videoLibrary;
@@ -67,7 +67,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
 
             if (item != null)
             {
-                playlistLibrary = (PlaylistLibraryItem)item;
+                playlistLibrary = item;
             }
 
             return playlistLibrary;
@@ -89,7 +89,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
 
             if (item != null)
             {
-                playerLibrary = (PlayerLibraryItem)item;
+                playerLibrary = item;
             }
 
             return playerLibrary;
@@ -118,9 +118,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
             // throws.
             var brightcoveLibrary = db.GetItem(BrightcoveLibraryItem);
             // Videos are found by item name, which must equal the numeric id as decimal text.
-            var videoItem = GetDescendantByItemName(brightcoveLibrary, videoId.ToString());
-
-            return videoItem;
+            return GetDescendantByItemName(brightcoveLibrary, videoId.ToString());
         }
 
         public override Item GetPlaylistItem(long playlistId, Database db)
@@ -130,9 +128,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
             var brightcoveLibrary = db.GetItem(BrightcoveLibraryItem);
             // Playlists share the video lookup, so a video and a playlist with the same numeric
             // name can collide, and the first match wins.
-            var playlistItem = GetDescendantByItemName(brightcoveLibrary, playlistId.ToString());
-
-            return playlistItem;
+            return GetDescendantByItemName(brightcoveLibrary, playlistId.ToString());
         }
 
         public override Item GetPlayerItem(long playerId, Database db)
@@ -141,9 +137,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
 
             var brightcoveLibrary = db.GetItem(BrightcoveLibraryItem);
             // Players are matched on the "Player ID" field, not on the item name.
-            var playerItem = GetDescendantByFieldValue(brightcoveLibrary, "Player ID", playerId.ToString());
-
-            return playerItem;
+            return GetDescendantByFieldValue(brightcoveLibrary, "Player ID", playerId.ToString());
         }
 
         public override TagFolderItem GetTagFolderItem(AccountItem accountItem)
@@ -155,7 +149,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
 
             if (item != null)
             {
-                tag = (TagFolderItem) item;
+                tag = item;
             }
 
             return tag;
@@ -174,9 +168,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
         /// </summary>
         public override Item GetTagItem(string tagName, TagFolderItem tagFolderItem)
         {
-            var tag = GetDescendantByItemName(tagFolderItem.InnerItem, tagName);
-
-            return tag;
+            return GetDescendantByItemName(tagFolderItem.InnerItem, tagName);
         }
 
         public override List<Item> CreateTagItems(List<string> tagNames, TagFolderItem tagFolderItem)
@@ -205,9 +197,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
             Assert.ArgumentNotNull(item, "item");
 
             // Uses the nearest ancestor account folder, so the item must sit inside an account.
-            var account = GetFirstAncestor(item, BrightcoveTemplates.AccountFolder.ID);
-
-            return account;
+            return GetFirstAncestor(item, BrightcoveTemplates.AccountFolder.ID);
         }
 
         public override bool IsVideoItem(Item item)
@@ -271,7 +261,7 @@ namespace Sitecore.Video.Brightcove.Entities.Items
 
                 if (playerItem != null)
                 {
-                    output = (PlayerItem) playerItem;
+                    output = playerItem;
                 }
             }
 
