@@ -32,7 +32,7 @@ namespace Sitecore.ItemBucket.Kernel.Common.Providers
                 var chainInfo = Enumerable.ToList(Enumerable.Select(itemsChain, ancestor => new { ancestor.Name, ancestor.TemplateID, Item = ancestor }));
                 // Fewer than five ancestors also fails this match, so shallow items keep the
                 // standard address.
-                var eggStructure = Enumerable.SequenceEqual(Enumerable.Select(chainInfo, f => f.TemplateID), new Sitecore.Data.ID[]{
+                var isBucketFolderChain = Enumerable.SequenceEqual(Enumerable.Select(chainInfo, f => f.TemplateID), new Sitecore.Data.ID[]{
                 Sitecore.ItemBucket.Kernel.Util.Config.ContainerTemplateId,
                 Sitecore.ItemBucket.Kernel.Util.Config.ContainerTemplateId,
                 Sitecore.ItemBucket.Kernel.Util.Config.ContainerTemplateId,
@@ -46,7 +46,7 @@ namespace Sitecore.ItemBucket.Kernel.Common.Providers
                 2,
                 2,
                 4});
-                if (validFolderLenght && eggStructure)
+                if (validFolderLenght && isBucketFolderChain)
                 {
                     // The last entry is the outermost of the five folders, the four-character one.
                     Sitecore.Data.Items.Item section = Enumerable.Last(chainInfo).Item;
