@@ -62,16 +62,16 @@ namespace Sitecore.MediaFramework.Brightcove.Migration.Migrators
           continue;
         }
 
-        var tmpl = item.TemplateID.ToString();
-        if (tmpl != Constants.StringValues.OldTemplatesIDs.Video && tmpl != Constants.StringValues.OldTemplatesIDs.Playlist && tmpl != Constants.StringValues.OldTemplatesIDs.Player && tmpl != Constants.StringValues.OldTemplatesIDs.VideoRendering && tmpl != Constants.StringValues.OldTemplatesIDs.PlaylistRendering)
+        var templateId = item.TemplateID.ToString();
+        if (templateId != Constants.StringValues.OldTemplatesIDs.Video && templateId != Constants.StringValues.OldTemplatesIDs.Playlist && templateId != Constants.StringValues.OldTemplatesIDs.Player && templateId != Constants.StringValues.OldTemplatesIDs.VideoRendering && templateId != Constants.StringValues.OldTemplatesIDs.PlaylistRendering)
         {
           continue;
         }
 
         // Old player items map by their player id field; video and playlist items map by their ID
         // field.
-        var playerId = tmpl == Constants.StringValues.OldTemplatesIDs.Player ? item[Constants.Names.ItemFields.PlayerID] : item[Constants.Names.ItemFields.ID];
-        if (tmpl == Constants.StringValues.OldTemplatesIDs.VideoRendering || tmpl == Constants.StringValues.OldTemplatesIDs.PlaylistRendering)
+        var playerId = templateId == Constants.StringValues.OldTemplatesIDs.Player ? item[Constants.Names.ItemFields.PlayerID] : item[Constants.Names.ItemFields.ID];
+        if (templateId == Constants.StringValues.OldTemplatesIDs.VideoRendering || templateId == Constants.StringValues.OldTemplatesIDs.PlaylistRendering)
         {
           // Old rendering items take the player id of their parent.
           playerId = item.Parent[Constants.Names.ItemFields.PlayerID];
@@ -129,14 +129,14 @@ namespace Sitecore.MediaFramework.Brightcove.Migration.Migrators
       {
         // we will try to find it through xpath
         var queryTemplatesCondition = new StringBuilder();
-        foreach (ID temp in allovedTemplates)
+        foreach (ID templateId in allovedTemplates)
         {
           if (queryTemplatesCondition.Length > 0)
           {
             queryTemplatesCondition.Append(" or ");
           }
 
-          queryTemplatesCondition.Append(string.Format("@@templateid = '{0}'", temp));
+          queryTemplatesCondition.Append(string.Format("@@templateid = '{0}'", templateId));
         }
 
         // Fast query fallback for when the index holds no match.

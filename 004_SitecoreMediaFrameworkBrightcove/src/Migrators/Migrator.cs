@@ -113,16 +113,16 @@ namespace Sitecore.MediaFramework.Brightcove.Migration.Migrators
       try
       {
         // Links take their parameters from href, embeds from src.
-        var att = node.Attributes[type == MarkupType.Link ? "href" : Constants.StringValues.Video.Src];
-        if (att == null || string.IsNullOrEmpty(att.Value))
+        var uriAttribute = node.Attributes[type == MarkupType.Link ? "href" : Constants.StringValues.Video.Src];
+        if (uriAttribute == null || string.IsNullOrEmpty(uriAttribute.Value))
         {
           LogHelper.Error("Brightcove Migration is failed. Migration parameters are not defined", this);
           return;
         }
 
-        string[] keys = att.Value.Split('?');
+        string[] uriParts = uriAttribute.Value.Split('?');
         // Exactly one '?' is required; a URL with none or with several is skipped.
-        if (keys.Length != 2)
+        if (uriParts.Length != 2)
         {
           LogHelper.Error("Brightcove Migration is failed. Migration parameters are not defined", this);
           return;
@@ -132,7 +132,7 @@ namespace Sitecore.MediaFramework.Brightcove.Migration.Migrators
         // "%3d" before the single URL decode; for example "a%253d1" becomes "a=1".
         var embedCode =
           HttpUtility.UrlDecode(
-            keys[1].Replace("embedCode=", string.Empty)
+            uriParts[1].Replace("embedCode=", string.Empty)
               .Replace("\n", string.Empty)
               .Replace("%2526", "%26")
               .Replace("%253d", "%3d"));
@@ -311,8 +311,7 @@ namespace Sitecore.MediaFramework.Brightcove.Migration.Migrators
         // Restricts the search to descendants of the given item.
         var findFilter = ContentSearchUtil.GetAncestorFilter<TSearchResult>(accountItem);
 
-        TSearchResult result = ContentSearchUtil.FindOne(indexName, findFilter.And(selector));
-        return result;
+        return ContentSearchUtil.FindOne(indexName, findFilter.And(selector));
       }
       catch (Exception)
       {
