@@ -69,23 +69,23 @@ namespace Sitecore.MediaFramework.Ooyala.Migration.Migrators
             }
             else if (templateId == "{6C240DE6-045B-4BD4-B465-D9CF6B0D573C}")
             {
-              var pId = this.linkItem["Id"];
+              var playerId = this.linkItem["Id"];
               MigrateID<PlayerSearchResult>(
                 new List<ID> { TemplateIDs.Player },
-                i => i.Id == pId,
+                i => i.Id == playerId,
                 m.Value,
                 "ID",
-                pId);
+                playerId);
             }
             else if (templateId == "{27688BF8-B60C-4A6E-93B0-599B7BDC0CFF}")
             {
-              var lId = this.linkItem["ID"];
+              var labelId = this.linkItem["ID"];
               MigrateID<LabelSearchResult>(
                 new List<ID> { TemplateIDs.Label },
-                i => i.Id == lId,
+                i => i.Id == labelId,
                 m.Value,
                 "ID",
-                lId);
+                labelId);
             }
           }
           else

@@ -94,7 +94,7 @@ namespace Sitecore.MediaFramework.Ooyala.Migration.Migrators
                 continue;
               }
 
-              String par = this.InitParameters(newMediaItem, embed, width, height, player.ID);
+              String playerProperties = this.InitParameters(newMediaItem, embed, width, height, player.ID);
 
               playerParams.Remove("Width");
               playerParams.Remove("Height");
@@ -102,23 +102,23 @@ namespace Sitecore.MediaFramework.Ooyala.Migration.Migrators
               // The XML is parsed again from newValue each time, so the changes made to earlier
               // renderings are kept.
               XDocument xDoc = XDocument.Parse(newValue);
-              var rend = xDoc.Descendants("r").Where(c => (String)c.Attribute("uid") == rendering.UniqueId).FirstOrDefault();
-              if (rend != null)
+              var renderingElement = xDoc.Descendants("r").Where(c => (String)c.Attribute("uid") == rendering.UniqueId).FirstOrDefault();
+              if (renderingElement != null)
               {
                 // The namespace declarations are stripped so the fragment matches the raw field
                 // text; Replace then swaps the old element text for the edited text.
-                string str = rend.ToString()
+                string oldElementText = renderingElement.ToString()
                   .Replace(" xmlns:s=\"s\"", String.Empty)
                   .Replace(" xmlns:p=\"p\"", String.Empty);
-                rend.Attribute(XName.Get("ds", "s")).SetValue(mediaID);
-                rend.Attribute(XName.Get("id", "s")).SetValue(ItemIDs.NewRendering.ToString());
+                renderingElement.Attribute(XName.Get("ds", "s")).SetValue(mediaID);
+                renderingElement.Attribute(XName.Get("id", "s")).SetValue(ItemIDs.NewRendering.ToString());
                 // The result is the player properties string followed by "&" and the leftover
                 // query parameters, for example "…&autoplay=1".
-                rend.Attribute(XName.Get("par", "s")).SetValue(par + (!String.IsNullOrEmpty(playerParams.ToString()) ? "&" + playerParams : String.Empty));
-                string str2 = rend.ToString()
+                renderingElement.Attribute(XName.Get("par", "s")).SetValue(playerProperties + (!String.IsNullOrEmpty(playerParams.ToString()) ? "&" + playerParams : String.Empty));
+                string newElementText = renderingElement.ToString()
                   .Replace(" xmlns:s=\"s\"", String.Empty)
                   .Replace(" xmlns:p=\"p\"", String.Empty);
-                newValue = newValue.Replace(str, str2);
+                newValue = newValue.Replace(oldElementText, newElementText);
               }
             }
           }
@@ -156,8 +156,8 @@ namespace Sitecore.MediaFramework.Ooyala.Migration.Migrators
     {
       // The index lookup compares against the embed code with dashes replaced by spaces, while the
       // fast query fallback uses the original value.
-      string medId = mediaId.Replace('-', ' ');
-      var assets = this.Search<AssetSearchResult>(new List<ID> { TemplateIDs.Video, TemplateIDs.Channel }, i => i.EmbedCode == medId);
+      string indexedEmbed = mediaId.Replace('-', ' ');
+      var assets = this.Search<AssetSearchResult>(new List<ID> { TemplateIDs.Video, TemplateIDs.Channel }, i => i.EmbedCode == indexedEmbed);
       Item assetItem;
       if (assets.Count > 0)
       {
