@@ -22,7 +22,7 @@ namespace Sitecore.SharedSource.ContentSilo.DataEngine
                     Item newItem = Nexus.DataApi.AddFromTemplate(TemplateId, newDestination, ItemName, NewId);
                     if (!Sitecore.Context.IsBackgroundThread && Sitecore.Context.ClientPage.IsEvent)
                     {
-                        Sitecore.Context.ClientPage.ClientResponse.Timer("item:load( id=" + newItem.ID.ToString() + ",version=" + (object)newItem.Version + ",language=" + (object)newItem.Language + ")", 2);
+                        Sitecore.Context.ClientPage.ClientResponse.Timer("item:load( id=" + newItem.ID.ToString() + ",version=" + newItem.Version + ",language=" + newItem.Language + ")", 2);
                     }
 
                     return newItem;

@@ -47,20 +47,20 @@ namespace Sitecore.SharedSource.ContentSilo.Forms
 
         protected SearchParam GetDateRangeSearchParam()
         {
-            var datetime = this.UpdatedPickerFrom.SelectedDate;
-            var datetime2 = this.UpdatedPickerTo.SelectedDate;
-            var datetime3 = this.CreatedPickerFrom.SelectedDate;
-            var datetime4 = this.CreatedPickerTo.SelectedDate;
+            var updatedFrom = this.UpdatedPickerFrom.SelectedDate;
+            var updatedTo = this.UpdatedPickerTo.SelectedDate;
+            var createdFrom = this.CreatedPickerFrom.SelectedDate;
+            var createdTo = this.CreatedPickerTo.SelectedDate;
             var source = new List<DateRangeSearchParam.DateRange>();
 
             if (this.UpdatedFilterCheckbox.Checked)
             {
-                source.Add(new DateRangeSearchParam.DateRange("__updated", datetime, datetime2));
+                source.Add(new DateRangeSearchParam.DateRange("__updated", updatedFrom, updatedTo));
             }
 
             if (this.CreatedFilterCheckbox.Checked)
             {
-                source.Add(new DateRangeSearchParam.DateRange("__created", datetime3, datetime4));
+                source.Add(new DateRangeSearchParam.DateRange("__created", createdFrom, createdTo));
             }
 
             if (source.Count() >= 1)

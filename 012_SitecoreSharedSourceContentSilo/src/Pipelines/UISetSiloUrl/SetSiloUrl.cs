@@ -34,8 +34,8 @@ namespace Sitecore.SharedSource.ContentSilo.Pipelines.UISetSiloUrl
     public void Execute(ClientPipelineArgs args)
     {
       Assert.ArgumentNotNull(args, "args");
-      string str = StringUtil.GetString(Context.ClientPage.ServerProperties["Name"]);
-      if (!string.IsNullOrEmpty(str) && (str != "null") && (str != "undefined"))
+      string url = StringUtil.GetString(Context.ClientPage.ServerProperties["Name"]);
+      if (!string.IsNullOrEmpty(url) && (url != "null") && (url != "undefined"))
       {
         var item = GetItem(args);
 
@@ -47,9 +47,9 @@ namespace Sitecore.SharedSource.ContentSilo.Pipelines.UISetSiloUrl
 
         if (item.Access.CanRename())
         {
-          Log.Audit(this, "Silo Url Set on item : {0} to {1}", new string[] { Diagnostics.AuditFormatter.FormatItem(item), str });
+          Log.Audit(this, "Silo Url Set on item : {0} to {1}", new string[] { Diagnostics.AuditFormatter.FormatItem(item), url });
 
-          item.RegisterUrl(str);
+          item.RegisterUrl(url);
 
           Context.ClientPage.SendMessage(this, "item:refresh");
         }
