@@ -47,15 +47,15 @@ namespace Sitecore.SharedSource.BrightcoveIntegration.SitecoreUtil
             {
                 // Matches the field text exactly against the decimal form of the ID, e.g. 12345
                 // matches "12345" but not "012345".
-                var player = item.ChildrenByTemplateRecursive("Brightcove Player")
+                var players = item.ChildrenByTemplateRecursive("Brightcove Player")
                                 .Where(p => p["Player ID"] == PlayerID.ToString()).ToList();
 
                 // If several players share an ID, the first in recursive child order is returned.
-                Item rPlayer = player.FirstOrDefault();
+                Item playerItem = players.FirstOrDefault();
 
-                if (rPlayer != null)
+                if (playerItem != null)
                 {
-                    return new Entity.PlayerItem(rPlayer);
+                    return new Entity.PlayerItem(playerItem);
                 }
                 else
                 {

@@ -86,13 +86,13 @@ namespace Sitecore.SharedSource.BrightcoveIntegration.SitecoreUtil.Entity
             Item item = DB.GetItem("{2F1ECBC7-23D9-49DF-8623-B8D60ED33D8D}");
             if (item != null)
             {
-                List<Item> ModalLinkSettings = item.ChildrenByTemplateRecursive(Constants.ModalLinkSettingsTemplate);
+                List<Item> settingsItems = item.ChildrenByTemplateRecursive(Constants.ModalLinkSettingsTemplate);
 
-                if (ModalLinkSettings.Count > 0)
+                if (settingsItems.Count > 0)
                 {
                     // Domain must match the field exactly and case-sensitively. If several
                     // settings share a domain, the first in recursive child order wins.
-                    Item modalLinkSetting = ModalLinkSettings.Where(setting => setting["Domain"] == domain).FirstOrDefault();
+                    Item modalLinkSetting = settingsItems.Where(setting => setting["Domain"] == domain).FirstOrDefault();
 
                     if (modalLinkSetting != null)
                     {
@@ -104,7 +104,7 @@ namespace Sitecore.SharedSource.BrightcoveIntegration.SitecoreUtil.Entity
                         // null if neither exists.
                         if (domain != "default")
                         {
-                            Item defaultSetting = ModalLinkSettings.Where(setting => setting["Domain"] == "default").FirstOrDefault();
+                            Item defaultSetting = settingsItems.Where(setting => setting["Domain"] == "default").FirstOrDefault();
 
                             if (defaultSetting != null)
                             {
