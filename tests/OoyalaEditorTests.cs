@@ -37,7 +37,7 @@ namespace Backend.Tests
     [Collection("Ooyala API")]
     public class OoyalaEditorTests : IDisposable
     {
-        private const string Player = "{3566D48A-EC0C-491C-A36F-A210A5C48D75}";
+        private const string PlayerRendering = "{3566D48A-EC0C-491C-A36F-A210A5C48D75}";
         private readonly MediaManager service;
         private readonly Item account, media, video, player;
         private readonly List<string> channels = new List<string>();
@@ -157,11 +157,11 @@ namespace Backend.Tests
             CommandManager.GetCommand("webedit:addrendering").Execute(context);
             string root = Environment.GetEnvironmentVariable("SITECORE_WEBROOT");
 
-            string insert = SearchTests.RunHost(root, "command", "webedit:addrendering", page.ID.ToString(), "rendering=" + Player, "placeholder=main", "SearcherBox=" + video.Name.Substring(11), "--event", "SearcherBox.Search()", "--event", "ItemSelected(\"" + video.ID + "\")", "PlayerWidth=640", "PlayerHeight=360", "--ok");
+            string insert = SearchTests.RunHost(root, "command", "webedit:addrendering", page.ID.ToString(), "rendering=" + PlayerRendering, "placeholder=main", "SearcherBox=" + video.Name.Substring(11), "--event", "SearcherBox.Search()", "--event", "ItemSelected(\"" + video.ID + "\")", "PlayerWidth=640", "PlayerHeight=360", "--ok");
 
             Assert.StartsWith("/sitecore/shell/default.aspx?xmlcontrol=Sitecore.Shell.Applications.Dialogs.SelectRenderingDatasource&", Context.ClientPage.ClientResponse.Commands.Single().Value);
             Assert.StartsWith("dialog: /sitecore/shell/default.aspx?xmlcontrol=InsertPlayerWizard&", insert);
-            Assert.Matches("<r uid=\"[^\"]+\" s:id=\"" + Player + "\" s:ph=\"main\" s:ds=\"" + video.ID + "\" s:par=\"Width=640&amp;Height=360\" /></d></r>", SearchTests.RunHost(root, "items", page.ID.ToString()));
+            Assert.Matches("<r uid=\"[^\"]+\" s:id=\"" + PlayerRendering + "\" s:ph=\"main\" s:ds=\"" + video.ID + "\" s:par=\"Width=640&amp;Height=360\" /></d></r>", SearchTests.RunHost(root, "items", page.ID.ToString()));
             Master.GetItem(page.ID).Delete();
         }
 
