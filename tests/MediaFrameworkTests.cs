@@ -14,7 +14,7 @@ using OoyalaMigration = Sitecore.MediaFramework.Ooyala.Migration.MigrationManage
 
 namespace Backend.Tests
 {
-    /// <summary>004 and 006 migrate the old video content of tests/Data (J64, J65) through their shipped commands.</summary>
+    /// <summary>004 and 006 migrate the old video content of tests/Data through their shipped commands.</summary>
     public class MediaFrameworkMigrationTests
     {
         private const string NewPlayer = "/sitecore modules/Web/MediaFramework/Player.aspx?ItemId=";
@@ -159,7 +159,7 @@ namespace Backend.Tests
         }
     }
 
-    /// <summary>003 and 005: a player's event, sent to the web host, reaches its trigger (J62, J63).</summary>
+    /// <summary>003 and 005: a player's event, sent to the web host, reaches its trigger.</summary>
     public class MediaFrameworkPlayerEventTests : IClassFixture<ContentSiloWebTests.WebHost>
     {
         private readonly ContentSiloWebTests.WebHost host;

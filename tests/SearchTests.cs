@@ -19,7 +19,7 @@ namespace Backend.Tests
     /// <summary>
     /// The search index "brightcove" rebuilt by Host.exe from the shipped config and items with the test
     /// content (tests/Data/master/SearchContent.xml: account 2002), then searched here by 013's video
-    /// search provider (J29).
+    /// search provider.
     /// </summary>
     public class SearchTests : IClassFixture<SearchTests.RebuiltIndex>
     {
