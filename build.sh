@@ -6,7 +6,7 @@ cd "$(dirname "$0")"
 dotnet build Backend.sln -c Release -nologo -clp:ErrorsOnly
 rm -rf Website
 mkdir -p Website/bin
-for project in stubs/*/ 0*/ Sitecore.*/; do
+for project in stubs/*/ Sitecore.*/; do
   if [ -d "$project/Website" ]; then cp -r "$project/Website/." Website/; fi
   if [ -d "$project/bin/Release" ]; then cp -r "$project/bin/Release/." Website/bin/; fi
 done

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Backend.Tests
 {
-    /// <summary>014's editor tabs (all but the preview tab) on the web host against the replacement server, each page opened at
+    /// <summary>Sitecore.Video.Brightcove.Website's editor tabs (all but the preview tab) on the web host against the replacement server, each page opened at
     /// the URL that the content editor gives its item (Host.exe editor), by a signed-in editor.</summary>
     public class BrightcoveEditorTabTests : IClassFixture<BrightcoveEditorTabTests.Tabs>
     {

@@ -29,7 +29,7 @@ using Xunit;
 
 namespace Backend.Tests
 {
-    /// <summary>013's player and editor side through its shipped include config and items, on the test content of tests/Data.</summary>
+    /// <summary>Sitecore.Video.Brightcove's player and editor side through its shipped include config and items, on the test content of tests/Data.</summary>
     public class BrightcoveEditorTests
     {
         private const string Content = "/sitecore/content/Home/Player Content";

@@ -29,7 +29,7 @@ using Xunit;
 
 namespace Backend.Tests
 {
-    /// <summary>013 through its shipped include config and items, against the replacement server (stubs/BrightcoveApi).</summary>
+    /// <summary>Sitecore.Video.Brightcove through its shipped include config and items, against the replacement server (stubs/BrightcoveApi).</summary>
     public class BrightcoveTests : IClassFixture<BrightcoveTests.Service>
     {
         private const string Library = "/sitecore/media library/Modules/Brightcove Media/Account 1001/Library";

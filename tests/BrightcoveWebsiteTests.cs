@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Backend.Tests
 {
-    /// <summary>014's pages and sublayout on the web host over the player content of tests/Data, its search pages over the search content, 011's testing layout, and 013's player control.</summary>
+    /// <summary>Sitecore.Video.Brightcove.Website's pages and sublayout on the web host over the player content of tests/Data, its search pages over the search content, Sitecore.SharedSource.BrightcoveIntegration.Website's testing layout, and Sitecore.Video.Brightcove's player control.</summary>
     public class BrightcoveWebsiteTests : IClassFixture<BrightcoveWebsiteTests.WebHost>
     {
         private const string Modules = "/sitecore%20modules/";

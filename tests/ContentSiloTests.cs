@@ -23,7 +23,7 @@ using Xunit;
 
 namespace Backend.Tests
 {
-    /// <summary>012 content silo through its shipped include config, as the shell and the site run it.</summary>
+    /// <summary>Sitecore.SharedSource.ContentSilo content silo through its shipped include config, as the shell and the site run it.</summary>
     public class ContentSiloTests
     {
         private static readonly ID SiloSection = new ID("{51100000-0000-4000-8000-000000000002}");

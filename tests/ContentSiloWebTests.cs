@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Backend.Tests
 {
-    /// <summary>012's pages and its silo URLs on the web host (WebHost.exe on a copy of the web root).</summary>
+    /// <summary>Sitecore.SharedSource.ContentSilo's pages and its silo URLs on the web host (WebHost.exe on a copy of the web root).</summary>
     public class ContentSiloWebTests : IClassFixture<ContentSiloWebTests.WebHost>
     {
         private readonly WebHost host;

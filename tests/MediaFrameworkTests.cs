@@ -14,7 +14,7 @@ using OoyalaMigration = Sitecore.MediaFramework.Ooyala.Migration.MigrationManage
 
 namespace Backend.Tests
 {
-    /// <summary>004 and 006 migrate the old video content of tests/Data through their shipped commands.</summary>
+    /// <summary>Sitecore.MediaFramework.Brightcove.Migration and Sitecore.MediaFramework.Ooyala.Migration migrate the old video content of tests/Data through their shipped commands.</summary>
     public class MediaFrameworkMigrationTests
     {
         private const string NewPlayer = "/sitecore modules/Web/MediaFramework/Player.aspx?ItemId=";
@@ -185,7 +185,7 @@ namespace Backend.Tests
         }
     }
 
-    /// <summary>003 and 005: a player's event, sent to the web host, reaches its trigger.</summary>
+    /// <summary>Sitecore.MediaFramework.Brightcove.Analytics and Sitecore.MediaFramework.Ooyala.Analytics: a player's event, sent to the web host, reaches its trigger.</summary>
     public class MediaFrameworkPlayerEventTests : IClassFixture<ContentSiloWebTests.WebHost>
     {
         private readonly ContentSiloWebTests.WebHost host;

@@ -30,7 +30,7 @@ using Templates = Sitecore.Ooyala.Templates;
 namespace Backend.Tests
 {
     /// <summary>
-    /// 007's editor side through the shipped config: the upload form that a new video opens, the dialogs, field
+    /// Sitecore.Ooyala's editor side through the shipped config: the upload form that a new video opens, the dialogs, field
     /// types, the page editor's insert of the player rendering, rule actions and the post-step, on an
     /// account of the test server that each test makes and removes.
     /// </summary>

@@ -23,7 +23,7 @@ using Templates = Sitecore.Ooyala.Templates;
 namespace Backend.Tests
 {
     /// <summary>
-    /// 007's load and sync (the SyncManager agent), the content editor's save, insert and delete, and the
+    /// Sitecore.Ooyala's load and sync (the SyncManager agent), the content editor's save, insert and delete, and the
     /// account checks, through the shipped config against the replacement API. Each test makes its own
     /// account of the test server, and its own objects in the service, which it removes again.
     /// </summary>

@@ -13,7 +13,7 @@ using Xunit;
 namespace Backend.Tests
 {
     /// <summary>
-    /// 007's pages and handlers on the web host against the replacement API: the upload form
+    /// Sitecore.Ooyala's pages and handlers on the web host against the replacement API: the upload form
     /// and OoyalaHttpHandler, the preview tabs, the player page, the player sublayout on pages and
     /// PlayerRecording.ashx, over the content of Site (an account of the test server, its assets, pages).
     /// </summary>

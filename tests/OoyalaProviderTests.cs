@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Backend.Tests
 {
-    /// <summary>009's client against the replacement API: signed requests, paging and the shapes it parses.</summary>
+    /// <summary>Sitecore.Ooyala.Provider's client against the replacement API: signed requests, paging and the shapes it parses.</summary>
     [Collection("Ooyala API")]
     public class OoyalaProviderTests
     {

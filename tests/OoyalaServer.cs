@@ -12,7 +12,7 @@ namespace Backend.Tests
     /// <summary>
     /// The replacement video API (stubs/OoyalaApi) on a free loopback port, seeded with its sample data
     /// (stubs/OoyalaApi/seed.json). The Ooyala.APIBaseUrl setting of the WebRoot copy is pointed at it
-    /// before 009 first reads it, so every test that calls the service shares it: they belong to the
+    /// before Sitecore.Ooyala.Provider first reads it, so every test that calls the service shares it: they belong to the
     /// "Ooyala API" collection.
     /// </summary>
     public sealed class OoyalaServer : IDisposable

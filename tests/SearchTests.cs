@@ -18,7 +18,7 @@ namespace Backend.Tests
 {
     /// <summary>
     /// The search index "brightcove" rebuilt by Host.exe from the shipped config and items with the test
-    /// content (tests/Data/master/SearchContent.xml: account 2002), then searched here by 013's video
+    /// content (tests/Data/master/SearchContent.xml: account 2002), then searched here by Sitecore.Video.Brightcove's video
     /// search provider.
     /// </summary>
     public class SearchTests : IClassFixture<SearchTests.RebuiltIndex>

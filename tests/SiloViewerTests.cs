@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Backend.Tests
 {
-    /// <summary>012's silo viewer on the web host, over news items that three users created and updated.</summary>
+    /// <summary>Sitecore.SharedSource.ContentSilo's silo viewer on the web host, over news items that three users created and updated.</summary>
     public class SiloViewerTests : IClassFixture<SiloViewerTests.WebHost>
     {
         private const string Viewer = "/sitecore%20modules/shell/silo/siloviewer.aspx?id=%7B24C5FCDD-C195-4179-9600-190315EC78DF%7D&la=en&db=master";

@@ -20,7 +20,7 @@ namespace Backend.Tests
             string copy = Path.Combine(Path.GetTempPath(), "backend-tests-" + Guid.NewGuid().ToString("N"));
             foreach (string folder in new[] { "App_Config", "App_Data", "sitecore modules" })
                 CopyFolder(Path.Combine(dir.FullName, "Website", folder), Path.Combine(copy, folder));
-            // 008's GetMaxFileSize reads the web root's web.config.
+            // Sitecore.Ooyala.Manager's GetMaxFileSize reads the web root's web.config.
             File.Copy(Path.Combine(dir.FullName, "Website", "web.config"), Path.Combine(copy, "web.config"));
             CopyFolder(Path.Combine(dir.FullName, "tests", "Data"), Path.Combine(copy, "App_Data", "items"));
             Environment.SetEnvironmentVariable("SITECORE_WEBROOT", copy);

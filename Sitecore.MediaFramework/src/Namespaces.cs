@@ -1,4 +1,4 @@
-// Namespaces of the media framework that 004 and 006 import and of which they call nothing.
+// Namespaces of the media framework that Sitecore.MediaFramework.Brightcove.Migration and Sitecore.MediaFramework.Ooyala.Migration import and of which they call nothing.
 namespace Sitecore.MediaFramework.Media
 {
   internal static class NamespaceDoc

@@ -1,4 +1,4 @@
-// Stand-in for the video service's read/write JSON API that 013 calls. Videos, playlists and images are
+// Stand-in for the video service's read/write JSON API that Sitecore.Video.Brightcove calls. Videos, playlists and images are
 // kept in memory, seeded from a JSON file ({"accountId": N, "videos": [...], "playlists": [...]}, dates in
 // milliseconds since 1970).
 // Reads: GET /services/library?command=...&token=READ_TOKEN: find_all_videos and find_all_playlists page

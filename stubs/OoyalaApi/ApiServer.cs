@@ -1,7 +1,7 @@
-// Stand-in for the video service's signed REST API (v2) that 009 calls: assets (videos, channels
+// Stand-in for the video service's signed REST API (v2) that Sitecore.Ooyala.Provider calls: assets (videos, channels
 // with their lineups, metadata, labels, players of assets, generated preview images, uploads in
 // pieces), labels (a tree by parent) and players, kept in memory and seeded from a JSON file. Every
-// request is checked as 009 signs it: 401 for an unknown api_key, 400 for a wrong signature. Lists
+// request is checked as Sitecore.Ooyala.Provider signs it: 401 for an unknown api_key, 400 for a wrong signature. Lists
 // are paged by "limit" (20 by default, 500 at most) and "page_token", with "next_page" while more remain.
 using System;
 using System.Collections.Generic;
