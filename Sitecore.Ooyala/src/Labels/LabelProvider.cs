@@ -463,8 +463,6 @@ namespace Sitecore.Ooyala.Labels
                             var script = $"item:refreshchildren(id={labelItem.Parent.ID})";
 
                             Sitecore.Context.ClientPage.SendMessage(this, script);
-
-                            return result.ID;
                         }
 
                         return result.ID;

@@ -146,7 +146,6 @@ namespace Sitecore.Ooyala.MediaPlayers
 							// that folder.
 							string serverEvent = string.Format("item:refreshchildren(id={0})", playerItem.Parent.ID);
 							Context.ClientPage.SendMessage(this, serverEvent);
-							return player.ID;
 						}
 
 						return player.ID;

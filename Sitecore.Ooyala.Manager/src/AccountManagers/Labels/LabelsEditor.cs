@@ -58,7 +58,6 @@ namespace Sitecore.Ooyala.Manager.AccountManagers.Labels
                 // The refresh targets the item's parent after the move, so the tree shows the new
                 // position.
                 Context.ClientPage.SendMessage(this, command);
-                return label.ID;
               }
 
               return label.ID;

@@ -66,8 +66,6 @@ namespace Sitecore.Ooyala.Manager.AccountManagers.MediaPalayers
                                 // the move, so the folder naming does not clash with stale
                                 // entries.
                                 Context.ClientPage.SendMessage(this, refreshChildrenCommandList);
-
-                                return player.ID;
                             }
 
                             return player.ID;
