@@ -371,7 +371,7 @@ namespace Sitecore.Ooyala.MediaContent
                                 string[] parts = video.Split(',');
                                 if (parts.Length > 1)
                                 {
-                                    string videoEmbed = video.Split(',')[1];
+                                    string videoEmbed = parts[1];
                                     if (!string.IsNullOrEmpty(videoEmbed))
                                     {
                                         videolist.Add(videoEmbed);

@@ -15,8 +15,8 @@ namespace Sitecore.Ooyala.Searching
         /// Unpaged search over Video and Channel descendants. The status string is tested with
         /// Contains against the item's own status, so a combined status string admits several
         /// statuses. Null name or description text means no filter. A stored date that can't be
-        /// parsed lets the item pass the date filter. If metadataExp is not null, all three of its lists must be
-        /// non-null.
+        /// parsed lets the item pass the date filter. If metadataExp is not null, all three of its
+        /// lists must be non-null.
         /// </summary>
         public static List<Item> SearchMedia(Item currentItem, OoyalaConstants.MediaType type, string status, string nameText, string descriptionText, DateTime? createdFrom, DateTime? createdTo, DateTime? updatedFrom, DateTime? updatedTo, MetadataExpression metadataExp)
         {
