@@ -126,13 +126,15 @@ namespace Backend.Tests
             string utility = Modules + "Shell/Brightcove/Media%20Folder/LuceneIndexUtility.aspx";
             Assert.Contains("<title>Sign in</title>", host.Request(utility).Value);
             var cookies = new CookieContainer();
+            host.Submit("/sitecore/login/?ReturnUrl=%2f", new Dictionary<string, string> { { "UserName", "sitecore\\author" }, { "Password", "author" }, { "SignInButton", "Sign in" } }, cookies);
+            Assert.Contains("<title>Sign in</title>", host.Request(utility, cookies).Value);
             host.SignIn(cookies);
             string[] brightcove = Directory.GetFiles(Path.Combine(host.Root, "App_Data", "indexes", "brightcove"));
 
             Assert.Contains("<label for=\"cblIndexes_1\">content</label>", host.Submit(utility, new Dictionary<string, string> { { "cblIndexes$1", "content" }, { "btnRebuild", "Rebuild" } }, cookies).Value);
             var pages = new Dictionary<string, string> { { "ddlIndexes", "content" }, { "ddlLanguages", "en" }, { "txtRoot", "{C2DA0000-0000-4000-8000-000000000040}" }, { "btnSearch", "Search" } };
             string found = null;
-            for (var wait = Stopwatch.StartNew(); wait.ElapsedMilliseconds < 20000 && (found == null || found.Contains("<p>0 results")); Thread.Sleep(200))
+            for (var wait = Stopwatch.StartNew(); wait.ElapsedMilliseconds < 20000 && (found == null || !found.Contains("<li>")); Thread.Sleep(200))
                 found = host.Submit(utility, new Dictionary<string, string>(pages), cookies).Value;
             Assert.Equal(new[] { "No Playlist Page", "No Video Page", "Player Pages", "Playlist Page", "Select Page", "Video Page" }, Regex.Matches(found, "<li>(.*?) \\{").Cast<Match>().Select(m => m.Groups[1].Value).OrderBy(n => n));
             Assert.Equal(brightcove, Directory.GetFiles(Path.Combine(host.Root, "App_Data", "indexes", "brightcove")));
@@ -159,6 +161,7 @@ namespace Backend.Tests
                 foreach (string content in new[] { "PlayerContent.xml", "SearchContent.xml" })
                     File.Copy(Path.Combine(SearchTests.Repository, "tests", "Data", "master", content), Path.Combine(root, "App_Data", "items", "master", content));
                 File.WriteAllText(Path.Combine(root, "App_Config", "Include", "Z.ContentIndex.config"), ContentIndex);
+                File.WriteAllText(Path.Combine(root, "web.config"), File.ReadAllText(Path.Combine(root, "web.config")).Replace("</credentials>", "<user name=\"sitecore\\author\" password=\"author\" /></credentials>"));
                 SearchTests.RunHost(root, "rebuild", "brightcove");
             })
             {

@@ -75,7 +75,7 @@ namespace Sitecore.Video.Brightcove.Website
 
     protected void Page_Load(object sender, EventArgs e)
     {
-      if (Sitecore.Context.IsLoggedIn)
+      if (Sitecore.Context.IsLoggedIn && Sitecore.Context.User.IsAdministrator)
       {
         if (!IsPostBack)
         {

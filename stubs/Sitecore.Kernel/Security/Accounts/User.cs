@@ -20,6 +20,12 @@ namespace Sitecore.Security.Accounts
 
         public bool IsAuthenticated { get; private set; }
 
+        /// <summary>Whether the user is the host's built-in administrator, sitecore\admin, signed in.</summary>
+        public bool IsAdministrator
+        {
+            get { return IsAuthenticated && Name == "sitecore\\admin"; }
+        }
+
         public static User FromName(string name, bool isAuthenticated)
         {
             return new User(name, isAuthenticated);
