@@ -156,12 +156,13 @@ namespace Backend.Tests
             context.Parameters["placeholder"] = "main";
             CommandManager.GetCommand("webedit:addrendering").Execute(context);
             string root = Environment.GetEnvironmentVariable("SITECORE_WEBROOT");
+            SearchTests.RunHost(root, "command", "webedit:addrendering", page.ID.ToString(), "rendering=" + PlayerRendering, "placeholder=main", "datasource=" + video.ID);
 
             string insert = SearchTests.RunHost(root, "command", "webedit:addrendering", page.ID.ToString(), "rendering=" + PlayerRendering, "placeholder=main", "SearcherBox=" + video.Name.Substring(11), "--event", "SearcherBox.Search()", "--event", "ItemSelected(\"" + video.ID + "\")", "PlayerWidth=640", "PlayerHeight=360", "--ok");
 
             Assert.StartsWith("/sitecore/shell/default.aspx?xmlcontrol=Sitecore.Shell.Applications.Dialogs.SelectRenderingDatasource&", Context.ClientPage.ClientResponse.Commands.Single().Value);
             Assert.StartsWith("dialog: /sitecore/shell/default.aspx?xmlcontrol=InsertPlayerWizard&", insert);
-            Assert.Matches("<r uid=\"[^\"]+\" s:id=\"" + PlayerRendering + "\" s:ph=\"main\" s:ds=\"" + video.ID + "\" s:par=\"Width=640&amp;Height=360\" /></d></r>", SearchTests.RunHost(root, "items", page.ID.ToString()));
+            Assert.Matches("<r uid=\"[^\"]+\" s:id=\"" + PlayerRendering + "\" s:ph=\"main\" s:ds=\"" + video.ID + "\" /><r uid=\"[^\"]+\" s:id=\"" + PlayerRendering + "\" s:ph=\"main\" s:ds=\"" + video.ID + "\" s:par=\"Width=640&amp;Height=360\" /></d></r>", SearchTests.RunHost(root, "items", page.ID.ToString()));
             Master.GetItem(page.ID).Delete();
         }
 

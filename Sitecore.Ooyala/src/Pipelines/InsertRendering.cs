@@ -1,5 +1,6 @@
 namespace Sitecore.Ooyala.Pipelines
 {
+  using System.Linq;
   using System.Text;
   using System.Web;
   using Sitecore.Diagnostics;
@@ -93,8 +94,9 @@ namespace Sitecore.Ooyala.Pipelines
           // empty, e.g. "Width=640&Height=360".
           sb.Remove(sb.Length - 1, 1);
 
-          // The parameters are written to the device's rendering found by the rendering item ID.
-          var newRenderingDefinintion = insertRenderingArgs.Device.GetRendering(insertRenderingArgs.RenderingItem.ID.ToString());
+          // The parameters are written to the rendering that the insert added: the device's last one
+          // of the rendering item, so an earlier one of the same rendering keeps its size.
+          var newRenderingDefinintion = insertRenderingArgs.Device.Renderings.Last(r => r.ItemID == insertRenderingArgs.RenderingItem.ID.ToString());
           newRenderingDefinintion.Parameters = sb.ToString();
         }
       }
