@@ -35,7 +35,7 @@ namespace Backend.Tests
             Assert.Equal(new[] { "lbl-sport" }, goal.Labels);
             Assert.Null(goal.TimeRestrictions);
             TimeRestrictions restrictions = media.Single(m => m.EmbedCode == "video-concert").TimeRestrictions;
-            Assert.Equal(DayOfWeek.Saturday, restrictions.RecurringDays);
+            Assert.Equal(new List<DayOfWeek> { DayOfWeek.Saturday, DayOfWeek.Sunday }, restrictions.RecurringDays);
             Assert.Equal(TimeSpan.FromHours(18), restrictions.StartTime);
             Channel channel = Assert.IsType<Channel>(media.Single(m => m.EmbedCode == "channel-highlights"));
             Assert.Equal(new[] { "video-goal", "video-concert" }, channel.VideoList);

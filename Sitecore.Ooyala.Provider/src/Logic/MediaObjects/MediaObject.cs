@@ -94,16 +94,16 @@ namespace Sitecore.Ooyala.Provider.Logic.MediaObjects
               restrictions.EndDate = DateTime.Parse((string)timeRestrictions["end_date"]);
             }
             var daysArray = (JArray)timeRestrictions["recurring_days"];
+            restrictions.RecurringDays = new List<DayOfWeek>();
             foreach (var dayToken in daysArray)
             {
               string day = (string)dayToken;
               DayOfWeek dayOfWeek;
-              // Names that do not parse give Sunday, whose value is 0, so they add nothing to the
-              // OR.
-              Enum.TryParse(day, true, out dayOfWeek);
-              // DayOfWeek values are 0 to 6, not bits, so OR-ing several days merges them;
-              // Monday|Tuesday gives Wednesday.
-              restrictions.RecurringDays = restrictions.RecurringDays | dayOfWeek;
+              // Names that do not parse add no day.
+              if (Enum.TryParse(day, true, out dayOfWeek))
+              {
+                restrictions.RecurringDays.Add(dayOfWeek);
+              }
             }
             restrictions.AllDay = (bool)timeRestrictions["all_day"];
             // Start and end times are read only for restrictions that are not all day.

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Sitecore.Ooyala.Provider.Logic.MediaObjects
 {
@@ -17,7 +18,7 @@ namespace Sitecore.Ooyala.Provider.Logic.MediaObjects
     public RestrictionsType Type { get; set; }
     public DateTime StartDate { get; set; }
     public DateTime EndDate { get; set; }
-    public DayOfWeek RecurringDays { get; set; }
+    public List<DayOfWeek> RecurringDays { get; set; }
     public bool AllDay { get; set; }
     public TimeSpan StartTime { get; set; }
     public TimeSpan EndTime { get; set; }
