@@ -93,12 +93,15 @@ namespace Backend.Tests
         [InlineData("/{0}/Story", "alert: Such URL is already registered.", "/{0}/story")]
         [InlineData("{0} story", "invalid: '{0} story' is not a valid URL.", "/{0}/story")]
         [InlineData("null", null, "/{0}/story")]
-        public void SetUrlPromptsChecksAndRegistersUrl(string answer, string reply, string url)
+        public void SetUrlPromptsChecksAndRegistersUrlThatASaveKeeps(string answer, string reply, string url)
         {
             Item item = NewSiloItem("Story");
             string section = item.GetParentSection().Name.ToLower();
 
             string[] response = Run("silo:SetUrl", item, new NameValueCollection(), string.Format(answer, section));
+            item.Editing.BeginEdit();
+            item["title"] = "Changed";
+            item.Editing.EndEdit();
 
             int answered = Array.IndexOf(response, "answer: " + string.Format(answer, section));
             Assert.Equal(reply == null ? null : string.Format(reply, section), response.Skip(answered + 1).FirstOrDefault());

@@ -46,10 +46,16 @@ namespace Sitecore.SharedSource.ContentSilo.Hooks
             object sender, ExecutedEventArgs<SaveItemCommand> e)
         {
             var item = e.Command.Item;
+            var isManuallySet = false;
 
             if (SiloManager.IsSiloItem(item))
             {
-                SiloManager.RegisterUrl(item);
+                SiloManager.GetSiloUrl(item, ref isManuallySet);
+
+                if (!isManuallySet)
+                {
+                    SiloManager.RegisterUrl(item);
+                }
             }
         }
 
