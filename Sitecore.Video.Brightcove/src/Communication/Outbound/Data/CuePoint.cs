@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
 using Sitecore.Video.Brightcove.Communication.Outbound.Data;
 
 namespace Sitecore.Video.Brightcove.Communication.Outbound.Data
@@ -25,10 +26,10 @@ namespace Sitecore.Video.Brightcove.Communication.Outbound.Data
     public bool? ForceStop { get; set; }
 
     /// <summary>
-    /// Carries no StringEnumConverter, so unlike RenditionData's enums it serializes as a number by
-    /// default.
+    /// Enum values are written by name through StringEnumConverter.
     /// </summary>
     [JsonProperty(PropertyName = "type", NullValueHandling = NullValueHandling.Ignore)]
+    [JsonConverter(typeof(StringEnumConverter))]
     public CuePointTypeOptions? CuePointType { get; set; }
 
     [JsonProperty(PropertyName = "metadata", NullValueHandling = NullValueHandling.Ignore)]
