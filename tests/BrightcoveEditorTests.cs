@@ -82,6 +82,7 @@ namespace Backend.Tests
         [Theory]
         [InlineData("video=5001&player=4001&wmode=opaque&bgcolor=%23000000&autostart=true", null, "eval: scCloseEmbed(\"<iframe scrolling='no' width='485px' height='275px' style='padding:0; border:none' src='" + PlayerPage + "embedCode=ObjectTagId%3d", "%26BackgroundColor%3d%23000000%26Width%3d480%26Height%3d270%26PlayerId%3d4001%26AutoStart%3dtrue%26WMode%3dOpaque%26VideoId%3d5001%26PlaylistId%3d0%26PlaylistType%3dNone'></iframe>\")")]
         [InlineData("player=4002&playlists=6001", null, "eval: scCloseEmbed(\"<iframe scrolling='no' width='645px' height='365px'", "%26PlayerId%3d4002%26AutoStart%3dfalse%26WMode%3dWindow%26VideoId%3d0%26PlaylistIdsAsString%3d6001%26PlaylistId%3d0%26PlaylistType%3dTabbed'></iframe>\")")]
+        [InlineData("player=4003&playlists=6001", null, "eval: scCloseEmbed(\"<iframe scrolling='no' width='405px' height='305px'", "%26PlayerId%3d4003%26AutoStart%3dfalse%26WMode%3dWindow%26VideoId%3d0%26PlaylistId%3d6001%26PlaylistType%3dVideoList'></iframe>\")")]
         [InlineData("player=4001&mo=webedit", "VideoSilo_Value={C2DA0000-0000-4000-8000-000000000001}", "dialogvalue: \"<iframe", "</iframe>\"|closewindow: ")]
         [InlineData("player=4001", null, "alert: The selected player requires a video be selected.", "")]
         [InlineData("player=4002", "VideoSilo_Value={C2DA0000-0000-4000-8000-000000000001}", "alert: The selected player requires one playlist be selected.", "")]

@@ -199,7 +199,7 @@ namespace Sitecore.Video.Brightcove.XmlControls
                                              };
 
             // The media id goes to a different option per playlist type: a single video id, a
-            // one-item playlist list, or the player id itself for VideoList.
+            // one-item playlist list, or the playlist id for VideoList.
             switch (options.PlaylistType)
             {
                 case PlayerPlaylistTypeOptions.None:
@@ -210,7 +210,7 @@ namespace Sitecore.Video.Brightcove.XmlControls
                     options.PlaylistIds = new List<long> { mediaItem.BrightcoveId };
                     break;
                 case PlayerPlaylistTypeOptions.VideoList:
-                    options.PlayerId = mediaItem.BrightcoveId.ToString(CultureInfo.InvariantCulture);
+                    options.PlaylistId = mediaItem.BrightcoveId;
                     break;
                 default:
                     // Any playlist type added later must get a case here or rendering throws.
