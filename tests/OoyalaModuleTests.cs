@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Threading;
 using System.Xml;
 using Sitecore;
@@ -229,10 +230,13 @@ namespace Backend.Tests
         [Theory]
         [InlineData("other-key", OoyalaServer.Secret, false, "API Key is Incorrect or connection with Ooyala server is broken!")]
         [InlineData(OoyalaServer.Key, "other-secret", false, "API Secret is Incorrect!")]
+        [InlineData("unreachable-key", OoyalaServer.Secret, false, "API Key is Incorrect or connection with Ooyala server is broken!")]
         [InlineData(OoyalaServer.Key, "", false, "API Key or API Secret is Empty!")]
         [InlineData(OoyalaServer.Key, OoyalaServer.Secret, true, "This Account is already exist!")]
         public void AgentRefusesAnAccountWithItsMessage(string key, string secret, bool duplicate, string message)
         {
+            // The check of the key "unreachable-key" finds no server: its connection is refused.
+            WebRequest.RegisterPrefix(Sitecore.Ooyala.Provider.Settings.APIBaseUrl + "/v2/assets?api_key=unreachable-key", new Unreachable());
             Item account = NewAccount(key, secret);
             if (duplicate)
                 NewAccount(key, secret);
@@ -242,6 +246,14 @@ namespace Backend.Tests
             Assert.True(job.Status.Failed);
             Assert.Equal(message, job.Status.Messages.Last());
             Assert.False(Master.GetItem(account.ID).HasChildren);
+        }
+
+        private class Unreachable : IWebRequestCreate
+        {
+            public WebRequest Create(Uri uri)
+            {
+                return WebRequest.CreateHttp("http://127.0.0.1:1/");
+            }
         }
 
         public void Dispose()

@@ -32,8 +32,9 @@ namespace Sitecore.Ooyala.Provider.Logic
 
         /// <summary>
         /// Sends an unparameterised GET to /v2/assets and maps the WebException message to a
-        /// status. Any other WebException message, or no exception at all, gives Correct.
-        /// Exceptions of other types are not caught and reach the caller.
+        /// status. Any other WebException (a broken connection, another HTTP error) gives
+        /// ApiKeyWrong, and no exception at all gives Correct. Exceptions of other types are not
+        /// caught and reach the caller.
         /// </summary>
         public ValidStatus CheckForValidation()
         {
@@ -60,6 +61,8 @@ namespace Sitecore.Ooyala.Provider.Logic
                         return ValidStatus.ApiKeyWrong;
                     case "The remote server returned an error: (400) Bad Request.":
                         return ValidStatus.ApiSecretWrong;
+                    default:
+                        return ValidStatus.ApiKeyWrong;
                 }
             }
                 
