@@ -136,8 +136,9 @@ namespace Backend.Tests
         [Theory]
         [InlineData("9.6/61 10.4/61 10/61", "The video was played to a certain point in time|[OOYALA] The video 'Cup final goal' was played to 10 s.")]
         [InlineData("29.8/60 31/60 30/60", "A certain percentage of the video was played|[OOYALA] 50% of the video 'Cup final goal' was played.")]
-        [InlineData("11/61 31/61 45/60", "")]
-        public void PlayheadGoalsAreReachedOnlyAtTheirExactValueOncePerSession(string playheads, string expected)
+        [InlineData("25/60 31/61 45/60", "A certain percentage of the video was played|[OOYALA] 50% of the video 'Cup final goal' was played.")]
+        [InlineData("11/61 29/60", "")]
+        public void PlayheadGoalsAreReachedAtTheirSecondOrOnceTheirPercentageIsPassedOncePerSession(string playheads, string expected)
         {
             foreach (var cookies in new[] { new CookieContainer(), new CookieContainer() })
             {

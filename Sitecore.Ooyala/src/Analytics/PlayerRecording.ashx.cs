@@ -183,8 +183,9 @@ namespace Sitecore.Ooyala.Analytics
                                 // NaN rather than throwing, and the int cast result is then
                                 // undefined.
                                 int currentPercent = (int)Math.Round((double)playheadTimeInt / totalTimeInt * 100);
-                                // The lookup requires an exact percentage match, so the >= test
-                                // below only ever sees equal values.
+                                // The lookup gives a percentage goal that this report reaches or
+                                // passes and that is not yet recorded, so a report that skips the
+                                // exact percentage still records it.
                                 Item eventGoal2 = this.GetRealTriggeredGoal(video, "A certain percentage of the video was played", currentPercent, out Item triggeredAnchor2);
                                 if (eventGoal2 != null)
                                 {
@@ -259,8 +260,9 @@ namespace Sitecore.Ooyala.Analytics
         }
 
         /// <summary>
-        /// Like the overload above, but a goal counts only when its configured point in time or
-        /// percentage equals currentValue; any other goal name never matches.
+        /// Like the overload above, but a goal counts only when its configured point in time equals
+        /// currentValue, or its percentage is reached by currentValue and not yet recorded in this
+        /// session; any other goal name never matches.
         /// </summary>
         private Item GetRealTriggeredGoal(Item video, string goalName, int currentValue, out Item triggered)
         {
@@ -283,7 +285,8 @@ namespace Sitecore.Ooyala.Analytics
 
                             break;
                         case "A certain percentage of the video was played":
-                            if (currentValue == Convert.ToInt32(simpleGoal[Templates.PercentageOfVideoPlayed.PercentageOfVideo]))
+                            if (currentValue >= Convert.ToInt32(simpleGoal[Templates.PercentageOfVideoPlayed.PercentageOfVideo])
+                                && this.context.Session[goalName + video[Templates.MediaElement.Embed] + simpleGoal[Templates.PercentageOfVideoPlayed.PercentageOfVideo]] == null)
                             {
                                 triggered = simpleGoal;
                                 return itemOfGoal;
