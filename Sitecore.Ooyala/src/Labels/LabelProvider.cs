@@ -47,8 +47,8 @@ namespace Sitecore.Ooyala.Labels
                     }
                 }
 
-                // The account root is looked up by the labels list template, and a "Labels List" item is
-                // created under the account when none is found.
+                // The account root is looked up by the labels list template, and a "Labels List" item
+                // is created under the account when none is found.
                 var resourcesItem = AccountHelper.GetAccountRootItem(accountItem, Templates.LabelList.TemplateID);
                 if (resourcesItem == null)
                 {
