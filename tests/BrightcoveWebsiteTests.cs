@@ -126,7 +126,7 @@ namespace Backend.Tests
             string utility = Modules + "Shell/Brightcove/Media%20Folder/LuceneIndexUtility.aspx";
             Assert.Contains("<title>Sign in</title>", host.Request(utility).Value);
             var cookies = new CookieContainer();
-            host.Submit("/sitecore/login/?ReturnUrl=%2f", new Dictionary<string, string> { { "UserName", "sitecore\\author" }, { "Password", "author" }, { "SignInButton", "Sign in" } }, cookies);
+            host.SignIn(cookies, "sitecore\\author", "author");
             Assert.Contains("<title>Sign in</title>", host.Request(utility, cookies).Value);
             host.SignIn(cookies);
             string[] brightcove = Directory.GetFiles(Path.Combine(host.Root, "App_Data", "indexes", "brightcove"));

@@ -102,10 +102,10 @@ namespace Backend.Tests
                 return Request(url, cookies, string.Join("&", values.Select(v => v.Key + "=" + Uri.EscapeDataString(v.Value))));
             }
 
-            /// <summary>Signs sitecore\admin in on the sign-in page; the cookies then carry the sign-in.</summary>
-            public void SignIn(CookieContainer cookies)
+            /// <summary>Signs a user (sitecore\admin unless given) in on the sign-in page; the cookies then carry the sign-in.</summary>
+            public void SignIn(CookieContainer cookies, string userName = "sitecore\\admin", string password = "admin")
             {
-                Submit("/sitecore/login/?ReturnUrl=%2f", new Dictionary<string, string> { { "UserName", "sitecore\\admin" }, { "Password", "admin" }, { "SignInButton", "Sign in" } }, cookies);
+                Submit("/sitecore/login/?ReturnUrl=%2f", new Dictionary<string, string> { { "UserName", userName }, { "Password", password }, { "SignInButton", "Sign in" } }, cookies);
             }
 
             /// <summary>The host's address, http://127.0.0.1:PORT.</summary>
